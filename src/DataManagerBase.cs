@@ -1,0 +1,68 @@
+using UnityEngine;
+using UnityEngine.Events;
+using System.Collections.Generic;
+
+public class DataManagerBase : MonoBehaviour
+{
+    // 记录被绑定事件（数据对象，事件名，方法）
+    readonly List<EventData> __BingEventInfo___ = new List<EventData>();
+
+    /// <summary>
+    /// Each binding is recorded so OnDestroy can remove it; a null dataBase is logged and not
+    /// recorded.
+    /// </summary>
+    public void BindData(DataBase dataBase, string EventName, UnityAction<object> call)
+    {
+        if (dataBase != null)
+        {
+            dataBase.On(EventName, call);
+            var varEvent = new EventData(dataBase, EventName, call);
+            __BingEventInfo___.Add(varEvent);
+        }
+        else
+        {
+            Debug.LogErrorFormat("不存在的数据对象", dataBase);
+        }
+    }
+
+    public void UnBindData(DataBase dataBase, string EventName, UnityAction<object> call)
+    {
+        if (dataBase != null)
+        {
+            dataBase.Off(EventName, call);
+        }
+        else
+        {
+            Debug.LogErrorFormat("不存在的数据对象", dataBase);
+        }
+    }
+    /// <summary>
+    /// Removes every recorded binding on destroy so a data object never calls back into a destroyed
+    /// component.
+    /// </summary>
+    protected void OnDestroy()
+    {
+        //解除绑定
+        if (__BingEventInfo___.Count > 0)
+        {
+            foreach (var varItem in __BingEventInfo___)
+            {
+                UnBindData(varItem.D, varItem.E, varItem.C);
+            }
+
+            __BingEventInfo___.Clear();
+        }
+    }
+    class EventData
+    {
+        public DataBase D { get; set; }
+        public string E { get; set; }
+        public UnityAction<object> C { get; set; }
+        public EventData(DataBase dataBase, string EventName, UnityAction<object> call)
+        {
+            this.D = dataBase;
+            this.E = EventName;
+            this.C = call;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using Game;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public class DataRestaurant : VenueBase
+{
+	public override void InitRefresh()
+	{
+		// The name must be set before base.InitRefresh, which may read it.
+		VenueName = "Restaurant";
+		base.InitRefresh();
+		config = MyUtils.Config.Restaurant;
+	}
+}
