@@ -1,6 +1,6 @@
 using System;
 using Newtonsoft.Json.Linq;
-using Game;
+using static Game;
 /// <summary>
 /// 大数字类 
 /// 10的3次方以下为正常显示

@@ -1,6 +1,6 @@
 using System;
 using Newtonsoft.Json.Linq;
-using Game;
+using static Game;
 using UnityEngine;
 
 

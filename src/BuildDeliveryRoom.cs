@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Game;
+using static Game;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -164,7 +164,7 @@ public class BuildDeliveryRoom : ModelClick
         float intervalTm = (float)json["IntervalTime"];
         float procTm = (float)json["Time"];
 
-        if (Game.DataManager.DataBuff.GetBuff((int)BuffType.Operation).Duration > 0)
+        if (Game.DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu).Duration > 0)
         {
             // The Operation buff halves both, e.g. a 10 s interval and 30 s delivery become 5 s
             // and 15 s.

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Game;
+using static Game;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -71,7 +71,7 @@ public class BuildRestaurant : ModelClick
         BindData(Game.DataManager.DataRestaurant, VenueBase.EventType.LEVEL_CHANGE, RefreshLevel);
 
         //扩建
-        Game.DataManager.DataExtension.On(Game.DataExtension.EventType.LEVEL_CHANGE, OnExtension);
+        Game.DataManager.DataExtension.On(DataExtension.EventType.LEVEL_CHANGE, OnExtension);
     }
 
     /// <summary>

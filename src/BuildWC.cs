@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Game;
+using static Game;
 
 /// <summary>
 /// Restroom; times each seated person against ShittingTime and sends them to the WcEnd route when
@@ -52,7 +52,7 @@ public class BuildWC : ModelClick
                 continue;
             float TotalTime = (float)DataManager.DataWC.GetInfo()["ShittingTime"];
             waitTime[i] += Time.deltaTime;
-            var buff = DataManager.DataBuff.GetBuff((int)EventType.XinShouD);
+            var buff = DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu);
             // While the XinShouD buff lasts the use time is halved; e.g. 10 s becomes 5 s.
             if (buff.Duration > 0)
             {

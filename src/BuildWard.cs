@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Game;
+using static Game;
 
 /// <summary>
 /// Scene object for the ward; shows beds and the VIP wing according to the ward data and seats

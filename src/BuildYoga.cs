@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Game;
+using static Game;
 using Newtonsoft.Json.Linq;
 using System.Collections;
 using System.Collections.Generic;
@@ -131,7 +131,7 @@ public class BuildYoga : ModelClick
         var TimeInfo = DataManager.DataYoga.GetTimeConsumeInfo();
         float interval = (float)TimeInfo["IntervalTime"];
         float physical = (float)TimeInfo["Time"];
-        var buff = DataManager.DataBuff.GetBuff((int)EventType.XinShouD);
+        var buff = DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu);
         // The XinShouD buff halves both the wait and the exercise time.
         if (buff.Duration > 0)
         {

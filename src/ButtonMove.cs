@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Game.MyUtils;
+using static Game;
 
 /// <summary>
 /// UIButton长按类    类名不要修改

@@ -1,5 +1,4 @@
 using Newtonsoft.Json.Linq;
-using Game;
 /// <summary>
 /// 数据类基类 统一生命周期
 /// </summary>

@@ -1,5 +1,5 @@
 using Newtonsoft.Json.Linq;
-using Game;
+using static Game;
 
 public class DataDeliveryRoom : VenueBase
 {

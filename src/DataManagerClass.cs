@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Game;
+using static Game;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Game;
+using static Game;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Game;
+using static Game;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -1,5 +1,5 @@
 using System;
-using Game;
+using static Game;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Game;
+using static Game;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

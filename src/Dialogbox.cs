@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Game.MyUtils;
+using static Game;
 using UnityEngine;
 using UnityEngine.UI;
 

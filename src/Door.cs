@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using DG.Tweening;

@@ -1,6 +1,5 @@
 using DG.Tweening;
-using Game;
-using Game.MyUtils;
+using static Game;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -7,6 +7,10 @@ public class Game : MonoBehaviour {
     public static FormulaUtilsClass FormulaUtils = new FormulaUtilsClass();
     public static DataManagerClass DataManager = new DataManagerClass();
     public static Camera m_Camera;
+    public static MyUtilsToolsClass Tools => MyUtils.Tools;
+    public static MyUtilsProjectClass Project => MyUtils.Project;
+    public static MyUtilsCmpsClass Cmps => MyUtils.Cmps;
+    public static MyUtilsConfigClass Config => MyUtils.Config;
     void Awake()
     {
         // Caps the frame rate; game time advances once per frame in RunTick.

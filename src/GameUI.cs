@@ -1,8 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Game;
-using Game.DataManager;
+using static Game;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Game;
+using static Game;
 
 /// <summary>
 /// While DataGuide.IsGuide holds, this places a tutorial patient, advances DataGuide as she reaches

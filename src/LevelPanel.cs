@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Game;
-using Game.MyUtils;
+using static Game;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Events;

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using Game;
-using Tools = Game.MyUtils.Tools;
-using Cmps = Game.MyUtils.Cmps;
-using Project = Game.MyUtils.Project;
+using static Game;
 
 /// <summary>
 /// Scene controller for the hospital map: shows the expansion stage for the current level,

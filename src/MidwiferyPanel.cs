@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using MyUtils = Game.MyUtils;
 
 /// <summary>
 /// Entry button for the delivery minigame, available only once the delivery room is clean.

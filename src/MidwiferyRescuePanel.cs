@@ -19,7 +19,7 @@ public class MidwiferyRescuePanel : CmpBase
         TipsPanel = GameObject.Find("CameraUI/Canvas/TipsPanel");
         btRescue.onClick.AddListener(OnClick);
         // Keeps the rescue button's mask in step with the player's money while the dialog is open.
-        BindData<DataUser.EventType>(Game.DataManager.DataUser, DataUser.EventType.MONEY_CHANGE, Refresh);
+        BindData(Game.DataManager.DataUser, DataUser.EventType.MONEY_CHANGE, Refresh);
     }
 
     private void Start()

@@ -20,7 +20,7 @@ public abstract class ModelClick : DataManagerBase
     /// <summary>
     /// Camera.main is read once at Start and never refreshed afterwards.
     /// </summary>
-    protected void Start()
+    protected virtual void Start()
     {
         m_Camera = Camera.main;
     }

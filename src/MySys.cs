@@ -73,6 +73,25 @@ public class MySys
 	}
 
 
+	//场馆名字 与配置和 LockInfo 的 key 相同
+	public static class VenueName
+	{
+		public const string FetalMonitorRoom = "FetalMonitorRoom";
+		public const string PostpartumRepairRoom = "PostpartumRepairRoom";
+		public const string Restaurant = "Restaurant";
+	}
+
+	//ManagePanel.Init 的页签 从1开始 1 是建造
+	public enum OpenType
+	{
+		Map = 1
+	}
+
+	//DataBuff.GetBuff 的 id 2 是无痛分娩 服务时间减半
+	public enum BuffType
+	{
+		Baoxiaosu = 2
+	}
 
 	//回调部分
 	private class EventCall1 : UnityEvent<object> { }

@@ -34,7 +34,7 @@ public class MyUtilsToolsClass
 
 		// The four crypto bytes only pick the seed. Every character is then drawn from this
 		// System.Random.
-		Random rand = new Random(BitConverter.ToInt32(rndBuffer, 0));
+		System.Random rand = new System.Random(BitConverter.ToInt32(rndBuffer, 0));
 
 		// This stays null when length is 0 or less, so the caller gets null back, not an empty
 		// string.

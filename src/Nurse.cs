@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Game;
-using Cmps = Game.MyUtils.Cmps;
+using static Game;
 
 /// <summary>
 /// Reception desks: each child queue is one desk served in turn, and a patient leaves after waiting

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Game.MyUtils;
 using UnityEngine;
 using UnityEngine.UI;
 

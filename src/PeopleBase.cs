@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Game;
+using static Game;
 
 public class PeopleBase
 {

@@ -1,7 +1,5 @@
 using DG.Tweening;
-using Game;
-using Game.MyUtils;
-using LuaCSharp;
+using static Game;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Game.MyUtils;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,4 @@
-using Game;
-using Game.MyUtils;
+using static Game;
 using UnityEngine;
 using UnityEngine.UI;
 

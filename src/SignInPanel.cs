@@ -1,4 +1,4 @@
-using Game;
+using static Game;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

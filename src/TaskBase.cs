@@ -1,7 +1,7 @@
 using System;
 using UnityEngine.Events;
 using Newtonsoft.Json.Linq;
-using Game;
+using static Game;
 
 /// <summary>
 /// 任务底层逻辑

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Game;
+using static Game;
 using Newtonsoft.Json.Linq;
 using System.Collections;
 using System.Collections.Generic;

@@ -26,7 +26,7 @@ public class YuesaoPanel : DataManagerBase
         btUp.onClick.AddListener(OnLevelUp);
         btEmploy.onClick.AddListener(OnEmployUp);
         // Diamond changes only re-evaluate whether the buttons can be pressed.
-        BindData<DataUser.EventType>(Game.DataManager.DataUser, DataUser.EventType.DIAMONDS_CHANGE, RefreshButton);
+        BindData(Game.DataManager.DataUser, DataUser.EventType.DIAMONDS_CHANGE, RefreshButton);
     }
 
     public void Show(string id)
