@@ -2,7 +2,6 @@
 // tables of the objects the scripts look up or that carry a script (all below them is
 // placeholder), a fresh process (the game's statics anew), scene 0 loaded, frames run.
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -15,16 +14,32 @@ public static class Launcher
     {
         Host.Reset();
         Umeng.Analytics.Calls.Clear();
-        RuntimeHelpers.RunClassConstructor(typeof(Game).TypeHandle);
-        typeof(Game).TypeInitializer.Invoke(null, null);
+        // A new process: the game's statics as their initializers set them.
+        Game.MyUtils = new MyUtilsClass();
+        Game.FormulaUtils = new FormulaUtilsClass();
+        Game.DataManager = new DataManagerClass();
+        Game.m_Camera = null;
+        SingletonManger.Instance = null;
         RegisterLayers();
         Host.RegisterScene(0, "Loader", Scene0);
         Host.RegisterScene(1, "Game", Scene1);
         Host.LoadScene(0);
     }
 
-    /// <summary>Runs frames at the game's 30 per second.</summary>
+    /// <summary>Runs frames at the game's 30 per second, as fast as they go.</summary>
     public static void Run(float seconds) => Host.Run(seconds, FrameTime);
+
+    /// <summary>Runs frames at the game's 30 per second in real time, so the game's clock (wall time) keeps pace.</summary>
+    public static void RunRealTime(float seconds)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int frame = 1; frame * FrameTime <= seconds + 1e-4f; frame++)
+        {
+            Host.RunFrame(FrameTime);
+            double wait = frame * FrameTime - clock.Elapsed.TotalSeconds;
+            if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));
+        }
+    }
 
     /// <summary>Scene 0, the loader: Game (kept on load) and StartUI, which loads scene 1 once its bar fills.</summary>
     static void Scene0()

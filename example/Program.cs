@@ -10,7 +10,7 @@ public static class Program
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10;
         Launcher.Launch();
-        Launcher.Run(seconds);
+        Launcher.RunRealTime(seconds);
         Host.Quit();
         Console.WriteLine($"Ran {seconds} s; exceptions logged: {Host.ExceptionCount}");
         return Host.ExceptionCount == 0 ? 0 : 1;

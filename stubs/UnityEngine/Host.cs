@@ -40,7 +40,8 @@ namespace UnityEngine
 
         /// <summary>
         /// What the asset behind a scene object or prefab would hold that a script needs: for list
-        /// fields "Type.field", a count of blank items or the values themselves, as JSON.
+        /// fields "Type.field", a count of blank items or the values themselves, as JSON; for an
+        /// object field, the path of the scene object it refers to.
         /// </summary>
         public static void SetAssetData(GameObject go, string json) =>
             go.counts = Newtonsoft.Json.Linq.JObject.Parse(json).Properties().ToDictionary(p => p.Name, p => p.Value);
@@ -103,6 +104,7 @@ namespace UnityEngine
         /// <summary>Clears every object, scene, coroutine, tween and exception, and sets the clock to 0.</summary>
         public static void Reset()
         {
+            foreach (var go in objects.ToList()) MarkDestroyed(go);
             objects.Clear(); behaviours.Clear(); wakeQueue.Clear(); coroutines.Clear(); toDestroy.Clear();
             scenes.Clear(); sceneNames.Clear(); pendingLoads.Clear(); Exceptions.Clear();
             loading = 0;

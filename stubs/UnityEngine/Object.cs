@@ -469,7 +469,9 @@ namespace UnityEngine
                 string key = c.GetType().Name + "." + f.Name;
                 if (counts != null && counts.TryGetValue(key, out var spec) && spec.Type != Newtonsoft.Json.Linq.JTokenType.Integer)
                 {
-                    f.SetValue(c, spec.ToObject(ft));
+                    // A string for an object field is the path of the scene object it refers to.
+                    f.SetValue(c, spec.Type == Newtonsoft.Json.Linq.JTokenType.String && typeof(Object).IsAssignableFrom(ft)
+                        ? Reference((string)spec, ft) : spec.ToObject(ft));
                     continue;
                 }
                 if (value == null && !typeof(Object).IsAssignableFrom(ft))
@@ -510,6 +512,12 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        static object Reference(string path, Type t)
+        {
+            GameObject go = GameObject.Find(path);
+            return go == null || t == typeof(GameObject) ? go : (object)go.GetComponent(t);
         }
 
         static object Make(Transform parent, string name, Type t)
