@@ -62,9 +62,7 @@ public class DataGate : DataBase
             }
             JArray Info = (JArray)config["info"];
             info[0]["level"] = 1;
-            // LineUpMax reads info row [level], not [level - 1] as the other getters do, so level
-            // 1 reads row 1.
-            this.info[0]["LineUpMax"] = (int)Info[info[0]["level"]]["LineUpMax"];
+            this.info[0]["LineUpMax"] = (int)Info[info[0]["level"] - 1]["LineUpMax"];
         }
     }
 
@@ -196,7 +194,7 @@ public class DataGate : DataBase
     {
         info[index]["level"] = 1;
         JArray config = (JArray)Game.MyUtils.Config.Gate["info"];
-        this.info[index]["LineUpMax"] = (int)config[info[index]["level"]]["LineUpMax"];
+        this.info[index]["LineUpMax"] = (int)config[info[index]["level"] - 1]["LineUpMax"];
         this.Emit(EventType.LEVEL_CHANGE, index);
     }
 

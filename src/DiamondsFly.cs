@@ -11,7 +11,7 @@ public class DiamondsFly : MonoBehaviour
 
     private void Awake()
     {
-        stars = GameObject.Find(MySys.CanvasNodePath + "ResourceBar/row/diamonds/icon");
+        stars = GameObject.Find(MySys.CanvasNodePath + "/ResourceBar/row/diamonds/icon");
     }
 
     /// <summary>

@@ -32,7 +32,10 @@ public class EventBase
         }
     }
     public void Off(string eventKey, UnityAction<object> call) {
-
+        EventCall ec;
+        if (Event.TryGetValue(eventKey, out ec)) {
+            ec.RemoveListener(call);
+        }
     }
     public void ClearEvent() {
         foreach (var item in Event) {

@@ -11,7 +11,7 @@ public class MoneyFly : MonoBehaviour
     private GameObject stars;
     private void Awake()
     {
-        stars = GameObject.Find(MySys.CanvasNodePath + "ResourceBar/row/money/icon");
+        stars = GameObject.Find(MySys.CanvasNodePath + "/ResourceBar/row/money/icon");
     }
 
     public void Show(GameObject obj)

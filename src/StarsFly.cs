@@ -10,7 +10,7 @@ public class StarsFly : MonoBehaviour
     private GameObject stars;
     private void Awake()
     {
-        stars = GameObject.Find(MySys.CanvasNodePath+ "otherPanel/Live/live broadcast_stars");
+        stars = GameObject.Find(MySys.CanvasNodePath+ "/otherPanel/Live/live broadcast_stars");
     }
 
     public void Show(GameObject obj)

@@ -290,7 +290,7 @@ public class VenueBase : DataBase
         var num = new BigNumber();
         var table = (JArray)config["info"];
         for (int i = 0; i < level; i++) {
-            var a = (BigNumber)table[0]["UpgradePrice"];
+            var a = (BigNumber)table[i]["UpgradePrice"];
             num.Add(a);
         }
         return num;
