@@ -37,7 +37,7 @@ public class DataTask : DataBase
 	public override void InitData(JToken dataInfo)
 	{
 		config = MyUtils.Config.Task;
-		task = dataInfo["Task"] == null ? null : GetTaskObject(dataInfo["Task"]);
+		task = dataInfo["Task"] == null || dataInfo["Task"].Type == JTokenType.Null ? null : GetTaskObject(dataInfo["Task"]);
 		// -1 means the chain has not started; CheckTask starts it at 1.
 		mainIndex = dataInfo["MainIndex"] == null ? -1 : (int)dataInfo["MainIndex"];
 	}

@@ -101,6 +101,27 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>A child the prefab's data file lays out, at a path below the prefab, with its components.</summary>
+        static void AddChild(GameObject prefab, string path, IEnumerable<string> components)
+        {
+            Transform t = prefab.transform;
+            foreach (string part in path.Split('/'))
+            {
+                Transform next = t.children.FirstOrDefault(c => c.name == part);
+                if (next == null)
+                {
+                    next = new GameObject(part, true, false) { isAsset = true }.transform;
+                    next.SetParent(t, false);
+                }
+                t = next;
+            }
+            foreach (string type in components)
+            {
+                var c = (Component)Activator.CreateInstance(Placeholders.FindType(type), true);
+                t.gameObject.Attach(c, false);
+            }
+        }
+
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type type)
         {
@@ -117,7 +138,13 @@ namespace UnityEngine
             {
                 var go = new GameObject(name, true, false) { isAsset = true };
                 string data = ReadText(path);
-                if (data != null) go.counts = JObject.Parse(data).Properties().ToDictionary(p => p.Name, p => p.Value);
+                if (data != null)
+                {
+                    go.counts = JObject.Parse(data).Properties().ToDictionary(p => p.Name, p => p.Value);
+                    if (go.counts.TryGetValue("children", out var children))
+                        foreach (var child in (JObject)children)
+                            AddChild(go, child.Key, child.Value.Select(c => (string)c));
+                }
                 asset = go;
             }
             else if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Material))

@@ -41,7 +41,7 @@ namespace UnityEngine
         /// <summary>
         /// What the asset behind a scene object or prefab would hold that a script needs: for list
         /// fields "Type.field", a count of blank items or the values themselves, as JSON; for an
-        /// object field, the path of the scene object it refers to.
+        /// object field, the path of the scene object (or else Resources prefab) it refers to.
         /// </summary>
         public static void SetAssetData(GameObject go, string json) =>
             go.counts = Newtonsoft.Json.Linq.JObject.Parse(json).Properties().ToDictionary(p => p.Name, p => p.Value);

@@ -50,6 +50,8 @@ namespace UnityEngine
                 copy.counts = source.RootCounts();
                 foreach (var pair in map.ToList())
                     if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+                foreach (var pair in map.ToList())
+                    if (pair.Value is Component c && !(c is Transform)) Placeholders.Fill(c);
             }
             return map[original];
         }
@@ -68,7 +70,8 @@ namespace UnityEngine
                 if (c is Transform) continue;
                 var nc = (Component)Activator.CreateInstance(c.GetType(), true);
                 map[c] = nc;
-                go.Attach(nc, false);
+                // The copy comes alive (Awake, OnEnable) once the copy is made, as in Unity.
+                go.Attach(nc, true);
             }
             foreach (var child in src.transform.children.ToList())
                 CopyTree(child.gameObject, go.transform, map);
@@ -359,7 +362,8 @@ namespace UnityEngine
                 Transform next = t.children.FirstOrDefault(c => c.name == part && !c.destroyed);
                 if (next == null)
                 {
-                    if (t.gameObject.isAsset || t.gameObject.destroyed) return null;
+                    // A clone exists only once a script made it: it is never a placeholder.
+                    if (t.gameObject.isAsset || t.gameObject.destroyed || part.EndsWith("(Clone)")) return null;
                     next = Placeholders.Child(t, part);
                 }
                 t = next;
@@ -440,6 +444,20 @@ namespace UnityEngine
             return go.transform;
         }
 
+        /// <summary>The nearest existing object of that name below <paramref name="parent"/> (the asset's own layout).</summary>
+        static Transform Descendant(Transform parent, string name)
+        {
+            var level = new List<Transform> { parent };
+            while (level.Count > 0)
+            {
+                var next = level.SelectMany(t => t.children).Where(t => !t.destroyed).ToList();
+                var hit = next.FirstOrDefault(t => t.name == name);
+                if (hit != null) return hit;
+                level = next;
+            }
+            return null;
+        }
+
         internal static bool CanAdd(Type t) =>
             typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !typeof(Transform).IsAssignableFrom(t);
 
@@ -469,7 +487,7 @@ namespace UnityEngine
                 string key = c.GetType().Name + "." + f.Name;
                 if (counts != null && counts.TryGetValue(key, out var spec) && spec.Type != Newtonsoft.Json.Linq.JTokenType.Integer)
                 {
-                    // A string for an object field is the path of the scene object it refers to.
+                    // A string for an object field is the path of what it refers to: a scene object or a prefab.
                     f.SetValue(c, spec.Type == Newtonsoft.Json.Linq.JTokenType.String && typeof(Object).IsAssignableFrom(ft)
                         ? Reference((string)spec, ft) : spec.ToObject(ft));
                     continue;
@@ -514,15 +532,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The scene object at <paramref name="path"/>, else the prefab at that path under Resources.</summary>
         static object Reference(string path, Type t)
         {
-            GameObject go = GameObject.Find(path);
+            GameObject go = GameObject.Find(path) ?? Resources.Load<GameObject>(path);
             return go == null || t == typeof(GameObject) ? go : (object)go.GetComponent(t);
         }
 
         static object Make(Transform parent, string name, Type t)
         {
-            Transform child = parent.children.FirstOrDefault(x => x.name == name) ?? Child(parent, name);
+            Transform child = Descendant(parent, name) ?? Child(parent, name);
             if (t == typeof(GameObject)) return child.gameObject;
             if (typeof(Transform).IsAssignableFrom(t)) return child;
             return CanAdd(t) ? child.gameObject.GetComponent(t) : null;

@@ -114,7 +114,13 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
-        public RectTransform content;
+        RectTransform contentRect;
+        /// <summary>The scrolled content: until set, Viewport/Content, as Unity's scroll view has it.</summary>
+        public RectTransform content
+        {
+            get => contentRect != null ? contentRect : contentRect = (RectTransform)transform.Find("Viewport/Content");
+            set => contentRect = value;
+        }
         public bool horizontal = true;
         public bool vertical = true;
         public MovementType movementType = MovementType.Elastic;
