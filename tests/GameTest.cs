@@ -36,6 +36,13 @@ public abstract class GameTest : IDisposable
         Assert.Equal(1, Host.ActiveScene);
     }
 
+    /// <summary>Launches a returning player's game: <paramref name="saveJson"/> is the game's own save (PlayerPrefs).</summary>
+    protected void LaunchWithSave(string saveJson, float seconds = 2)
+    {
+        PlayerPrefs.SetString(MySys.DataKey, saveJson);
+        Launch(seconds);
+    }
+
     protected static void Run(float seconds) => Launcher.Run(seconds);
 
     /// <summary>
