@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Statistics, settings and sound, the HUD, the camera, the day change, save and analytics, the
+/// Helper, the SDK demo menu; and the rules they rest on.
+/// </summary>
+public class HudTests : GameTest
+{
+    /// <summary>A returning player past the novice guide, with the money and save parts given.</summary>
+    static string Played(string money = "100000", string more = "") =>
+        "{\"DataGuide\":{\"IsGuide\":false,\"Index\":100},\"DataUser\":{\"Money\":" + money + "}" + more + "}";
+
+    const string YogaOpen = ",\"DataMap\":{\"LockInfo\":{\"FetalMonitorRoom\":true,\"Yoga\":true,\"DeliveryRoom\":false,\"Restaurant\":false,\"PostpartumRepairRoom\":false}}";
+
+    static JObject Save() => JObject.Parse(PlayerPrefs.GetString(MySys.DataKey));
+    static GameUI UI => Find<GameUI>("CameraUI");
+    static GestureControl Gesture => Camera.main.GetComponent<GestureControl>();
+    static T Panel<T>(string name) where T : Component => GameObject.Find("Canvas/" + name + "(Clone)")?.GetComponent<T>();
+    static Vector3 VenuePos(string key, string venue)
+    {
+        JToken p = Game.MyUtils.Config.BaseValue[key][venue]["pos"];
+        return new Vector3((float)p["x"], (float)p["y"], (float)p["z"]);
+    }
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, $"{expected} != {actual}");
+    static StatisticsItem Row(ManagePanel panel, string venue) =>
+        panel.statisticsPanel.content.Cast<Transform>().Select(t => t.GetComponent<StatisticsItem>())
+            .Single(r => r.venueName.text == (string)Game.MyUtils.Config.BaseValue["venueName"][venue]);
+
+    [Fact]
+    public void TheStatisticsTabShowsRevenueFlowAndARowPerOpenVenueWhoseButtonGoesThere()
+    {
+        LaunchWithSave(Played("100000", YogaOpen + ",\"DataFetalMonitorRoom\":{\"Level\":3}"));
+        Tap(UI.btAdimn);
+        var panel = Panel<ManagePanel>("ManagePanel");
+        var stats = panel.statisticsPanel;
+        Assert.True(stats.gameObject.activeSelf);
+        Assert.False(panel.buildPanel.gameObject.activeSelf);
+
+        // One row per venue, shown for the open ones: level, total value, profit; Yoga earns most.
+        var rows = stats.content.Cast<Transform>().Select(t => t.GetComponent<StatisticsItem>()).ToList();
+        Assert.Equal(5, rows.Count);
+        Assert.Equal(2, rows.Count(r => r.gameObject.activeSelf));
+        StatisticsItem fetal = Row(panel, "FetalMonitorRoom"), yoga = Row(panel, "Yoga");
+        Assert.Equal("3", fetal.level.text);
+        Assert.Equal("44", fetal.value.text);
+        Assert.Equal("1", yoga.level.text);
+        Assert.True(yoga.absorbingGold.activeSelf);
+        Assert.True(fetal.meager.activeSelf);
+        Assert.False(fetal.absorbingGold.activeSelf || yoga.meager.activeSelf);
+
+        // The venues' revenue is the rows' profits summed; ticket income, flow, capacity, waiting.
+        BigNumber sum = Game.DataManager.GetData("FetalMonitorRoom").GetMinuteRevenue("FetalMonitorRoom").Clone()
+            .Add(Game.DataManager.GetData("Yoga").GetMinuteRevenue("Yoga"));
+        Assert.Equal(sum.ToString(2) + "/分钟", stats.venueProfit.text);
+        Assert.Equal(Game.DataManager.GetData("Yoga").GetMinuteRevenue("Yoga").ToString(2), yoga.profit.text);
+        Assert.Equal(Game.FormulaUtils.Custom().ToString(2) + "/分钟", stats.ticketProfit.text);
+        Assert.Equal(Game.FormulaUtils.GetFirstflow() + "/分钟", stats.flow.text);
+        Assert.Equal("3", stats.capacity.text); // 1 place in the monitor room, 2 in yoga
+        Assert.Equal(Game.DataManager.DataGate.GetWaitNum().ToString(), stats.people.text);
+
+        // The Yoga row's button: the panel closes and the camera goes to Yoga's exit view.
+        Tap(yoga.btGoVenue);
+        Assert.False(panel.gameObject.activeSelf);
+        Vector3 exit = VenuePos("venuePos", "Yoga") + new Vector3(0, 3, 0);
+        Near(exit, Camera.main.transform.position);
+        Assert.Equal((float)Game.MyUtils.Config.BaseValue["venuePos"]["Yoga"]["fieldOfView"], Camera.main.fieldOfView);
+        Near(exit, Gesture.m_CameraOffset);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void AVenuesTotalValueAddsThePricesOfItsLevelsAndTheRowsFollowLevelAndEarners()
+    {
+        LaunchWithSave(Played("100000", ",\"DataFetalMonitorRoom\":{\"Level\":3}"));
+        var fetal = Game.DataManager.DataFetalMonitorRoom;
+        JArray prices = (JArray)Game.MyUtils.Config.FetalMonitorRoom["info"];
+        BigNumber Prices(int levels) => prices.Take(levels).Aggregate(new BigNumber(), (sum, row) => sum.Add((BigNumber)row["UpgradePrice"]));
+        Assert.Equal("44", fetal.GetTotalValue().ToString());
+        Assert.Equal(Prices(3).ToString(), fetal.GetTotalValue().ToString());
+
+        Tap(UI.btAdimn);
+        var panel = Panel<ManagePanel>("ManagePanel");
+        StatisticsItem row = Row(panel, "FetalMonitorRoom");
+        Assert.Equal("44", row.value.text);
+        // A single open venue is the top earner and no row is marked meager; locked rows are hidden.
+        Assert.True(row.absorbingGold.activeSelf);
+        Assert.False(row.meager.activeSelf);
+        Assert.False(Row(panel, "Yoga").gameObject.activeSelf);
+        // Capacity 1 of the largest 3: under 0.6, no marker.
+        Assert.False(panel.statisticsPanel.capacityNormal.activeSelf || panel.statisticsPanel.capacitySorry.activeSelf);
+
+        // A level-up while the tab is open redraws the row: level, total, profit.
+        fetal.LevelUp();
+        Assert.Equal("4", row.level.text);
+        Assert.Equal(Prices(4).ToString(2), row.value.text);
+        Assert.Equal(fetal.GetMinuteRevenue("FetalMonitorRoom").ToString(2), row.profit.text);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+}
