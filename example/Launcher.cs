@@ -62,6 +62,7 @@ public static class Launcher
         Add("Main Camera", typeof(Camera), typeof(GestureControl)).tag = "MainCamera";
         Add("EventSystem", typeof(EventSystem));
         Add("SingletonManger", typeof(SingletonManger));
+        Add("SoundPanel/bgList/mainBg", typeof(AudioSource));
         Add("SoundPanel", typeof(SoundPanel));
 
         // The HUD: GameUI on the UI camera; popups go under Canvas.

@@ -103,4 +103,82 @@ public class HudTests : GameTest
         Assert.Equal(fetal.GetMinuteRevenue("FetalMonitorRoom").ToString(2), row.profit.text);
         Assert.Equal(0, Host.ExceptionCount);
     }
+
+    [Fact]
+    public void TheSettingsSwitchTurnsSoundOffMutingMusicAndEffectsAndTheSaveKeepsIt()
+    {
+        LaunchWithSave(Played());
+        var sound = Find<SoundPanel>("SoundPanel");
+        Assert.Same(sound.bgList.transform, sound.mainBg.transform.parent);
+        Tap(UI.btAdimn);
+        var panel = Panel<ManagePanel>("ManagePanel");
+        panel.toggleManger.list[3].isOn = true;
+        Run(1);
+        var settings = panel.settingPanel;
+        Assert.True(settings.gameObject.activeSelf);
+        Assert.False(panel.statisticsPanel.gameObject.activeSelf);
+        Assert.Equal(1, settings.sliderButton.value);
+
+        // A button pressed: its click plays from music/btClick.
+        UI.btBuild.OnPointerDown(null);
+        Run(0.1f);
+        AudioSource click = sound.soundList.GetComponentsInChildren<AudioSource>().Single();
+        Assert.Equal("btClick", click.clip.name);
+        Assert.True(click.isPlaying);
+        Assert.False(click.mute);
+
+        // The switch slides to off: the setting goes off, the playing effect and the music mute.
+        settings.sliderButton.OnPointerClick(null);
+        Run(0.5f);
+        Assert.Equal(0, settings.sliderButton.value);
+        Assert.False(Game.DataManager.DataSetting.IsSound);
+        Assert.True(click.mute);
+        Assert.True(sound.mainBg.mute);
+        // A switch stopped between its ends changes nothing.
+        settings.sliderButton.value = 0.5f;
+        settings.sliderButton.OnChange.Invoke();
+        Assert.False(Game.DataManager.DataSetting.IsSound);
+        Host.Pause(true);
+        Assert.False((bool)Save()["DataSetting"]["IsSound"]);
+        Assert.Equal(0, Host.ExceptionCount);
+
+        // A returning player: the switch shows off and the music starts muted.
+        Launcher.Launch();
+        Launcher.Run(2);
+        Assert.False(Game.DataManager.DataSetting.IsSound);
+        Assert.True(Find<SoundPanel>("SoundPanel").mainBg.mute);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void EffectsPlayOnlyWithSoundOnAtTheirVolumeAndGoBackToThePool()
+    {
+        LaunchWithSave(Played());
+        var sound = Find<SoundPanel>("SoundPanel");
+        AudioSource[] Playing() => sound.soundList.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying).ToArray();
+        Game.MyUtils.Music.PlaySound("SpecialEffects");
+        Game.MyUtils.Music.PlaySound("guide1");
+        Run(0.1f);
+        Assert.Equal(new[] { "SpecialEffects", "guide1" }, Playing().Select(a => a.clip.name));
+        Assert.Equal(0.7f, Playing()[0].volume);
+        Assert.Equal(1f, Playing()[1].volume);
+        // After the clip's length (1 s) the sources stop and wait in the pool; the next reuses one.
+        Run(1);
+        Assert.Empty(Playing());
+        Game.MyUtils.Music.PlaySound("btClose");
+        Run(0.1f);
+        Assert.Single(Playing());
+        Assert.Equal(2, sound.soundList.GetComponentsInChildren<AudioSource>(true).Length);
+
+        // Sound off: nothing more plays; on again: the music is heard.
+        Game.DataManager.DataSetting.SetSound(false);
+        Run(1);
+        Game.MyUtils.Music.PlaySound("btClick");
+        Run(0.1f);
+        Assert.Empty(Playing());
+        Assert.True(sound.mainBg.mute);
+        Game.DataManager.DataSetting.SetSound(true);
+        Assert.False(sound.mainBg.mute);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
 }
