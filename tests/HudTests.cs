@@ -181,4 +181,81 @@ public class HudTests : GameTest
         Assert.False(sound.mainBg.mute);
         Assert.Equal(0, Host.ExceptionCount);
     }
+
+    [Fact]
+    public void TheResourceBarAndTheHintsFollowMoneyAndToastsAndBannersShowTheirText()
+    {
+        LaunchWithSave(Played("800"));
+        var bar = Find<ResourceBar>("Canvas/ResourceBar");
+        GameUI ui = UI;
+        Assert.Equal("800", bar.moneyNum.text);
+        Assert.Equal("0", bar.diamondsNum.text);
+        Assert.Equal(Game.DataManager.DataMap.GetMinuteRevenue(true).ToString(2) + "/分钟", bar.speedNum.text);
+        // 800 pays for propaganda (500) but not for Yoga (1000) or the extension.
+        Assert.True(ui.propagateTips.activeSelf);
+        Assert.False(ui.buildTips.activeSelf);
+        Assert.False(ui.extensionTips.activeSelf);
+
+        Game.DataManager.DataUser.AddMoney(200);
+        Game.DataManager.DataUser.AddDiamonds(3);
+        Assert.Equal("1K", bar.moneyNum.text);
+        Assert.Equal("3", bar.diamondsNum.text);
+        Assert.True(ui.buildTips.activeSelf);
+        string speed = bar.speedNum.text;
+        Game.DataManager.DataFetalMonitorRoom.LevelUp();
+        Assert.NotEqual(speed, bar.speedNum.text);
+        Assert.Equal(Game.DataManager.DataMap.GetMinuteRevenue(true).ToString(2) + "/分钟", bar.speedNum.text);
+
+        // Spent: no hint is left.
+        Game.DataManager.DataUser.SubMoney(1000);
+        Assert.Equal("0", bar.moneyNum.text);
+        Assert.False(ui.propagateTips.activeSelf || ui.buildTips.activeSelf || ui.extensionTips.activeSelf);
+
+        // A toast rises and fades out in 2 s; a banner slides in, across and out in 1.5 s.
+        Game.MyUtils.Project.LoadTips("toast");
+        var banner = (OtherPanel)Game.MyUtils.Cmps.LoadCmp("OtherPanel");
+        banner.Show("banner");
+        var toast = Panel<TipsPanel>("TipsPanel");
+        Assert.Equal("toast", toast.desc.text);
+        Assert.Equal("banner", banner.desc.text);
+        Run(1);
+        Assert.True(toast != null && banner != null);
+        Run(1.1f);
+        Assert.True(toast == null && banner == null);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheMousePansAndZoomsTheCameraAndAMoveToAVenueIsWhereItCarriesOn()
+    {
+        LaunchWithSave(Played());
+        GestureControl gesture = Gesture;
+        Camera camera = Camera.main;
+        gesture.useMouse = true;
+
+        // Sent to a venue: its configured place and field of view, kept by the controller.
+        Game.MyUtils.Project.GoToVenue("Yoga");
+        Run(1);
+        Vector3 yoga = VenuePos("venuePos", "Yoga");
+        Near(yoga, camera.transform.position);
+        Assert.Equal(15, camera.fieldOfView);
+        Assert.Equal(15, gesture.fieldOfView);
+
+        // The wheel zooms in from there (0.25 × 20 = 5 degrees) and the hints grow (3 - 10/10).
+        Input.SetAxis("Mouse ScrollWheel", 0.25f);
+        Run(0.1f);
+        Assert.Equal(10, camera.fieldOfView);
+        Assert.Equal(2, UI.tipsPanel.localScale.x, 3);
+
+        // A drag of (50, 20) pixels moves the camera back along x and z by 0.002 × 10 per pixel.
+        Input.SetMouse(new Vector3(100, 100, 0), true);
+        Host.RunFrame(Launcher.FrameTime);
+        Input.SetMouse(new Vector3(150, 120, 0), true);
+        Host.RunFrame(Launcher.FrameTime);
+        Input.SetMouse(new Vector3(150, 120, 0), false);
+        Run(0.1f);
+        Near(yoga - new Vector3(1, 0, 0.4f), camera.transform.position);
+        Near(yoga - new Vector3(1, 0, 0.4f), gesture.m_CameraOffset);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
 }
