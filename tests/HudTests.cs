@@ -258,4 +258,57 @@ public class HudTests : GameTest
         Near(yoga - new Vector3(1, 0, 0.4f), gesture.m_CameraOffset);
         Assert.Equal(0, Host.ExceptionCount);
     }
+
+    [Fact]
+    public void ZoomStaysInItsLimitsTouchesPanAndPinchAndTheMinigameTakesTheCamera()
+    {
+        LaunchWithSave(Played());
+        GestureControl gesture = Gesture;
+        Camera camera = Camera.main;
+        // The lock view of a venue to build (the other overload's table).
+        Game.MyUtils.Project.GoToVenue("Yoga", 1);
+        Run(1);
+        Vector3 yoga = VenuePos("venueLockPos", "Yoga");
+        Near(yoga, gesture.m_CameraOffset);
+        Assert.Equal(20, gesture.fieldOfView);
+
+        // Without useMouse the wheel does nothing; with it, the field of view holds at 5 and 40.
+        Input.SetAxis("Mouse ScrollWheel", 5);
+        Run(0.1f);
+        Assert.Equal(20, camera.fieldOfView);
+        gesture.useMouse = true;
+        Input.SetAxis("Mouse ScrollWheel", 5);
+        Run(0.1f);
+        Assert.Equal(5, camera.fieldOfView);
+        Input.SetAxis("Mouse ScrollWheel", -5);
+        Run(0.1f);
+        Assert.Equal(40, camera.fieldOfView);
+        // Zoomed far out the hints keep their smallest scale.
+        Assert.Equal(0.8f, UI.tipsPanel.localScale.x, 3);
+        gesture.useMouse = false;
+
+        // One finger pans by its movement; two fingers spreading from 80 to 100 apart zoom in by 1.
+        Input.SetTouches(new Touch { deltaPosition = new Vector2(10, 0) });
+        Host.RunFrame(Launcher.FrameTime);
+        Near(yoga - new Vector3(0.002f * 40 * 10, 0, 0), gesture.m_CameraOffset);
+        Input.SetTouches(new Touch { position = new Vector2(0, 0), deltaPosition = new Vector2(-10, 0) },
+                         new Touch { position = new Vector2(100, 0), deltaPosition = new Vector2(10, 0) });
+        Host.RunFrame(Launcher.FrameTime);
+        Assert.Equal(39, camera.fieldOfView, 3);
+        Input.SetTouches();
+
+        // The delivery minigame holds the camera: no input moves it, and a scripted move leaves
+        // the controller's values alone.
+        gesture.isMidwifery = true;
+        Vector3 offset = gesture.m_CameraOffset;
+        Input.SetTouches(new Touch { deltaPosition = new Vector2(10, 0) });
+        Run(0.1f);
+        Input.SetTouches();
+        Game.MyUtils.Tools.MoveCamera(VenuePos("venuePos", "DeliveryRoom"), 15);
+        Run(1);
+        Near(VenuePos("venuePos", "DeliveryRoom"), camera.transform.position);
+        Near(offset, gesture.m_CameraOffset);
+        Assert.Equal(39, gesture.fieldOfView, 3);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
 }
