@@ -311,4 +311,66 @@ public class HudTests : GameTest
         Assert.Equal(39, gesture.fieldOfView, 3);
         Assert.Equal(0, Host.ExceptionCount);
     }
+
+    /// <summary>A player whose last check was yesterday, with the luck spins used up and the sign-in as given.</summary>
+    static string Yesterday(string signIn, string guide = "false") =>
+        "{\"DataGuide\":{\"IsGuide\":" + guide + ",\"Index\":1},\"DataTimeRun\":{\"LastDate\":" + DateTime.Now.AddDays(-1).Day +
+        "},\"DataLuck\":{\"IsLock\":true,\"Times\":0},\"DataSignIn\":" + signIn + "}";
+
+    static string SignedIn(int day, DateTime time) =>
+        "{\"Day\":" + day + ",\"IsGarbageGuide\":true,\"Time\":\"" + time.ToString("s") + "\"}";
+
+    [Fact]
+    public void ANewDayGivesTheLuckSpinsBackAndOffersTheSignIn()
+    {
+        LaunchWithSave(Yesterday(SignedIn(2, DateTime.Now.AddDays(-1))));
+        Assert.Equal("0", UI.luckTimes.text);
+        Assert.False(UI.luckTimes.transform.parent.gameObject.activeSelf);
+        Assert.Null(Panel<SignInPanel>("SignInPanel"));
+
+        // The clock checks the date every 5 s.
+        Run(5);
+        int limit = (int)Game.MyUtils.Config.BaseValue["Lucklimit"];
+        Assert.Equal(limit, Game.DataManager.DataLuck.Times);
+        Assert.Equal(limit.ToString(), UI.luckTimes.text);
+        Assert.True(UI.luckTimes.transform.parent.gameObject.activeSelf);
+        Assert.NotNull(Panel<SignInPanel>("SignInPanel"));
+        Host.Quit();
+        Assert.Equal(DateTime.Now.Day, (int)Save()["DataTimeRun"]["LastDate"]);
+        Assert.Equal(limit, (int)Save()["DataLuck"]["Times"]);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheSignInIsOfferedOnlyAfterTheGuidesOncePerDayForSevenDays()
+    {
+        // Same day: nothing changes.
+        LaunchWithSave(Yesterday(SignedIn(2, DateTime.Now.AddDays(-1))).Replace("\"LastDate\":" + DateTime.Now.AddDays(-1).Day, "\"LastDate\":" + DateTime.Now.Day));
+        Run(6);
+        Assert.Equal(0, Game.DataManager.DataLuck.Times);
+        Assert.Null(Panel<SignInPanel>("SignInPanel"));
+
+        // A new day, but: signed in already today; all seven days claimed; garbage guide not yet
+        // done; the novice guide still running. The spins come back; no sign-in.
+        foreach (string save in new[] {
+            Yesterday(SignedIn(2, DateTime.Now)),
+            Yesterday(SignedIn(7, DateTime.Now.AddDays(-1))),
+            Yesterday("{\"Day\":2}"),
+            Yesterday(SignedIn(2, DateTime.Now.AddDays(-1)), "true") })
+        {
+            LaunchWithSave(save);
+            Run(6);
+            Assert.Equal((int)Game.MyUtils.Config.BaseValue["Lucklimit"], Game.DataManager.DataLuck.Times);
+            Assert.Null(Panel<SignInPanel>("SignInPanel"));
+            Assert.Equal(0, Host.ExceptionCount);
+        }
+
+        // A save with no date: the first check is a day change.
+        LaunchWithSave(Played());
+        int changes = 0;
+        Game.DataManager.DataTimeRun.On(DataTimeRun.EventType.DayChange, d => changes++);
+        Run(11);
+        Assert.Equal(1, changes);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
 }
