@@ -373,4 +373,101 @@ public class HudTests : GameTest
         Assert.Equal(1, changes);
         Assert.Equal(0, Host.ExceptionCount);
     }
+
+    [Fact]
+    public void PauseAndQuitSaveAndTheAnalyticsHearSignInGuideStepsPauseResumeAndQuit()
+    {
+        Launch();
+        string id = Game.DataManager.PlayId;
+        Assert.Equal(new[] { "StartWithAppKeyAndChannelId(YOUR_GA_APP_ID, Android)", "SetLogEnabled(False)", "Event(s001)", $"ProfileSignIn({id})" },
+            Umeng.Analytics.Calls);
+        Umeng.Analytics.Calls.Clear();
+
+        // The first guide step closed: reported as step 1.
+        Tap(Panel<GuidePanel>("GuidePanel").btQuit);
+        Assert.Equal(new[] { "Event(g001)" }, Umeng.Analytics.Calls);
+
+        // To the background: saved and reported; back: reported, not saved again.
+        Game.DataManager.DataUser.AddMoney(1234);
+        Host.Pause(true);
+        Assert.Equal(1, (int)Save()["Saveversion"]);
+        Assert.Equal(Money.ToString(), ((BigNumber)Save()["DataUser"]["Money"]).ToString());
+        Assert.Equal(2, (int)Save()["DataGuide"]["Index"]);
+        Host.Pause(false);
+        Assert.Equal(1, (int)Save()["Saveversion"]);
+        Host.Quit();
+        Assert.Equal(2, (int)Save()["Saveversion"]);
+        Assert.Equal(new[] { "Event(g001)", "onPause()", "onResume()", "ProfileSignOff()", "onKillProcess()" }, Umeng.Analytics.Calls);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void AnalyticsIdsPadTheNumberAndNameTheVenue()
+    {
+        LaunchWithSave(Played("100000", ",\"DataFetalMonitorRoom\":{\"Level\":5}"));
+        Umeng.Analytics.Calls.Clear();
+        // Level 6 starts the monitor room's second stage; level 7 is in the same stage.
+        Game.DataManager.DataFetalMonitorRoom.LevelUp();
+        Game.DataManager.DataFetalMonitorRoom.LevelUp();
+        Game.DataManager.DataMap.Lock("Yoga");
+        GA_SDK ga = Game.MyUtils.GA_SDK;
+        ga.VenueStageLevel("Yoga", 7);
+        ga.VenueStageLevel("PostpartumRepairRoom", 12);
+        ga.NoviceGuide(15);
+        Assert.Equal(new[] { "Event(a001)", "Event(s002)", "Event(b007)", "Event(e012)", "Event(g015)" }, Umeng.Analytics.Calls);
+        // A name that is not a venue has no id.
+        Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => ga.VenueLock("Ward"));
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void HelperEncryptsWithAKeyAndKeepsTextFilesUnderData()
+    {
+        string secret = Helper.EncryptString("maternity 产房 42", "key");
+        Assert.NotEqual("maternity 产房 42", secret);
+        Assert.Equal("maternity 产房 42", Helper.DecryptString(secret, "key"));
+        // A wrong key or a text that is no cipher gives the empty string.
+        Assert.Equal("", Helper.DecryptString(secret, "other key"));
+        Assert.Equal("", Helper.DecryptString("not base64!", "key"));
+
+        // Files go to dataPath/DATA/, which has to exist.
+        Assert.Null(Helper.ReadText("save.txt"));
+        Assert.False(Helper.WriteText("save.txt", "text"));
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "DATA"));
+        Assert.True(Helper.WriteText("save.txt", secret));
+        Assert.Equal(secret, File.ReadAllText(Path.Combine(dataDir, "DATA", "save.txt")));
+        Assert.Equal("maternity 产房 42", Helper.DecryptString(Helper.ReadText("save.txt"), "key"));
+    }
+
+    [Fact]
+    public void TheSdkMenuLoadsItsDemoScenesByNameAndReportsAMissingOne()
+    {
+        Launch();
+        var entry = new GameObject("Entry").AddComponent<Entry>();
+        MethodInfo onGui = typeof(Entry).GetMethod("OnGUI", BindingFlags.Instance | BindingFlags.NonPublic);
+        var errors = new StringWriter();
+        TextWriter stderr = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            // No click: nothing happens.
+            onGui.Invoke(entry, null);
+            Assert.Equal("", errors.ToString());
+            // "Push" asks for PushDemo, which is not in the build: reported, and scene 1 stays.
+            GUI.Click("Push");
+            onGui.Invoke(entry, null);
+            Assert.Contains("Scene 'PushDemo' couldn't be loaded", errors.ToString());
+            Assert.Equal(1, Host.ActiveScene);
+        }
+        finally { Console.SetError(stderr); }
+
+        // A demo scene in the build is loaded by its name.
+        Host.RegisterScene(2, "SocialDemo", () => new GameObject("Social"));
+        GUI.Click("Social");
+        onGui.Invoke(entry, null);
+        Assert.Equal(2, Host.ActiveScene);
+        Assert.NotNull(GameObject.Find("Social"));
+        Assert.Null(GameObject.Find("ModelClick"));
+        Assert.Equal(0, Host.ExceptionCount);
+    }
 }

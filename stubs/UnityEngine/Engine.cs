@@ -320,8 +320,16 @@ namespace UnityEngine
 
     public static class GUI
     {
-        /// <summary>Nothing is drawn or clicked.</summary>
-        public static bool Button(Rect position, string text) => false;
+        static string clicked;
+        /// <summary>Nothing is drawn; a button is clicked once the host has clicked its label.</summary>
+        public static bool Button(Rect position, string text)
+        {
+            if (text != clicked) return false;
+            clicked = null;
+            return true;
+        }
+        /// <summary>Host side: the button with this label is clicked on the next OnGUI pass.</summary>
+        public static void Click(string text) => clicked = text;
     }
 
     public static class RectTransformUtility
