@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -121,6 +120,7 @@ public class HudTests : GameTest
 
         // A button pressed: its click plays from music/btClick.
         UI.btBuild.OnPointerDown(null);
+        UI.btBuild.OnPointerUp(null);
         Run(0.1f);
         AudioSource click = sound.soundList.GetComponentsInChildren<AudioSource>().Single();
         Assert.Equal("btClick", click.clip.name);
@@ -142,7 +142,7 @@ public class HudTests : GameTest
         Assert.False((bool)Save()["DataSetting"]["IsSound"]);
         Assert.Equal(0, Host.ExceptionCount);
 
-        // A returning player: the switch shows off and the music starts muted.
+        // A returning player: sound stays off and the music starts muted.
         Launcher.Launch();
         Launcher.Run(2);
         Assert.False(Game.DataManager.DataSetting.IsSound);
