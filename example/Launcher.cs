@@ -102,7 +102,8 @@ public static class Launcher
         // The visitors' route: the BoxColliders under RouteList in PeopleBase's order (Enter, Nurse,
         // Ward, the Department order, Export), each a trigger by tag with its queue script, whose
         // queue (QueueUp: the queue size and the largest capacity) is its first child.
-        Add("RouteList/Enter", typeof(BoxCollider)).tag = "enter";
+        Add("RouteList/Enter/QueueUp", """{"QueueUp.positionArrays": 5}""", typeof(QueueUp));
+        Add("RouteList/Enter", typeof(BoxCollider), typeof(Enter)).tag = "enter";
         Add("RouteList/Nurse", """{"QueueUp.positionArrays": 5}""", typeof(BoxCollider), typeof(Nurse)).tag = "nurse";
         for (int i = 0; i < 3; i++) Add("RouteList/Nurse/" + i, typeof(QueueUp));
         Add("RouteList/Ward/QueueUp", """{"QueueUp.positionArrays": 5}""", typeof(QueueUp));
@@ -117,7 +118,8 @@ public static class Launcher
         Add("RouteList/Restaurant", typeof(BoxCollider), typeof(Restaurant)).tag = "restaurant";
         Add("RouteList/PostpartumRepairRoom/QueueUp", """{"QueueUp.positionArrays": 9}""", typeof(QueueUp));
         Add("RouteList/PostpartumRepairRoom", typeof(BoxCollider), typeof(PostpartumRepairRoom)).tag = "postpartumRepairRoom";
-        Add("RouteList/Export", typeof(BoxCollider)).tag = "export";
+        Add("RouteList/Export/QueueUp", typeof(QueueUp));
+        Add("RouteList/Export", typeof(BoxCollider), typeof(Export)).tag = "export";
 
         // The other routes: the WC detour, the rooms' ends (each on the layer its room gives the
         // leavers), the garbage spots.
@@ -135,8 +137,6 @@ public static class Launcher
         Add("BornPoint", """{"BornPoint.pointList": 2}""", typeof(BornPoint));
         Add("Guide/people", """{"PeopleCollision.nav": "Guide/people"}""", typeof(NavMeshAgent), typeof(PeopleCollision)).SetActive(false);
         Add("Guide", """{"Guide.buildWard": "ModelClick/Ward", "Guide.FetalmonitorRoomEnd": "OtherRoute/FetalMonitorRoomEnd"}""", typeof(Guide));
-        Add("Enter", typeof(Enter));
-        Add("Export", typeof(Export));
 
         // The map: the rooms that hold stars, the doors, a stage per extension level.
         foreach (string room in new[] { "FetalMonitorRoom", "Yoga", "DeliveryRoom", "Restaurant", "PostpartumRepairRoom" })

@@ -98,7 +98,14 @@ public class PeopleCollision : People
                 if (isEnter)
                     return;            
                 isEnter = true;
-                NextPathfinding();                
+                // A full entrance (the reception's wait count at the gates' limit) sends the
+                // person down the exit route, as at the nurse station.
+                if (!other.GetComponent<Enter>().PutQueue(gameObject))
+                {
+                    Game.DataManager.DataPeople.GetPeople(id).ExitRoute();
+                    SetPathfinding();
+                    Expression();
+                }
                 break;
             case "nurse":
                 if (isNurse)
@@ -221,8 +228,8 @@ public class PeopleCollision : People
                     return;
                 isExport = true;
                 isWalkTime = false;
-                // The exit has no queue; reaching it ends the path.
-                EndPathfinding();
+                // The exit queue never refuses; its door ends the path.
+                other.GetComponent<Export>().PutQueue(gameObject);
                 break;            
             case "WC":
                 if (IsWC)
