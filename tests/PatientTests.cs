@@ -41,22 +41,94 @@ public class PatientTests : GameTest
         return Assert.Single(Patients());
     }
 
-    [Fact]
-    public void Explore()
+    static void LeaveRoom(PeopleCollision p, string end)
     {
-        var p = FirstPatient();
+        p.gameObject.layer = LayerMask.NameToLayer(end);
+        Trigger(Find<VenueEnd>("OtherRoute/" + end), p);
+    }
+
+    static void SetBase(string key, float value) => Game.MyUtils.Config.BaseValue[key] = value;
+
+    [Fact]
+    public void PatientsArriveAtTheFlowsPaceAndWalkToTheEntrance()
+    {
+        LaunchWithSave(Played);
+        GameObject.Find("RouteList/Enter").transform.position = new Vector3(0, 0, 30);
+        float interval = 60 / (float)Game.MyUtils.Config.BaseValue["Firstflow"];
+        Assert.Equal(interval, Game.DataManager.DataPeople.GetFirstflow(), 3);
+        Assert.Empty(Patients());
+
+        PassSeconds((int)interval);
+        PeopleCollision p = Assert.Single(Patients());
         Assert.Equal("Enter", At(p));
+        Assert.Equal(new Vector3(0, 0, 30), p.nav.destination);
+        float z = p.transform.position.z;
+        Run(2);
+        Assert.True(p.transform.position.z > z + 1.5f);
+
+        PassSeconds((int)interval);
+        Assert.Equal(2, Patients().Length);
+        Assert.Equal(2, Patients().Select(x => x.Id).Distinct().Count(id => Game.DataManager.DataPeople.GetPeople(id) != null));
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheFlowGrowsWithPropagandaSignInAndBuff3AndStopsDuringTheGuide()
+    {
+        LaunchWithSave("{\"DataGuide\":{\"IsGuide\":false},\"DataPropaganda\":{\"Level\":2},\"DataSignIn\":{\"IsFlow\":true}}");
+        float flow = (float)Game.MyUtils.Config.BaseValue["Firstflow"];
+        float effect = (float)Game.DataManager.DataPropaganda.GetInfo()["info"]["Effect"];
+        Assert.True(effect > 0);
+        Assert.Equal(60 / (flow * (100 + effect + 30) / 100), Game.DataManager.DataPeople.GetFirstflow(), 3);
+
+        BuffBase car = Game.DataManager.DataBuff.GetBuff(3);
+        car.GetBuff();
+        car.AddTick(1);
+        Assert.Equal(30 / (flow * (100 + effect + 30) / 100), Game.DataManager.DataPeople.GetFirstflow(), 3);
+
+        // A new game runs the guide: no one arrives however long the clock runs.
+        PlayerPrefs.DeleteAll();
+        Launch();
+        PassSeconds(25);
+        Assert.Empty(Patients());
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void APatientWalksTheOpenRoomsBackToHerBedAndOutThroughTheExitIntoThePool()
+    {
+        PeopleCollision p = FirstPatient();
         PassDoor(p, "Enter", "L");
         Assert.Equal("Nurse", At(p));
-        Trigger(p, GameObject.Find("RouteList/Nurse").transform);
+        Trigger(p, Find<Nurse>("RouteList/Nurse"));
         Run(10);
         Assert.Equal("Ward", At(p));
-        Trigger(p, GameObject.Find("RouteList/Ward").transform);
+        Trigger(p, Find<Ward>("RouteList/Ward"));
         Run(1);
-        p.peopleAnim.OnSitEnd(); p.peopleAnim.OnLieEnd();
+        int bed = Game.DataManager.DataPeople.GetPeople(p.Id).WardId;
+        Assert.True(bed >= 0);
+        Assert.Equal(1, Game.DataManager.DataWard.GetUsedNum());
+        // The sit or lie clip ends: sick clothes, then on to the first department.
+        p.peopleAnim.OnSitEnd();
+        p.peopleAnim.OnLieEnd();
         Run(1);
         Assert.Equal("FetalMonitorRoom", At(p));
-        foreach (var e in Host.Exceptions) System.Console.WriteLine(e);
+
+        // Out of the fetal monitor room, no WC: Yoga is shut, so back to her bed, then to the exit.
+        SetBase("WCProbability", 0);
+        LeaveRoom(p, "FetalMonitorRoomEnd");
+        Run(1);
+        p.peopleAnim.OnSitEnd();
+        p.peopleAnim.OnLieEnd();
+        Run(1);
+        Assert.Equal("Export", At(p));
+        Assert.Equal(0, Game.DataManager.DataWard.GetUsedNum());
+
+        string id = p.Id;
+        PassDoor(p, "Export", "L1");
+        Assert.False(p.gameObject.activeSelf);
+        Assert.DoesNotContain(p, Patients());
+        Assert.Throws<KeyNotFoundException>(() => Game.DataManager.DataPeople.GetPeople(id));
         Assert.Equal(0, Host.ExceptionCount);
     }
 }

@@ -485,9 +485,10 @@ namespace UnityEngine
                 Type ft = f.FieldType;
                 object value = f.GetValue(c);
                 string key = c.GetType().Name + "." + f.Name;
-                if (counts != null && counts.TryGetValue(key, out var spec) && spec.Type != Newtonsoft.Json.Linq.JTokenType.Integer)
+                if (counts != null && counts.TryGetValue(key, out var spec) && spec.Type != Newtonsoft.Json.Linq.JTokenType.Integer && !(value is Object))
                 {
-                    // A string for an object field is the path of what it refers to: a scene object or a prefab.
+                    // A string for an object field is the path of what it refers to: a scene object or a prefab
+                    // (a clone keeps the reference Instantiate mapped into the copy).
                     f.SetValue(c, spec.Type == Newtonsoft.Json.Linq.JTokenType.String && typeof(Object).IsAssignableFrom(ft)
                         ? Reference((string)spec, ft) : spec.ToObject(ft));
                     continue;
