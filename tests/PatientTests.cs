@@ -94,8 +94,8 @@ public class PatientTests : GameTest
         Assert.Equal(0, Host.ExceptionCount);
     }
 
-    [Fact]
-    public void APatientWalksTheOpenRoomsBackToHerBedAndOutThroughTheExitIntoThePool()
+    /// <summary>The first patient through the entrance, the reception and the ward, bound for the first department.</summary>
+    PeopleCollision InFirstDepartment()
     {
         PeopleCollision p = FirstPatient();
         PassDoor(p, "Enter", "L");
@@ -108,18 +108,23 @@ public class PatientTests : GameTest
         int bed = Game.DataManager.DataPeople.GetPeople(p.Id).WardId;
         Assert.True(bed >= 0);
         Assert.Equal(1, Game.DataManager.DataWard.GetUsedNum());
-        // The sit or lie clip ends: sick clothes, then on to the first department.
+        // The sit or lie clip ends (its animation event): sick clothes, then on to the first department.
         p.peopleAnim.OnSitEnd();
-        p.peopleAnim.OnLieEnd();
         Run(1);
         Assert.Equal("FetalMonitorRoom", At(p));
+        return p;
+    }
+
+    [Fact]
+    public void APatientWalksTheOpenRoomsBackToHerBedAndOutThroughTheExitIntoThePool()
+    {
+        PeopleCollision p = InFirstDepartment();
 
         // Out of the fetal monitor room, no WC: Yoga is shut, so back to her bed, then to the exit.
         SetBase("WCProbability", 0);
         LeaveRoom(p, "FetalMonitorRoomEnd");
         Run(1);
         p.peopleAnim.OnSitEnd();
-        p.peopleAnim.OnLieEnd();
         Run(1);
         Assert.Equal("Export", At(p));
         Assert.Equal(0, Game.DataManager.DataWard.GetUsedNum());
@@ -129,6 +134,93 @@ public class PatientTests : GameTest
         Assert.False(p.gameObject.activeSelf);
         Assert.DoesNotContain(p, Patients());
         Assert.Throws<KeyNotFoundException>(() => Game.DataManager.DataPeople.GetPeople(id));
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void LeavingARoomDetoursToTheWCAtItsOddsGoesOnToTheNextOpenRoomOrBackToTheWard()
+    {
+        PeopleCollision p = InFirstDepartment();
+        Vector3 wc = GameObject.Find("OtherRoute/WC").transform.position = new Vector3(5, 0, 0);
+
+        // Another room's end lets her pass: her layer is not its own.
+        p.gameObject.layer = LayerMask.NameToLayer("FetalMonitorRoomEnd");
+        Trigger(Find<VenueEnd>("OtherRoute/YogaEnd"), p);
+        Assert.Equal(LayerMask.NameToLayer("FetalMonitorRoomEnd"), p.gameObject.layer);
+        Assert.NotEqual(wc, p.nav.destination);
+
+        // Sure odds: out of her room she walks to the WC, keeping her place on the route.
+        SetBase("WCProbability", 1);
+        LeaveRoom(p, "FetalMonitorRoomEnd");
+        Assert.Equal(0, p.gameObject.layer);
+        Assert.Equal(wc, p.nav.destination);
+        Assert.Equal("FetalMonitorRoom", At(p));
+        Trigger(p, Find<WC>("OtherRoute/WC"));
+        float use = (float)Game.DataManager.DataWC.GetInfo()["ShittingTime"];
+        Run(use + 2);
+        Assert.Equal(LayerMask.NameToLayer("WcEnd"), p.gameObject.layer);
+
+        // Out of the WC no second detour: on to Yoga, once it is open.
+        Game.DataManager.DataMap.LockInfo["Yoga"] = true;
+        LeaveRoom(p, "WcEnd");
+        Assert.Equal("Yoga", At(p));
+
+        // The way-back end (layer 18) sends her to her bed, whatever the odds.
+        Vector3 bed = Find<BuildWard>("ModelClick/Ward").GetPos(Game.DataManager.DataPeople.GetPeople(p.Id).WardId).transform.position;
+        GameObject.Find("RouteList/Yoga").transform.position = new Vector3(0, 0, 9);
+        LeaveRoom(p, "GoBackWard");
+        Assert.Equal(bed, p.nav.destination);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheEntranceOpensOnlyForTheFrontTurnsPatientsAwayAtTheGatesLimitAndTheExitTakesAll()
+    {
+        LaunchWithSave(Played);
+        GameObject.Find("RouteList/Enter/QueueUp").transform.position = new Vector3(0, 0, 3);
+        PassSeconds(20);
+        PeopleCollision[] two = Patients();
+        Assert.Equal(2, two.Length);
+        PeopleCollision a = two[0], b = two[1];
+        Enter enter = Find<Enter>("RouteList/Enter");
+
+        // Still walking to the front spot: the door stays shut.
+        Trigger(a, enter);
+        Assert.True(enter.IsContains(a.gameObject));
+        Assert.False(Door("L").GetBool("isOpen"));
+        Run(3.5f);
+        Assert.True(Door("L").GetBool("isOpen"));
+
+        // The reception's waiting count at the gates' limit: the next one is turned to the exit, unhappy or not.
+        DataGate gate = Game.DataManager.DataGate;
+        while (gate.GetWaitNum() < gate.GetPeopleNum()) gate.AddWaitNum();
+        SetBase("Expression", 1);
+        Trigger(b, enter);
+        Assert.False(enter.IsContains(b.gameObject));
+        Assert.Equal("Export", At(b));
+        Assert.NotEmpty(GameObject.Find("CameraUI/Canvas/TipsPanel").GetComponentsInChildren<Expression>());
+
+        // The exit queue grows to take everyone; its door lets them out one by one.
+        Door("L").GetComponent<Door>().OnDoorWait();
+        Game.DataManager.DataPeople.GetPeople(a.Id).ExitRoute();
+        a.SetPathfinding();
+        Export export = Find<Export>("RouteList/Export");
+        Trigger(b, export);
+        Trigger(a, export);
+        Assert.True(export.IsContains(a.gameObject) && export.IsContains(b.gameObject));
+        Assert.True(Door("L1").GetBool("isOpen"));
+        Door("L1").GetComponent<Door>().OnDoorWait();
+        Run(0.5f);
+        Assert.False(b.gameObject.activeSelf);
+        Assert.True(a.gameObject.activeSelf && export.IsContains(a.gameObject));
+        Door("L1").GetComponent<Door>().OnExitClose();
+        Run(0.2f);
+        Assert.False(Door("L1").GetBool("isOpen"));
+        Run(3);
+        Assert.True(Door("L1").GetBool("isOpen"));
+        Door("L1").GetComponent<Door>().OnDoorWait();
+        Run(0.5f);
+        Assert.False(a.gameObject.activeSelf);
         Assert.Equal(0, Host.ExceptionCount);
     }
 }
