@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -37,7 +36,7 @@ public class PatientTests : GameTest
     PeopleCollision FirstPatient()
     {
         LaunchWithSave(Played);
-        PassSeconds(10);
+        PassSeconds((int)Game.DataManager.DataPeople.GetFirstflow());
         return Assert.Single(Patients());
     }
 
@@ -67,8 +66,9 @@ public class PatientTests : GameTest
         Assert.True(p.transform.position.z > z + 1.5f);
 
         PassSeconds((int)interval);
-        Assert.Equal(2, Patients().Length);
-        Assert.Equal(2, Patients().Select(x => x.Id).Distinct().Count(id => Game.DataManager.DataPeople.GetPeople(id) != null));
+        PeopleCollision[] two = Patients();
+        Assert.Equal(2, two.Length);
+        Assert.NotSame(Game.DataManager.DataPeople.GetPeople(two[0].Id), Game.DataManager.DataPeople.GetPeople(two[1].Id));
         Assert.Equal(0, Host.ExceptionCount);
     }
 
