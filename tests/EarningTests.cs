@@ -1,79 +1,308 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>Earning money: room service, garbage, vending, live streaming, offline earnings, and their formulas.</summary>
 public class EarningTests : GameTest
 {
-    const string Played = """{"DataGuide":{"IsGuide":false,"Index":99},"DataSignIn":{"IsGarbageGuide":true}}""";
-    readonly ITestOutputHelper o;
-    public EarningTests(ITestOutputHelper o) { this.o = o; }
+    /// <summary>A returning player past the novice and garbage guides: only the fetal monitor room open (minute revenue 8).</summary>
+    const string Played = """{"DataGuide":{"IsGuide":false,"Index":99},"DataSignIn":{"IsGarbageGuide":true}""";
+    /// <summary>Every room open at level 1 (minute revenue 3401), Live unlocked.</summary>
+    const string AllOpen = Played + ""","DataMap":{"LockInfo":{"FetalMonitorRoom":true,"Yoga":true,"DeliveryRoom":true,"Restaurant":true,"PostpartumRepairRoom":true}},"DataLive":{"IsLock":true,"IsFirstOpen":true}""";
+
+    static double V(BigNumber b) => b.N * Math.Pow(10, b.Exp);
+    static double Cash => V(Money);
+    static JObject Save() => JObject.Parse(PlayerPrefs.GetString(MySys.DataKey));
+
+    /// <summary>A visitor from the pool, born as BornPoint does it.</summary>
+    static PeopleCollision Patient()
+    {
+        var born = Find<BornPoint>("BornPoint");
+        return born.PeopleBirth(born.pointList[0], born.pointList[1]);
+    }
+
+    /// <summary>The visitor walks into the room's trigger: the scene's collider hands it to the room's queue.</summary>
+    static void Arrive(PeopleCollision p, string route) =>
+        typeof(PeopleCollision).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(p, new object[] { GameObject.Find(route).GetComponent<BoxCollider>() });
 
     [Fact]
-    public void Explore()
+    public void EachRoomServesAPatientPaysItsRevenueAndFreesTheSeat()
     {
-        var sw = System.Diagnostics.Stopwatch.StartNew();
-        LaunchWithSave(Played);
-        o.WriteLine("launch " + sw.ElapsedMilliseconds);
-        o.WriteLine("money " + Money.ToString() + " min " + Game.DataManager.DataMap.GetMinuteRevenue(true).ToString() + " vend " + Game.DataManager.DataVending.Num);
-        PassSeconds(31);
-        o.WriteLine("pass " + sw.ElapsedMilliseconds);
-        var spots = GameObject.Find("OtherRoute/GarbageSpot").GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("laji")).ToList();
-        o.WriteLine("garbage " + spots.Count);
-        var m0 = Money.ToString();
-        spots[0].GetComponent<Garbage>().OnClick();
+        LaunchWithSave(AllOpen + "}");
+        // Per service: BaseProduction × 60 / (Time + IntervalTime) for one seat; the desk pays
+        // Custom × open rooms.
+        var rooms = new (string route, VenueBase data, double pay)[]
+        {
+            ("RouteList/Nurse", null, 2 * 5),
+            ("RouteList/FetalMonitorRoom", Game.DataManager.DataFetalMonitorRoom, 0.5 * 60 / 5),
+            ("RouteList/Yoga", Game.DataManager.DataYoga, 7.5 * 60 / 15),
+            ("RouteList/DeliveryRoom", Game.DataManager.DataDeliveryRoom, 50 * 60 / 30),
+            ("RouteList/Restaurant", Game.DataManager.DataRestaurant, 55 * 60 / 8.0),
+            ("RouteList/PostpartumRepairRoom", Game.DataManager.DataPostpartumRepairRoom, 400 * 60 / 20),
+        };
+        foreach (var room in rooms)
+        {
+            double before = Cash;
+            Arrive(Patient(), room.route);
+            Run(1);
+            if (room.data != null) Assert.Equal(1, room.data.GetUsedNum());
+            else Assert.Equal(1, Game.DataManager.DataGate.GetWaitNum());
+            Run(25);
+            Assert.True(Math.Abs(before + room.pay - Cash) < 0.01, room.route + ": " + before + " + " + room.pay + " != " + Cash);
+            if (room.data != null) Assert.Equal(0, room.data.GetUsedNum());
+            else Assert.Equal(0, Game.DataManager.DataGate.GetWaitNum());
+        }
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void AFullRoomQueuesTheNextAndAFullReceptionSendsThemOut()
+    {
+        LaunchWithSave(Played + "}");
+        // The fetal monitor room has one seat: the second patient waits in its queue until the
+        // first is served (5 s each).
+        var room = Find<FetalMonitorRoom>("RouteList/FetalMonitorRoom");
+        var seat = GameObject.Find("ModelClick/FetalMonitorRoom").GetComponent<BuildFetalMonitorRoom>();
+        PeopleCollision first = Patient(), second = Patient();
+        Arrive(first, "RouteList/FetalMonitorRoom");
+        Arrive(second, "RouteList/FetalMonitorRoom");
+        Run(1);
+        Assert.True(seat.IsContains(first.gameObject));
+        Assert.True(room.IsContains(second.gameObject));
+        Run(7);
+        Assert.Equal(806, Cash, 3);
+        Assert.True(seat.IsContains(second.gameObject));
+        Run(7);
+        Assert.Equal(812, Cash, 3);
+        // A second trigger on the same visitor queues nobody twice.
+        Arrive(second, "RouteList/FetalMonitorRoom");
+        Run(1);
+        Assert.False(seat.IsContains(second.gameObject) || room.IsContains(second.gameObject));
+
+        // The reception takes the gates' LineUpMax (5 at one desk); the sixth is routed to the exit.
+        var people = Enumerable.Range(0, 6).Select(i => Patient()).ToList();
+        foreach (var p in people) Arrive(p, "RouteList/Nurse");
+        Assert.Equal(5, Game.DataManager.DataGate.GetWaitNum());
+        var last = Game.DataManager.DataPeople.GetPeople(people[5].Id);
+        Assert.Equal("Export", last.GetRoute().name);
+        Assert.Equal("Enter", Game.DataManager.DataPeople.GetPeople(people[4].Id).GetRoute().name);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void GarbageAppearsWithTheClockUpToItsCapAndATapPaysAndRemovesIt()
+    {
+        LaunchWithSave(Played + "}");
+        Transform spots = GameObject.Find("OtherRoute/GarbageSpot").transform;
+        Garbage[] Litter() => spots.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("laji")).Select(t => t.GetComponent<Garbage>()).ToArray();
+        FieldInfo count = typeof(DataGarbage).GetField("garbageNum", BindingFlags.Instance | BindingFlags.NonPublic);
+        PassSeconds(25);
+        Assert.Empty(Litter());
+        PassSeconds(5);
+        Assert.Single(Litter());
+        // The tap pays max(minute revenue 8 × InComePer 0.2, MinProfit 20) once its popup fades.
+        Litter()[0].OnClick();
         Run(3);
-        o.WriteLine("money " + m0 + " -> " + Money.ToString());
-        // vending
-        var v = GameObject.Find("CameraUI/Canvas/TipsPanel").GetComponentsInChildren<VendingMoney>();
-        o.WriteLine("vm " + v.Length + " info " + string.Join(",", Game.DataManager.DataVending.Info));
-        o.WriteLine(string.Join("\n", Host.Exceptions));
+        Assert.Equal(820, Cash, 3);
+        Assert.Equal(0, count.GetValue(Game.DataManager.DataGarbage));
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+
+        // The count stops at VenueNum (5): a full yard spawns nothing more however long the clock runs.
+        var garbage = Game.DataManager.DataGarbage;
+        for (int i = 0; i < 30 * 7; i++) garbage.AddTick(1);
+        Assert.Equal(5, count.GetValue(garbage));
+        Assert.Equal(6, Litter().Length);
     }
 
     [Fact]
-    public void ExploreOffline()
+    public void VendingMachinesShowPerUnlocksAndACollectPaysByItsBandAndResets()
     {
-        LaunchWithSave(Played);
-        Host.Quit();
-        var save = JObject.Parse(PlayerPrefs.GetString(MySys.DataKey));
-        save["DataTimeRun"]["LastTime"] = (long)save["DataTimeRun"]["LastTime"] - 3600 * 1000L;
-        PlayerPrefs.SetString(MySys.DataKey, save.ToString());
-        Launch();
-        var p = GameObject.Find("CameraUI/Canvas").GetComponentsInChildren<OfflinePanel>();
-        o.WriteLine("panels " + p.Length + " " + p[0].rewardNum.text + " " + p[0].time.text + " " + p[0].desc.text + " money " + Money.ToString());
-        Tap(p[0].btQuit);
-        o.WriteLine("money " + Money.ToString());
-        o.WriteLine(string.Join("\n", Host.Exceptions));
-    }
-
-    [Fact]
-    public void ExploreLive()
-    {
-        LaunchWithSave("""{"DataGuide":{"IsGuide":false,"Index":99},"DataSignIn":{"IsGarbageGuide":true},"DataMap":{"LockInfo":{"FetalMonitorRoom":true,"Yoga":true,"DeliveryRoom":false,"Restaurant":false,"PostpartumRepairRoom":false}},"DataLive":{"IsLock":true,"StarsNum":9,"IsFirstOpen":true}}""");
-        var live = Find<Live>("CameraUI/Canvas/otherPanel/Live");
-        o.WriteLine("live active " + live.gameObject.activeInHierarchy + " min " + Game.DataManager.DataMap.GetMinuteRevenue(true).ToString());
-        PassSeconds(31);
-        var stars = GameObject.Find("map/map(clone)").GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("stars")).ToList();
-        o.WriteLine("stars " + stars.Count);
-        stars[0].GetComponent<Stars>().AddStars();
+        // Five rooms open: machines on the 1st, 3rd and 5th unlock. Counters 0, 100 and 400 ticks
+        // fall in the bands below 60 (floor 20), 60-300 (minute revenue × 0.5), 300+ (× 2).
+        LaunchWithSave(AllOpen + ""","DataVending":{"Info":[0,100,400]}}""");
+        var vending = Find<Vending>("Vending");
+        Assert.Equal(3, Game.DataManager.DataVending.Num);
+        Assert.All(vending.list, m => Assert.True(m.activeSelf));
+        // A bubble pops up two seconds in.
         Run(2);
-        o.WriteLine("num " + Game.DataManager.DataLive.StarsNum + " " + live.desc.text);
-        Tap(live.GetComponent<ButtonMove>());
-        var lm = Find<ViewerList>("ViewerList").LiveList;
-        o.WriteLine("active " + string.Join(",", lm.Select(l => l.gameObject.activeSelf)));
-        o.WriteLine("lm " + lm.Count + " stars " + Game.DataManager.DataLive.StarsNum + " " + live.desc.text);
-        var m0 = Money.ToString();
-        lm[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        var bubbles = GameObject.Find("CameraUI/Canvas/TipsPanel").GetComponentsInChildren<VendingMoney>();
+        Assert.Equal(3, bubbles.Length);
+        double[] pay = { 20, 3401 * 0.5, 3401 * 2 };
+        for (int i = 0; i < 3; i++)
+        {
+            double before = Cash;
+            bubbles[i].GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(0, Game.DataManager.DataVending.Info[i]);
+            Assert.False(bubbles[i].gameObject.activeSelf);
+            Run(3);
+            Assert.True(Math.Abs(before + pay[i] - Cash) < 0.01, i + ": " + (Cash - before));
+            // The bubble comes back two seconds after a collect, its counter starting over.
+            Assert.True(bubbles[i].gameObject.activeSelf);
+            Assert.InRange(Game.DataManager.DataVending.Info[i], 0, 4);
+        }
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void VendingWaitsOutTheGuideAndAMachineComesWithEveryOddUnlock()
+    {
+        Launch(4);
+        var vending = Find<Vending>("Vending");
+        Assert.Equal(1, Game.DataManager.DataVending.Num);
+        Assert.True(vending.list[0].activeSelf);
+        Assert.False(vending.list[1].activeSelf);
+        // No bubble while the novice guide runs.
+        Assert.Empty(GameObject.Find("CameraUI/Canvas/TipsPanel").GetComponentsInChildren<VendingMoney>());
+        Game.DataManager.DataMap.Lock("Yoga");
+        Assert.Equal(1, Game.DataManager.DataVending.Num);
+        Game.DataManager.DataMap.Lock("DeliveryRoom");
+        Assert.Equal(2, Game.DataManager.DataVending.Num);
+        Assert.True(vending.list[1].activeSelf);
+    }
+
+    [Fact]
+    public void StarsFillTheLiveWhoseViewersAndEndPanelPay()
+    {
+        // Fetal monitor and yoga open: minute revenue 6 + 30 × 2 + 2 × 2 = 70. Nine stars saved.
+        LaunchWithSave(Played + ""","DataMap":{"LockInfo":{"FetalMonitorRoom":true,"Yoga":true,"DeliveryRoom":false,"Restaurant":false,"PostpartumRepairRoom":false}},"DataLive":{"IsLock":true,"StarsNum":9,"IsFirstOpen":true}}""");
+        var live = Find<Live>("CameraUI/Canvas/otherPanel/Live");
+        var button = live.GetComponent<ButtonMove>();
+        Assert.True(live.gameObject.activeSelf);
+        Assert.Equal("9/10", live.desc.text);
+        // Too few stars: the button does nothing.
+        Tap(button);
+        Assert.Equal(9, Game.DataManager.DataLive.StarsNum);
+
+        // A star per CoolDownTime (30 s) in an open room; only open rooms get them.
+        PassSeconds(31);
+        var stars = GameObject.Find("map/map(clone)").GetComponentsInChildren<Stars>();
+        Assert.Single(stars);
+        Assert.Contains(stars[0].transform.parent.name, new[] { "FetalMonitorRoom", "Yoga" });
+        stars[0].AddStars();
+        Run(2);
+        Assert.Equal("开启直播", live.desc.text);
+        Tap(button);
+        Assert.Equal(0, Game.DataManager.DataLive.StarsNum);
+        Assert.Equal("直播中", live.desc.text);
+
+        // A viewer's bubble pays minute revenue × InComePer 0.1.
+        var viewers = Find<ViewerList>("ViewerList").LiveList;
+        Assert.All(viewers, v => Assert.True(v.gameObject.activeSelf));
+        viewers[0].GetComponent<Button>().onClick.Invoke();
         Run(3);
-        o.WriteLine("money " + m0 + " -> " + Money.ToString());
+        Assert.Equal(807, Cash, 3);
+
+        // After OverallTime (60 s) the end panel offers 5 × 7; its ad button pays × Multiplier 3.
         PassSeconds(61);
-        var lp = GameObject.Find("CameraUI/Canvas").GetComponentsInChildren<LivePanel>();
-        o.WriteLine("lp " + lp.Length + " " + lp[0].moneyNum.text);
-        m0 = Money.ToString();
-        Tap(lp[0].btAD);
-        o.WriteLine("money " + m0 + " -> " + Money.ToString());
-        o.WriteLine(string.Join("\n", Host.Exceptions));
+        var panel = GameObject.Find("CameraUI/Canvas").GetComponentInChildren<LivePanel>();
+        Assert.Equal("35.00", panel.moneyNum.text);
+        Tap(panel.btAD);
+        Assert.Equal(807 + 105, Cash, 3);
+        Assert.True(panel == null || !panel.gameObject.activeSelf);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void TheLiveEndPanelClosedPaysFiveMinutesOfViewerProfit()
+    {
+        LaunchWithSave(AllOpen + "}");
+        var data = Game.DataManager.DataLive;
+        data.OpenLive();
+        Run(1);
+        PassSeconds(61);
+        var panel = GameObject.Find("CameraUI/Canvas").GetComponentInChildren<LivePanel>();
+        Assert.Equal("1.70K", panel.moneyNum.text);
+        double before = Cash;
+        Tap(panel.btQuit);
+        Assert.True(Math.Abs(before + 3401 * 0.1 * 5 - Cash) < 0.01, (Cash - before).ToString());
+        // A second end with no live running opens nothing.
+        data.Emit(DataLive.EventType.LIVE_END, null);
+        Run(1);
+        Assert.Null(GameObject.Find("CameraUI/Canvas").GetComponentInChildren<LivePanel>());
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    /// <summary>Quits, moves the saved clock back by <paramref name="seconds"/>, launches again.</summary>
+    OfflinePanel ComeBackAfter(long seconds, string save = null)
+    {
+        LaunchWithSave((save ?? Played) + "}");
+        Host.Quit();
+        JObject json = Save();
+        json["DataTimeRun"]["LastTime"] = (long)json["DataTimeRun"]["LastTime"] - seconds * 1000;
+        PlayerPrefs.SetString(MySys.DataKey, json.ToString());
+        Launch();
+        return GameObject.Find("CameraUI/Canvas").GetComponentInChildren<OfflinePanel>();
+    }
+
+    [Fact]
+    public void AfterAnHourAwayTheOfflinePanelPaysOnCloseAndTwiceWithTheAd()
+    {
+        // 8 a minute × 60 minutes × (1 − 0.05 decay × 1 hour) = 456 (and a little for the launch).
+        OfflinePanel panel = ComeBackAfter(3600);
+        Assert.InRange(double.Parse(panel.rewardNum.text), 455.5, 457);
+        Assert.Equal("上限02时00分00秒", panel.desc.text);
+        Assert.Equal(800, Cash);
+        Tap(panel.btQuit);
+        Assert.InRange(Cash, 1255.5, 1257);
+        Assert.True(panel == null);
+
+        panel = ComeBackAfter(3600);
+        double before = Cash;
+        Tap(panel.btAd);
+        Assert.InRange(Cash - before, 911, 914);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void OfflineTimeIsCappedAndShortOrGuidedAbsencesPayNothing()
+    {
+        // Five hours away count as the 7200 s cap: 8 × 120 × (1 − 0.05 × 2) = 864.
+        OfflinePanel panel = ComeBackAfter(5 * 3600);
+        Assert.Equal("864", panel.rewardNum.text);
+        Assert.Equal("02时00分00秒", panel.time.text);
+        // Each watched ad adds an hour to the cap: three hours, 8 × 180 × 0.85 = 1224.
+        panel = ComeBackAfter(5 * 3600, Played + ""","DataUser":{"Money":800,"ADNum":1}""");
+        Assert.Equal("1.22K", panel.rewardNum.text);
+        // Under OfflineTime (120 s) away: no panel.
+        Assert.Null(ComeBackAfter(100));
+        // While the novice guide runs: no panel.
+        Assert.Null(ComeBackAfter(3600, """{"DataGuide":{"IsGuide":true,"Index":1}"""));
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void TheEarningFormulas()
+    {
+        LaunchWithSave(AllOpen + "}");
+        var f = Game.FormulaUtils;
+        // Minute revenue: each open room's revenue for all its seats, plus Custom × open rooms.
+        Assert.Equal(3401, V(Game.DataManager.DataMap.GetMinuteRevenue(true)), 3);
+        Assert.Equal(3391, V(Game.DataManager.DataMap.GetMinuteRevenue(false)), 3);
+        // base × phase multiple × 60/time × seats, × (1 + improve%) × employ × extension.
+        Assert.Equal(10 * 2 * 60 / 30.0 * 3 * 1.25 * 2, V(f.VenueTotalRevenue((BigNumber)10, (BigNumber)2, 30, 3, 25, 2)), 3);
+        Assert.Equal(60, V(f.VenueMinuteRevenue(5, 1, (BigNumber)5)), 3);
+        Assert.Equal(6, V(f.VenueTotalDiv(4, (BigNumber)3)), 3);
+        Assert.Equal(0, V(f.VenueTotalDiv(1, (BigNumber)3)), 3);
+        // Offline: whole hours decay, 7199 s is one hour.
+        Assert.Equal(3401 * 7199 / 60.0 * 0.95, V(f.GetOfflinepProfit(7199)), 0);
+        Assert.Equal(3401 * 30 * 1.0, V(f.GetOfflinepProfit(1800)), 0);
+        Assert.Equal(7200, f.GetOfflineMaxTime());
+        // The ad bonus (3600 s each) stops at AddOfflineMaxTime 14400.
+        for (int i = 0; i < 9; i++) Game.DataManager.DataUser.AddADNum();
+        Assert.Equal(7200 + 14400, f.GetOfflineMaxTime());
+        // Garbage pays minute revenue × 0.2 above the floor of 20.
+        Assert.Equal(3401 * 0.2, V(Game.DataManager.DataGarbage.GetProfit()), 2);
+        // Live: viewers minute revenue × 0.1, the end five times that, × 3 with the ad.
+        Assert.Equal(3401 * 0.5, V(Game.DataManager.DataLive.GetEndProfit()), 2);
+        Assert.Equal(3401 * 1.5, V(Game.DataManager.DataLive.GetEndProfit(true)), 2);
+        // The sign-in golden statue doubles every room's revenue and the desk's.
+        LaunchWithSave(AllOpen.Replace("\"IsGarbageGuide\":true", "\"IsGarbageGuide\":true,\"IsProfit\":true") + "}");
+        Assert.Equal(2 * 3401, V(Game.DataManager.DataMap.GetMinuteRevenue(true)), 3);
+        Assert.Equal(20, V(Game.FormulaUtils.Custom()), 3);
     }
 }
