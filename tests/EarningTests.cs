@@ -18,6 +18,17 @@ public class EarningTests : GameTest
     static double Cash => V(Money);
     static JObject Save() => JObject.Parse(PlayerPrefs.GetString(MySys.DataKey));
 
+    /// <summary>Exactly <paramref name="n"/> one-second ticks of the game clock, one frame each, whatever the wall clock does.</summary>
+    static void Ticks(int n)
+    {
+        FieldInfo lastTime = typeof(DataTimeRun).GetField("lastTime", BindingFlags.Instance | BindingFlags.NonPublic);
+        for (int i = 0; i < n; i++)
+        {
+            lastTime.SetValue(Game.DataManager.DataTimeRun, Game.MyUtils.Tools.GetTimeLikeJS() - 1500);
+            Run(Launcher.FrameTime);
+        }
+    }
+
     /// <summary>A visitor from the pool, born as BornPoint does it.</summary>
     static PeopleCollision Patient()
     {
@@ -34,29 +45,35 @@ public class EarningTests : GameTest
     public void EachRoomServesAPatientPaysItsRevenueAndFreesTheSeat()
     {
         LaunchWithSave(AllOpen + "}");
+        var d = Game.DataManager;
         // Per service: BaseProduction × 60 / (Time + IntervalTime) for one seat; the desk pays
-        // Custom × open rooms.
-        var rooms = new (string route, VenueBase data, double pay)[]
+        // Custom × open rooms; the ward and the WC pay nothing.
+        var rooms = new (string route, Func<int> used, double pay)[]
         {
-            ("RouteList/Nurse", null, 2 * 5),
-            ("RouteList/FetalMonitorRoom", Game.DataManager.DataFetalMonitorRoom, 0.5 * 60 / 5),
-            ("RouteList/Yoga", Game.DataManager.DataYoga, 7.5 * 60 / 15),
-            ("RouteList/DeliveryRoom", Game.DataManager.DataDeliveryRoom, 50 * 60 / 30),
-            ("RouteList/Restaurant", Game.DataManager.DataRestaurant, 55 * 60 / 8.0),
-            ("RouteList/PostpartumRepairRoom", Game.DataManager.DataPostpartumRepairRoom, 400 * 60 / 20),
+            ("RouteList/Nurse", d.DataGate.GetWaitNum, 2 * 5),
+            ("RouteList/FetalMonitorRoom", d.DataFetalMonitorRoom.GetUsedNum, 0.5 * 60 / 5),
+            ("RouteList/Yoga", d.DataYoga.GetUsedNum, 7.5 * 60 / 15),
+            ("RouteList/DeliveryRoom", d.DataDeliveryRoom.GetUsedNum, 50 * 60 / 30),
+            ("RouteList/Restaurant", d.DataRestaurant.GetUsedNum, 55 * 60 / 8.0),
+            ("RouteList/PostpartumRepairRoom", d.DataPostpartumRepairRoom.GetUsedNum, 400 * 60 / 20),
+            ("OtherRoute/WC", d.DataWC.GetUsedNum, 0),
         };
         foreach (var room in rooms)
         {
             double before = Cash;
             Arrive(Patient(), room.route);
             Run(1);
-            if (room.data != null) Assert.Equal(1, room.data.GetUsedNum());
-            else Assert.Equal(1, Game.DataManager.DataGate.GetWaitNum());
+            Assert.Equal(1, room.used());
             Run(25);
             Assert.True(Math.Abs(before + room.pay - Cash) < 0.01, room.route + ": " + before + " + " + room.pay + " != " + Cash);
-            if (room.data != null) Assert.Equal(0, room.data.GetUsedNum());
-            else Assert.Equal(0, Game.DataManager.DataGate.GetWaitNum());
+            Assert.Equal(0, room.used());
         }
+        // The ward gives a bed, changes clothes and sends the patient on; the bed waits for her return.
+        PeopleCollision patient = Patient();
+        Arrive(patient, "RouteList/Ward");
+        Run(3);
+        Assert.Equal(1, d.DataWard.GetUsedNum());
+        Assert.True(d.DataPeople.GetPeople(patient.Id).WardId >= 0);
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
 
@@ -101,10 +118,12 @@ public class EarningTests : GameTest
         Transform spots = GameObject.Find("OtherRoute/GarbageSpot").transform;
         Garbage[] Litter() => spots.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("laji")).Select(t => t.GetComponent<Garbage>()).ToArray();
         FieldInfo count = typeof(DataGarbage).GetField("garbageNum", BindingFlags.Instance | BindingFlags.NonPublic);
-        PassSeconds(25);
+        // CoolDownTime 30: none before (the launch may have ticked twice), one after.
+        Ticks(27);
         Assert.Empty(Litter());
-        PassSeconds(5);
+        Ticks(3);
         Assert.Single(Litter());
+        Run(1);
         // The tap pays max(minute revenue 8 × InComePer 0.2, MinProfit 20) once its popup fades.
         Litter()[0].OnClick();
         Run(3);
@@ -116,7 +135,7 @@ public class EarningTests : GameTest
         var garbage = Game.DataManager.DataGarbage;
         for (int i = 0; i < 30 * 7; i++) garbage.AddTick(1);
         Assert.Equal(5, count.GetValue(garbage));
-        Assert.Equal(6, Litter().Length);
+        Assert.Equal(5, Litter().Count(g => g.effect.activeSelf));
     }
 
     [Fact]
@@ -205,6 +224,19 @@ public class EarningTests : GameTest
         Assert.Equal(807 + 105, Cash, 3);
         Assert.True(panel == null || !panel.gameObject.activeSelf);
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void LiveStaysHiddenWithoutStarsUntilYogaOpens()
+    {
+        LaunchWithSave(Played + "}");
+        var live = GameObject.Find("CameraUI/Canvas/otherPanel").transform.Find("Live");
+        Assert.False(live.gameObject.activeSelf);
+        PassSeconds(31);
+        Assert.Empty(GameObject.Find("map/map(clone)").GetComponentsInChildren<Stars>());
+        Game.DataManager.DataMap.Lock("Yoga");
+        Assert.True(live.gameObject.activeSelf);
+        Assert.Equal("0/10", live.GetComponent<Live>().desc.text);
     }
 
     [Fact]
