@@ -129,6 +129,7 @@ public class EarningTests : GameTest
         Run(3);
         Assert.Equal(820, Cash, 3);
         Assert.Equal(0, count.GetValue(Game.DataManager.DataGarbage));
+        Assert.Empty(Litter());
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
 
         // The count stops at VenueNum (5): a full yard spawns nothing more however long the clock runs.

@@ -105,7 +105,7 @@ namespace UnityEngine
         static void AddChild(GameObject prefab, string path, IEnumerable<string> components)
         {
             Transform t = prefab.transform;
-            foreach (string part in path.Split('/'))
+            foreach (string part in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
             {
                 Transform next = t.children.FirstOrDefault(c => c.name == part);
                 if (next == null)
@@ -265,13 +265,19 @@ namespace UnityEngine
         public bool IsName(string name) => state == name;
     }
 
-    /// <summary>Keeps its parameters; the current state is the last trigger set, played out at once.</summary>
+    /// <summary>Keeps its parameters; the current state is the last trigger set (or the state a bool leads to), played out at once.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         string state = "";
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
-        public void SetBool(string name, bool value) => bools[name] = value;
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+            // The asset's controller: "Animator.<parameter>" names the state a true parameter leads to.
+            var controller = gameObject.RootCounts();
+            if (value && controller != null && controller.TryGetValue("Animator." + name, out var next)) state = (string)next;
+        }
         public void SetTrigger(string name) => state = name;
         public void Play(string stateName) => state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state, normalizedTime = 1 };
