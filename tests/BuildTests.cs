@@ -25,8 +25,8 @@ public class BuildTests : GameTest
 
     static void Click(string model) { GameObject.Find("ModelClick/" + model).GetComponent<ModelClick>().OnModelClick(); Run(2); }
 
-    static T Open<T>() where T : Component
-        => Object.FindObjectOfType<T>() is T t && t != null && t.gameObject.activeInHierarchy ? t : null;
+    /// <summary>The panel of this type open under the canvas, or null.</summary>
+    static T Open<T>() where T : Component => GameObject.Find(MySys.CanvasNodePath).GetComponentsInChildren<T>().FirstOrDefault();
 
     void NoExceptions()
     {
@@ -73,6 +73,70 @@ public class BuildTests : GameTest
         Assert.Equal(new[] { "FetalMonitorRoom", "Yoga", "DeliveryRoom" }, Data.DataMap.LockInfo.Where(p => p.Value).Select(p => p.Key));
         Assert.Equal(2, Data.DataVending.Num);
         Assert.True(Find<BuildDeliveryRoom>("ModelClick/DeliveryRoom").unlock.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void EachVenueLevelsUpAddsSeatsAndSpeedsUpThroughItsPanel()
+    {
+        LaunchReturning(1e7, AllOpen + Floor2);
+        foreach (string id in Venues)
+        {
+            VenueBase data = Data.GetData(id);
+            Click(id);
+            var panel = Open<VenuePanel>();
+            Assert.NotNull(panel);
+            Assert.Equal(Game.MyUtils.Config.BaseValue["venueName"][id].ToString(), panel.venueName.text);
+            string revenue = panel.minuteRevenue.text;
+            LevelPanel lv = panel.levelPanel;
+
+            // Level up until the next seat's level is reached, each tap paying that level's price.
+            int useLevel = (int)data.GetCapacityInfo()["UseLevel"];
+            Assert.False(lv.btAdd.interactable);
+            while (data.Level < useLevel)
+            {
+                BigNumber before = Money.Clone(), price = (BigNumber)data.GetLevelInfo()["UpgradePrice"];
+                long level = data.Level;
+                Tap(lv.btUp);
+                Assert.Equal(level + 1, data.Level);
+                Assert.Equal(before.Sub(price).ToString(), Money.ToString());
+            }
+            Assert.Equal("等级" + data.Level, lv.level.text);
+            Assert.NotEqual(revenue, panel.minuteRevenue.text);
+
+            int seats = (int)data.GetCapacityInfo()["Num"];
+            Assert.True(lv.btAdd.interactable);
+            Tap(lv.btAdd);
+            Assert.Equal(2, data.CapacityLevel);
+            Assert.True((int)data.GetCapacityInfo()["Num"] > seats);
+
+            float time = (float)data.GetTimeConsumeInfo()["Time"];
+            Tap(lv.btPromote);
+            Assert.Equal(2, data.TimeConsumeLevel);
+            Assert.True((float)data.GetTimeConsumeInfo()["Time"] < time);
+            Assert.Equal(((float)data.GetTimeConsumeInfo()["Time"]).ToString("f2") + "秒", lv.time.text);
+            Assert.Equal(data.GetMinuteRevenue(id).ToString(2) + "/分钟", panel.minuteRevenue.text);
+
+            // Previous/next: the first venue has none before it, the last none after it.
+            Assert.Equal(id != Venues[0], panel.btPrevious.interactable);
+            Assert.Equal(id != Venues[4], panel.btNext.interactable);
+            Tap(panel.btQuit);
+            Assert.False(panel.gameObject.activeSelf);
+        }
+        var seen = Venues.Select(v => Data.GetData(v).Level).ToArray();
+
+        // Next moves the open panel on to the next venue.
+        Click("FetalMonitorRoom");
+        var p = Open<VenuePanel>();
+        Tap(p.btNext);
+        Assert.Equal(Game.MyUtils.Config.BaseValue["venueName"]["Yoga"].ToString(), p.venueName.text);
+        Tap(p.btPrevious);
+        Assert.Equal(Game.MyUtils.Config.BaseValue["venueName"]["FetalMonitorRoom"].ToString(), p.venueName.text);
+
+        Restart();
+        Assert.Equal(seen, Venues.Select(v => Data.GetData(v).Level).ToArray());
+        Assert.All(Venues, v => Assert.Equal(2, Data.GetData(v).CapacityLevel));
+        Assert.All(Venues, v => Assert.Equal(2, Data.GetData(v).TimeConsumeLevel));
         NoExceptions();
     }
 }
