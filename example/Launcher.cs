@@ -97,6 +97,7 @@ public static class Launcher
         Add("ModelClick/Restaurant", """{"BuildRestaurant.list": 6}""", typeof(BuildRestaurant));
         Add("ModelClick/PostpartumRepairRoom/SeatUp", """{"SeatUp.positionArrays": 6}""", typeof(SeatUp));
         Add("ModelClick/PostpartumRepairRoom", """{"BuildPostpartumRepairRoom.list": 6}""", typeof(BuildPostpartumRepairRoom));
+        Add("ModelClick/BuildOther/model").SetActive(false);
         Add("ModelClick/BuildOther", typeof(BuildOther));
 
         // The visitors' route: the BoxColliders under RouteList in PeopleBase's order (Enter, Nurse,

@@ -28,6 +28,8 @@ public class BuildTests : GameTest
     /// <summary>The panel of this type open under the canvas, or null.</summary>
     static T Open<T>() where T : Component => GameObject.Find(MySys.CanvasNodePath).GetComponentsInChildren<T>().FirstOrDefault();
 
+    static double Value(BigNumber n) => n.N * System.Math.Pow(10, n.Exp);
+
     void NoExceptions()
     {
         foreach (var e in Host.Exceptions) o.WriteLine(e.ToString());
@@ -137,6 +139,231 @@ public class BuildTests : GameTest
         Assert.Equal(seen, Venues.Select(v => Data.GetData(v).Level).ToArray());
         Assert.All(Venues, v => Assert.Equal(2, Data.GetData(v).CapacityLevel));
         Assert.All(Venues, v => Assert.Equal(2, Data.GetData(v).TimeConsumeLevel));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void YuesaoTabImprovesAndHiresForDiamonds()
+    {
+        LaunchReturning(1000);
+        var fmr = Data.DataFetalMonitorRoom;
+        Click("FetalMonitorRoom");
+        var panel = Open<VenuePanel>();
+        panel.toggleManger.ToggleChanged(3);
+        Run(1);
+        YuesaoPanel tab = panel.yuesaoPanel;
+        Assert.True(tab.gameObject.activeSelf && !panel.levelPanel.gameObject.activeSelf);
+        Assert.Equal("6/分钟", panel.minuteRevenue.text);
+        Assert.Equal("0%>+10%", tab.promote.text);
+
+        Tap(tab.btUp);
+        Assert.Equal(1, fmr.ImproveLevel);
+        Assert.Equal("990", Data.DataUser.Diamonds.ToString());
+        Assert.Equal("6.60/分钟", panel.minuteRevenue.text);    // +10%
+        Assert.Equal("10%>+20%", tab.promote.text);
+
+        Tap(tab.btEmploy);
+        Assert.True(fmr.IsEmploy);
+        Assert.Equal("960", Data.DataUser.Diamonds.ToString());
+        Assert.Equal("13.20/分钟", panel.minuteRevenue.text);   // x2
+        Assert.False(tab.btEmploy.interactable);
+
+        Restart();
+        Assert.Equal(1, Data.DataFetalMonitorRoom.ImproveLevel);
+        Assert.True(Data.DataFetalMonitorRoom.IsEmploy);
+        Assert.Equal("960", Data.DataUser.Diamonds.ToString());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void WardLevelTenOpensTheVipWing()
+    {
+        LaunchReturning(10000, Floor2 + ",\"DataWard\":{\"Level\":9}");
+        var vip = Find<WardVip>("ModelClick/WardVip");
+        var ward = Find<BuildWard>("ModelClick/Ward");
+        Assert.True(vip.Lock.activeSelf);
+        Assert.Equal(10, ward.sickbed.Count(b => b.activeSelf));   // 27 beds: nine of three, the tenth too
+        Click("Ward");
+        var panel = Open<WardPanel>();
+        Assert.Equal("9/15", panel.level.text);
+        Assert.Equal("0/30", panel.sickbed.text);
+        Assert.True(panel.btUp.interactable);
+
+        Tap(panel.btUp);
+        Run(2);
+        Assert.Equal(10, Data.DataWard.Level);
+        Assert.Equal("7.40K", Money.ToString());
+        Assert.Equal("10/15", panel.level.text);
+        Assert.Equal("0/33", panel.sickbed.text);
+        Assert.True(ward.Vip.activeSelf);
+        Assert.Equal(3, ward.VipList.Count(b => b.activeSelf)); // 33 - 30
+        Assert.False(vip.Lock.activeSelf);
+        Assert.True(vip.unlock.activeSelf);
+
+        // The VIP wing's model opens the same panel.
+        Tap(panel.btQuit);
+        Click("WardVip");
+        Assert.NotNull(Open<WardPanel>());
+
+        Restart();
+        Assert.Equal(10, Data.DataWard.Level);
+        Run(2);
+        Assert.True(Find<WardVip>("ModelClick/WardVip").unlock.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void CelebrityTabShowsOnTheFetalMonitorRoomOnly()
+    {
+        LaunchReturning(1000, AllOpen);
+        Click("FetalMonitorRoom");
+        var panel = Open<VenuePanel>();
+        Assert.True(panel.toggleManger.list[1].gameObject.activeSelf);
+        Assert.False(panel.toggleManger.list[2].gameObject.activeSelf);
+        panel.toggleManger.ToggleChanged(1);
+        Run(1);
+        Assert.True(panel.celebrityPanel.gameObject.activeSelf);
+        Assert.False(panel.levelPanel.gameObject.activeSelf);
+        Tap(panel.btQuit);
+
+        // Another venue hides the tab and opens on the level tab.
+        Click("DeliveryRoom");
+        Assert.False(panel.toggleManger.list[1].gameObject.activeSelf);
+        Assert.True(panel.toggleManger.list[2].gameObject.activeSelf);
+        Assert.True(panel.levelPanel.gameObject.activeSelf);
+        Assert.False(panel.celebrityPanel.gameObject.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void WcUpgradesAddSeatsAndQueueAndShortenTheVisit()
+    {
+        LaunchReturning(2000);
+        Click("WC");
+        var panel = Open<WcPanel>();
+        Assert.Equal("0/1", panel.progressbarNum.text);
+        Assert.Contains(">10<", panel.timeDesc.text);
+
+        Tap(panel.btUp);
+        Assert.Equal(2, Data.DataWC.Level);
+        Assert.Equal(4, (int)Data.DataWC.GetInfo()["QueueLength"]);
+        Assert.Equal("0/2", panel.progressbarNum.text);
+        Assert.Equal("1.20K", Money.ToString());
+
+        Tap(panel.btTimeUp);
+        Assert.Equal(2, Data.DataWC.TimeLevel);
+        Assert.Contains(">8<", panel.timeDesc.text);
+        Assert.Equal("700", Money.ToString());
+
+        // Not enough for the next seat (5K): the tap changes nothing.
+        Assert.False(panel.btUp.interactable);
+        Tap(panel.btUp);
+        Assert.Equal(2, Data.DataWC.Level);
+        Assert.Equal("700", Money.ToString());
+
+        Restart();
+        Assert.Equal(2, Data.DataWC.Level);
+        Assert.Equal(2, Data.DataWC.TimeLevel);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ReceptionUnlocksTheSecondGateAndUpgradesTheFirst()
+    {
+        LaunchReturning(5000);
+        // Rows after the first hold other queue caps, so a level-1 gate shows which row it reads.
+        var rows = (JArray)Game.MyUtils.Config.Gate["info"];
+        rows[1]["LineUpMax"] = 9;
+        var reception = Find<Reception>("ModelClick/Reception");
+        Assert.Equal(new[] { true, false, false }, reception.list.Select(d => d.activeSelf));
+        Assert.Equal(5, Data.DataGate.GetPeopleNum());
+
+        Click("Reception");
+        var panel = Open<EnterPanel>();
+        EnterItem Gate(int i) => panel.content.GetChild(i).GetComponent<EnterItem>();
+        Assert.True(Gate(1).gameObject.activeSelf);
+        Assert.False(Gate(2).gameObject.activeSelf);
+
+        Tap(Gate(1).btLock);
+        Assert.Equal(1, Data.DataGate.Info[1]["level"]);
+        Assert.Equal(5, Data.DataGate.Info[1]["LineUpMax"]);     // row 0's, as for gate 1
+        Assert.Equal(10, Data.DataGate.GetPeopleNum());
+        Assert.Equal("2K", Money.ToString());
+        Assert.Equal(new[] { true, true, false }, reception.list.Select(d => d.activeSelf));
+        Assert.True(Gate(2).gameObject.activeSelf);
+        Assert.Equal("16.0/分钟", panel.speed.text);
+
+        Assert.Equal(7.5f, Data.DataGate.GetMinVolume(0), 3);      // 60 / 8 a minute
+        Tap(Gate(0).btUp);
+        Assert.Equal(2, Data.DataGate.Info[0]["level"]);
+        Assert.Equal(6f, Data.DataGate.GetMinVolume(0), 3);        // 60 / 10
+        Assert.Equal("1.90K", Money.ToString());
+        Assert.Equal("10.0/分钟", Gate(0).speed.text);
+        Assert.Equal(10, Data.DataGate.GetPeopleNum());         // a level up leaves the queue cap
+
+        Restart();
+        Assert.Equal(new[] { 2, 1, 0 }, Data.DataGate.Info.Select(g => g["level"]));
+        Assert.Equal(new[] { true, true, false }, Find<Reception>("ModelClick/Reception").list.Select(d => d.activeSelf));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ExpansionBuysTheNextFloor()
+    {
+        LaunchReturning(60000, ",\"DataMap\":{\"LockInfo\":{\"FetalMonitorRoom\":true,\"Yoga\":true,\"DeliveryRoom\":true,\"Restaurant\":false,\"PostpartumRepairRoom\":false}}");
+        var map = Find<Map>("map");
+        Assert.True(map.mapList[0].activeSelf && !map.mapList[1].activeSelf);
+        BigNumber fmr = Data.DataFetalMonitorRoom.GetMinuteRevenue("FetalMonitorRoom"), total = Data.DataMap.GetMinuteRevenue();
+        Click("Restaurant");                                       // inert on the first floor
+        Assert.Null(Open<VenuePanel>());
+        Assert.Null(Open<ManagePanel>());
+
+        Tap(Find<GameUI>("CameraUI").btExtension);
+        var panel = Open<ExtensionPanel>();
+        ExtensionItem Floor(int lv) => panel.content.GetChild(lv - 1).GetComponent<ExtensionItem>();
+        Assert.True(Floor(1).isOk.activeSelf);
+        Assert.True(Floor(2).btUp.interactable);
+        Assert.False(Floor(3).btUp.interactable);
+
+        Tap(Floor(2).btUp);
+        Run(2);
+        Assert.Equal(2, Data.DataExtension.Level);
+        Assert.Equal("10K", Money.ToString());
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal(Value(fmr) * 2, Value(Data.DataFetalMonitorRoom.GetMinuteRevenue("FetalMonitorRoom")), 3);
+        Assert.Equal(Value(total) * 2, Value(Data.DataMap.GetMinuteRevenue()), 3);
+        Assert.True(!map.mapList[0].activeSelf && map.mapList[1].activeSelf);
+        Assert.True(map.restaurantList[1].activeSelf);
+
+        // The Restaurant now opens the build tab, where its build button shows.
+        Click("Restaurant");
+        var manage = Open<ManagePanel>();
+        Assert.True(manage.buildPanel.GetComponentsInChildren<BuildItem>(true).First(i => i.GetId() == "Restaurant").btBuild.gameObject.activeSelf);
+
+        Restart();
+        Assert.Equal(2, Data.DataExtension.Level);
+        Assert.True(Find<Map>("map").mapList[1].activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ADecorativeBuildingShowsItsModelAfterTheEffect()
+    {
+        LaunchReturning(0);
+        var other = Find<BuildOther>("ModelClick/BuildOther");
+        Assert.False(other.model.activeSelf);
+        other.OnModelClick();
+        Assert.True(other.praticle.activeSelf);
+        Run(2.5f);
+        Assert.False(other.praticle.activeSelf);
+        Assert.True(other.model.activeSelf);
+        Assert.False(other.Lock.activeSelf);
+
+        // Unlocked: a tap does nothing more; nothing is saved, so a restart locks it again.
+        other.OnModelClick();
+        Assert.False(other.praticle.activeSelf);
+        Restart();
+        Assert.True(Find<BuildOther>("ModelClick/BuildOther").Lock.activeSelf);
         NoExceptions();
     }
 }
