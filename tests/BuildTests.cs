@@ -17,8 +17,8 @@ public class BuildTests : GameTest
     const string Floor2 = ",\"DataExtension\":{\"Level\":2,\"Guide\":2}";
 
     /// <summary>A returning player past the novice guide, with this money, 1000 diamonds and these other saved modules.</summary>
-    void LaunchReturning(double money, string more = "")
-        => LaunchWithSave("{\"DataGuide\":{\"IsGuide\":false,\"Index\":99},\"DataUser\":{\"Money\":" + money + ",\"Diamonds\":1000}" + more + "}");
+    void LaunchReturning(double money, string more = "", int diamonds = 1000)
+        => LaunchWithSave("{\"DataGuide\":{\"IsGuide\":false,\"Index\":99},\"DataUser\":{\"Money\":" + money + ",\"Diamonds\":" + diamonds + "}" + more + "}");
 
     /// <summary>Quits (the game saves) and launches again from that save.</summary>
     void Restart() { Host.Quit(); Launch(); }
@@ -364,6 +364,132 @@ public class BuildTests : GameTest
         Assert.False(other.praticle.activeSelf);
         Restart();
         Assert.True(Find<BuildOther>("ModelClick/BuildOther").Lock.activeSelf);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ATapWithoutEnoughMoneyOrDiamondsChangesNothing()
+    {
+        LaunchReturning(5, AllOpen.Replace("\"Yoga\":true", "\"Yoga\":false"), diamonds: 5);
+        string save = Save().ToString();
+        void Unchanged()
+        {
+            Assert.Equal("5", Money.ToString());
+            Assert.Equal("5", Data.DataUser.Diamonds.ToString());
+        }
+
+        Tap(Find<GameUI>("CameraUI").btBuild);
+        var build = Open<ManagePanel>().buildPanel.GetComponentsInChildren<BuildItem>(true).First(i => i.GetId() == "Yoga");
+        Assert.False(build.btBuild.interactable);
+        Tap(build.btBuild);
+        Assert.False(Data.DataMap.LockInfo["Yoga"]);
+        Tap(Open<ManagePanel>().btQuit);
+
+        Click("FetalMonitorRoom");
+        var venue = Open<VenuePanel>();
+        foreach (var bt in new[] { venue.levelPanel.btUp, venue.levelPanel.btAdd, venue.levelPanel.btPromote })
+        {
+            Assert.False(bt.interactable);
+            Tap(bt);
+        }
+        venue.toggleManger.ToggleChanged(3);
+        Run(1);
+        Assert.False(venue.yuesaoPanel.btUp.interactable);
+        Tap(venue.yuesaoPanel.btUp);
+        Tap(venue.yuesaoPanel.btEmploy);
+        var fmr = Data.DataFetalMonitorRoom;
+        Assert.Equal((1L, 1, 1, 0, false), (fmr.Level, fmr.CapacityLevel, fmr.TimeConsumeLevel, fmr.ImproveLevel, fmr.IsEmploy));
+        Tap(venue.btQuit);
+
+        Click("Ward");
+        Tap(Open<WardPanel>().btUp);
+        Tap(Open<WardPanel>().btQuit);
+        Click("WC");
+        Tap(Open<WcPanel>().btTimeUp);
+        Tap(Open<WcPanel>().btQuit);
+        Click("Reception");
+        var gates = Open<EnterPanel>();
+        Tap(gates.content.GetChild(0).GetComponent<EnterItem>().btUp);
+        Tap(gates.content.GetChild(1).GetComponent<EnterItem>().btLock);
+        Tap(gates.btQuit);
+        Tap(Find<GameUI>("CameraUI").btExtension);
+        Tap(Open<ExtensionPanel>().content.GetChild(1).GetComponent<ExtensionItem>().btUp);
+
+        Assert.Equal((1, 1, 1), (Data.DataWard.Level, Data.DataWC.Level, Data.DataWC.TimeLevel));
+        Assert.Equal(new[] { 1, 0, 0 }, Data.DataGate.Info.Select(g => g["level"]));
+        Assert.Equal(1, Data.DataExtension.Level);
+        Unchanged();
+        NoExceptions();
+    }
+
+    [Fact]
+    public void VenueLevelsRunInPhasesUpToTheConfigsLastRow()
+    {
+        LaunchReturning(1e6, Floor2 + ",\"DataFetalMonitorRoom\":{\"Level\":5}");
+        var fmr = Data.DataFetalMonitorRoom;
+        Click("FetalMonitorRoom");
+        var panel = Open<VenuePanel>();
+        LevelPanel lv = panel.levelPanel;
+        // The next venue is still locked: no next button; the first has no previous.
+        Assert.False(panel.btNext.interactable);
+        Assert.False(panel.btPrevious.interactable);
+
+        // Level 5 reaches the second seat's level; the sixth is the next phase: x2 and its text.
+        Assert.True(lv.btAdd.interactable);
+        Tap(lv.btAdd);
+        Assert.False(lv.btAdd.interactable);                     // the third seat waits for level 10
+        Assert.Equal(Game.MyUtils.Project.GetDescText(101), lv.desc.text);
+        Assert.Equal("42/分钟", panel.minuteRevenue.text);        // 0.875 x 1 x 60/5 x 2 seats x 2 (floor 2)
+        Tap(lv.btUp);
+        Assert.Equal(1, fmr.UpPhase);
+        Assert.Equal(Game.MyUtils.Project.GetDescText(102), lv.desc.text);
+        Assert.Equal("x2", lv.div.text);
+        Assert.Equal("96.95/分钟", panel.minuteRevenue.text);     // 1.01 x 2 x 12 x 2 x 2, in floats, cut at two places
+        Assert.Contains("Event(a001)", Umeng.Analytics.Calls);
+
+        // The last rows: every button shows max, and a level up stays on the last row.
+        while (!fmr.IsMax()) Tap(lv.btUp);
+        while (!fmr.IsCapacityMax()) { while (!lv.btAdd.interactable && !fmr.IsMax()) Tap(lv.btUp); Tap(lv.btAdd); }
+        while (!fmr.IsTimeConsumeMax()) Tap(lv.btPromote);
+        Assert.Equal((20L, 4, 5), (fmr.Level, fmr.CapacityLevel, fmr.TimeConsumeLevel));
+        Assert.False(lv.btUp.interactable || lv.btAdd.interactable || lv.btPromote.interactable);
+        Assert.Equal("3.00秒", lv.time.text);
+        fmr.LevelUp();
+        Assert.Equal(20, fmr.Level);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheWardButtonStopsAtNineOnTheFirstFloorAndFloorsGoInOrder()
+    {
+        LaunchReturning(1e7, ",\"DataWard\":{\"Level\":9}");
+        Click("WardVip");                                           // still locked: no panel
+        Assert.Null(Open<WardPanel>());
+        Click("Ward");
+        Assert.False(Open<WardPanel>().btUp.interactable);
+        Assert.False(Find<BuildWard>("ModelClick/Ward").Vip.activeSelf);
+        Tap(Open<WardPanel>().btQuit);
+
+        Tap(Find<GameUI>("CameraUI").btExtension);
+        var panel = Open<ExtensionPanel>();
+        ExtensionItem Floor(int lv) => panel.content.GetChild(lv - 1).GetComponent<ExtensionItem>();
+        Assert.False(Floor(3).btUp.interactable);                // floor 2 first
+        Tap(Floor(2).btUp);
+        Run(2);
+        Assert.Equal(2, Data.DataExtension.Level);
+        Click("Ward");
+        Assert.True(Open<WardPanel>().btUp.interactable);
+        Tap(Open<WardPanel>().btQuit);
+
+        Tap(Find<GameUI>("CameraUI").btExtension);
+        Assert.True(Floor(3).btUp.interactable);
+        Tap(Floor(3).btUp);
+        Run(2);
+        Assert.Equal(3, Data.DataExtension.Level);
+        Assert.Equal(4, Data.DataExtension.GetDiv());
+        Assert.True(Data.DataExtension.IsMax());
+        Data.DataExtension.LevelUp();
+        Assert.Equal(3, Data.DataExtension.Level);
         NoExceptions();
     }
 }
