@@ -1,16 +1,11 @@
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>Building and upgrading the hospital: departments, venues, ward, WC, gates, floors.</summary>
 public class BuildTests : GameTest
 {
-    readonly ITestOutputHelper o;
-    public BuildTests(ITestOutputHelper o) { this.o = o; }
-    static JObject Save() => JObject.Parse(PlayerPrefs.GetString(MySys.DataKey));
     static DataManagerClass Data => Game.DataManager;
     static readonly string[] Venues = { "FetalMonitorRoom", "Yoga", "DeliveryRoom", "Restaurant", "PostpartumRepairRoom" };
     const string AllOpen = ",\"DataMap\":{\"LockInfo\":{\"FetalMonitorRoom\":true,\"Yoga\":true,\"DeliveryRoom\":true,\"Restaurant\":true,\"PostpartumRepairRoom\":true}}";
@@ -30,11 +25,7 @@ public class BuildTests : GameTest
 
     static double Value(BigNumber n) => n.N * System.Math.Pow(10, n.Exp);
 
-    void NoExceptions()
-    {
-        foreach (var e in Host.Exceptions) o.WriteLine(e.ToString());
-        Assert.Equal(0, Host.ExceptionCount);
-    }
+    static void NoExceptions() => Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
 
     [Fact]
     public void BuildYogaFromTheHudThenTheDeliveryRoomFromItsModel()
@@ -371,13 +362,6 @@ public class BuildTests : GameTest
     public void ATapWithoutEnoughMoneyOrDiamondsChangesNothing()
     {
         LaunchReturning(5, AllOpen.Replace("\"Yoga\":true", "\"Yoga\":false"), diamonds: 5);
-        string save = Save().ToString();
-        void Unchanged()
-        {
-            Assert.Equal("5", Money.ToString());
-            Assert.Equal("5", Data.DataUser.Diamonds.ToString());
-        }
-
         Tap(Find<GameUI>("CameraUI").btBuild);
         var build = Open<ManagePanel>().buildPanel.GetComponentsInChildren<BuildItem>(true).First(i => i.GetId() == "Yoga");
         Assert.False(build.btBuild.interactable);
@@ -418,7 +402,8 @@ public class BuildTests : GameTest
         Assert.Equal((1, 1, 1), (Data.DataWard.Level, Data.DataWC.Level, Data.DataWC.TimeLevel));
         Assert.Equal(new[] { 1, 0, 0 }, Data.DataGate.Info.Select(g => g["level"]));
         Assert.Equal(1, Data.DataExtension.Level);
-        Unchanged();
+        Assert.Equal("5", Money.ToString());
+        Assert.Equal("5", Data.DataUser.Diamonds.ToString());
         NoExceptions();
     }
 
