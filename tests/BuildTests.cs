@@ -305,7 +305,8 @@ public class BuildTests : GameTest
         var map = Find<Map>("map");
         Assert.True(map.mapList[0].activeSelf && !map.mapList[1].activeSelf);
         BigNumber fmr = Data.DataFetalMonitorRoom.GetMinuteRevenue("FetalMonitorRoom"), total = Data.DataMap.GetMinuteRevenue();
-        Click("Restaurant");                                       // inert on the first floor
+        Click("Restaurant");                                       // both inert on the first floor
+        Click("PostpartumRepairRoom");
         Assert.Null(Open<VenuePanel>());
         Assert.Null(Open<ManagePanel>());
 
@@ -362,7 +363,7 @@ public class BuildTests : GameTest
     public void ATapWithoutEnoughMoneyOrDiamondsChangesNothing()
     {
         LaunchReturning(5, AllOpen.Replace("\"Yoga\":true", "\"Yoga\":false"), diamonds: 5);
-        Tap(Find<GameUI>("CameraUI").btBuild);
+        Click("Yoga");                                              // locked: the build tab
         var build = Open<ManagePanel>().buildPanel.GetComponentsInChildren<BuildItem>(true).First(i => i.GetId() == "Yoga");
         Assert.False(build.btBuild.interactable);
         Tap(build.btBuild);
