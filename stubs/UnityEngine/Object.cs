@@ -489,7 +489,7 @@ namespace UnityEngine
                 {
                     // A string for an object field is the path of what it refers to: a scene object or a prefab.
                     f.SetValue(c, spec.Type == Newtonsoft.Json.Linq.JTokenType.String && typeof(Object).IsAssignableFrom(ft)
-                        ? Reference((string)spec, ft) : spec.ToObject(ft));
+                        ? Reference((string)spec, ft, AssetRoot(go)) : spec.ToObject(ft));
                     continue;
                 }
                 if (value == null && !typeof(Object).IsAssignableFrom(ft))
@@ -532,11 +532,20 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The scene object at <paramref name="path"/>, else the prefab at that path under Resources.</summary>
-        static object Reference(string path, Type t)
+        /// <summary>The object at <paramref name="path"/> inside the asset itself, else the scene object, else the prefab at that path under Resources.</summary>
+        static object Reference(string path, Type t, Transform asset)
         {
-            GameObject go = GameObject.Find(path) ?? Resources.Load<GameObject>(path);
+            foreach (var part in path.Split('/')) asset = asset?.children.FirstOrDefault(c => c.name == part && !c.destroyed);
+            GameObject go = asset?.gameObject ?? GameObject.Find(path) ?? Resources.Load<GameObject>(path);
             return go == null || t == typeof(GameObject) ? go : (object)go.GetComponent(t);
+        }
+
+        /// <summary>The root of the asset whose data the object reads.</summary>
+        static Transform AssetRoot(GameObject go)
+        {
+            Transform t = go.transform;
+            while (t.gameObject.counts == null) t = t.parent;
+            return t;
         }
 
         static object Make(Transform parent, string name, Type t)
