@@ -17,6 +17,30 @@ public class GuideTests : GameTest
             .Invoke(p, new object[] { GameObject.Find(route).GetComponent<Collider>() });
     }
 
+    const string Done = "{\"DataGuide\":{\"IsGuide\":false,\"Index\":14},\"DataSignIn\":{\"IsGarbageGuide\":true},\"DataUser\":{\"Money\":20000}}";
+
+    static void Build(string venue)
+    {
+        Tap(Find<GameUI>("CameraUI").btBuild);
+        Tap(GameObject.Find("Canvas/ManagePanel(Clone)").GetComponentsInChildren<BuildItem>().First(i => i.GetId() == venue).btBuild);
+    }
+
+    [Fact]
+    public void ExploreMid()
+    {
+        LaunchWithSave(Done);
+        Build("DeliveryRoom");
+        log.WriteLine($"lock={Game.DataManager.DataMap.LockInfo["DeliveryRoom"]} money={Money.ToString()} mg={GameObject.Find("Canvas/MidwiferyGuide(Clone)")} exc={Host.ExceptionCount}");
+        var patient = GameObject.Find("BornPoint/peopleList/deliveryRoomGuide")?.GetComponent<PeopleCollision>();
+        Run(2);
+        patient = GameObject.Find("BornPoint/peopleList/deliveryRoomGuide")?.GetComponent<PeopleCollision>();
+        log.WriteLine($"patient={patient} pos={patient?.transform.position}");
+        Trigger(patient, "RouteList/DeliveryRoom");
+        var room = Find<BuildDeliveryRoom>("ModelClick/DeliveryRoom");
+        for (int i = 0; i < 10; i++) { Run(0.5f); log.WriteLine($"clean={room.isClean} time={room.time} used={Game.DataManager.DataDeliveryRoom.GetUsedNum()} pos={patient.transform.position}"); }
+        foreach (var e in Host.Exceptions.Take(3)) log.WriteLine(e.ToString());
+    }
+
     [Fact]
     public void Explore()
     {
