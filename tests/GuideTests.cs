@@ -3,69 +3,332 @@ using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>The midwifery minigame and the guides: the novice, garbage, expansion, live and midwifery guides.</summary>
 public class GuideTests : GameTest
 {
-    readonly ITestOutputHelper log;
-    public GuideTests(ITestOutputHelper log) { this.log = log; }
+    /// <summary>A returning player past the novice and garbage guides, with money to build.</summary>
+    static string Done(long money) => "{\"DataGuide\":{\"IsGuide\":false,\"Index\":14},\"DataSignIn\":{\"IsGarbageGuide\":true},\"DataUser\":{\"Money\":" + money + "}}";
 
-    static void Trigger(PeopleCollision p, string route)
+    static JObject Save() { Host.Quit(); return JObject.Parse(PlayerPrefs.GetString(MySys.DataKey)); }
+
+    static void RunUntil(Func<bool> done, float max = 30)
     {
-        typeof(PeopleCollision).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(p, new object[] { GameObject.Find(route).GetComponent<Collider>() });
+        for (float t = 0; t < max && !done(); t += Launcher.FrameTime) Run(Launcher.FrameTime);
+        Assert.True(done());
     }
 
-    const string Done = "{\"DataGuide\":{\"IsGuide\":false,\"Index\":14},\"DataSignIn\":{\"IsGarbageGuide\":true},\"DataUser\":{\"Money\":20000}}";
+    /// <summary>The patient walks to a route point, where the scene's trigger fires.</summary>
+    static void WalkTo(PeopleCollision patient, string route)
+    {
+        GameObject point = GameObject.Find(route);
+        RunUntil(() => Vector3.Distance(patient.transform.position, point.transform.position) <= 0.16f);
+        typeof(PeopleCollision).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(patient, new object[] { point.GetComponent<Collider>() });
+    }
 
+    static string Text(JToken step) => (string)step["word_description"];
+
+    /// <summary>Taps the ✕ of a text step once its text is typed out.</summary>
+    static void Read(Component guide, string text)
+    {
+        var desc = (Text)guide.GetType().GetField("desc").GetValue(guide);
+        RunUntil(() => desc.text == text, 10);
+        Tap(((CmpBase)guide).btQuit);
+    }
+
+    static T Panel<T>() where T : Component => GameObject.Find("Canvas").transform.Find(typeof(T).Name + "(Clone)")?.GetComponent<T>();
+
+    /// <summary>The build list's button for a venue (GameUI → ManagePanel tab 1).</summary>
     static void Build(string venue)
     {
         Tap(Find<GameUI>("CameraUI").btBuild);
-        Tap(GameObject.Find("Canvas/ManagePanel(Clone)").GetComponentsInChildren<BuildItem>().First(i => i.GetId() == venue).btBuild);
+        Tap(Panel<ManagePanel>().GetComponentsInChildren<BuildItem>().First(i => i.GetId() == venue).btBuild);
     }
 
-    [Fact]
-    public void ExploreMid()
+    /// <summary>A tab tapped: the group turns the others off, then this one on.</summary>
+    static void Tab(ToggleManger tabs, int index)
     {
-        LaunchWithSave(Done);
+        for (int i = 0; i < tabs.list.Length; i++) if (i != index) tabs.list[i].isOn = false;
+        tabs.list[index].isOn = true;
+        Run(1);
+    }
+
+    /// <summary>Builds the delivery room; its guide patient shows up in the room and the operation starts.</summary>
+    static BuildDeliveryRoom StartOperation()
+    {
         Build("DeliveryRoom");
-        log.WriteLine($"lock={Game.DataManager.DataMap.LockInfo["DeliveryRoom"]} money={Money.ToString()} mg={GameObject.Find("Canvas/MidwiferyGuide(Clone)")} exc={Host.ExceptionCount}");
-        var patient = GameObject.Find("BornPoint/peopleList/deliveryRoomGuide")?.GetComponent<PeopleCollision>();
-        Run(2);
-        patient = GameObject.Find("BornPoint/peopleList/deliveryRoomGuide")?.GetComponent<PeopleCollision>();
-        log.WriteLine($"patient={patient} pos={patient?.transform.position}");
-        Trigger(patient, "RouteList/DeliveryRoom");
+        var patient = GameObject.Find("BornPoint/peopleList").transform.Find("deliveryRoomGuide").GetComponent<PeopleCollision>();
+        RunUntil(() => patient.gameObject.activeSelf, 3);
+        typeof(PeopleCollision).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(patient, new object[] { GameObject.Find("RouteList/DeliveryRoom").GetComponent<Collider>() });
         var room = Find<BuildDeliveryRoom>("ModelClick/DeliveryRoom");
-        for (int i = 0; i < 10; i++) { Run(0.5f); log.WriteLine($"clean={room.isClean} time={room.time} used={Game.DataManager.DataDeliveryRoom.GetUsedNum()} pos={patient.transform.position}"); }
-        foreach (var e in Host.Exceptions.Take(3)) log.WriteLine(e.ToString());
+        RunUntil(() => room.isClean, 5);
+        return room;
+    }
+
+    /// <summary>The room tapped, the midwifery tab, its button: the minigame opens once the camera has zoomed in.</summary>
+    static MidwiferyInfoPanel OpenMidwifery(BuildDeliveryRoom room)
+    {
+        room.OnModelClick();
+        Run(1);
+        var venue = Panel<VenuePanel>();
+        Tab(venue.toggleManger, 2);
+        Assert.True(venue.midwiferyPanel.gameObject.activeSelf);
+        venue.midwiferyPanel.btMidwifery.onClick.Invoke();
+        var info = Panel<MidwiferyInfoPanel>();
+        RunUntil(() => info.gameObject.activeSelf, 3);
+        Run(0.1f);
+        Assert.True(info.btStop.gameObject.activeSelf);
+        Assert.False(venue.gameObject.activeSelf);
+        return info;
+    }
+
+    static float Needle(MidwiferyInfoPanel info)
+    {
+        float z = info.Pointer.localEulerAngles.z;
+        return z > 180 ? z - 360 : z;
     }
 
     [Fact]
-    public void Explore()
+    public void NoviceGuideWalksThePatientUpgradesTheMonitorRoomToTenAndStartsTheGarbageGuide()
     {
         Launch();
-        var g = Game.DataManager.DataGuide;
-        var panel = Find<GuidePanel>("Canvas/GuidePanel(Clone)");
-        var people = Find<Guide>("Guide").people;
-        for (int i = 0; i < 50 && g.IsGuide; i++)
+        var data = Game.DataManager.DataGuide;
+        JToken steps = Game.MyUtils.Config.Guide["1"];
+        var panel = Panel<GuidePanel>();
+        var patient = Find<Guide>("Guide").people;
+        Assert.True(patient.gameObject.activeSelf);
+
+        Read(panel, Text(steps["1"]));
+        Read(panel, Text(steps["2"]));
+        Assert.Equal(3, data.Index);
+        WalkTo(patient, "RouteList/Enter");
+        WalkTo(patient, "RouteList/Nurse");
+        Run(0.5f);
+        Assert.Equal(4, data.Index);
+        Read(panel, Text(steps["4"]));
+        WalkTo(patient, "RouteList/Ward");
+        Run(0.5f);
+        Assert.Equal(6, data.Index);
+        Read(panel, Text(steps["6"]));
+        // On her bed she sits down; the sitting clip's end event changes her clothes.
+        Run(1);
+        patient.peopleAnim.OnSitEnd();
+        RunUntil(() => data.Index == 8, 3);
+        Assert.True(patient.peopleAnim.chuan.gameObject.activeSelf);
+        Read(panel, Text(steps["8"]));
+        WalkTo(patient, "RouteList/FetalMonitorRoom");
+        RunUntil(() => data.Index == 10);
+        Run(0.5f);
+        Assert.True(patient == null);
+        Assert.Equal(0, Game.DataManager.DataWard.GetUsedNum());
+
+        // Step 11: the hand points at the monitor room; its tap opens the room's panel.
+        Read(panel, Text(steps["10"]));
+        Run(1);
+        Assert.True(panel.but.gameObject.activeSelf);
+        Tap(panel.but);
+        Assert.Equal(12, data.Index);
+        Assert.NotNull(Panel<VenuePanel>());
+        // Step 12: each tap on the pointed upgrade button buys a level, up to 10.
+        BigNumber before = Money.Clone();
+        for (int i = 0; i < 12 && data.Index == 12; i++) Tap(panel.click1);
+        Assert.Equal(10, Game.DataManager.DataFetalMonitorRoom.Level);
+        Assert.Equal(13, data.Index);
+        JArray prices = (JArray)Game.MyUtils.Config.FetalMonitorRoom["info"];
+        long spent = prices.Take(9).Sum(p => (long)p["UpgradePrice"]);
+        Assert.Equal(before.Clone().Sub(spent).ToString(), Money.ToString());
+        Assert.False(Panel<VenuePanel>() != null && Panel<VenuePanel>().gameObject.activeSelf);
+
+        Read(panel, Text(steps["13"]));
+        Assert.False(data.IsGuide);
+        Assert.True(panel == null);
+        RunUntil(() => Panel<GarbageGuide>() != null, 5);
+        Assert.Equal(Enumerable.Range(1, 13).Select(i => $"Event(g{i:000})"), Umeng.Analytics.Calls.Where(c => c.StartsWith("Event(g0")));
+        Assert.False((bool)Save()["DataGuide"]["IsGuide"]);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void NoviceGuideStepsAreSavedAndARestartResumesAtTheStepsStart()
+    {
+        // A text ✕ at a walking step does not move the guide on: the patient does.
+        Launch();
+        var panel = Panel<GuidePanel>();
+        Read(panel, Text(Game.MyUtils.Config.Guide["1"]["1"]));
+        Read(panel, Text(Game.MyUtils.Config.Guide["1"]["2"]));
+        Read(panel, Text(Game.MyUtils.Config.Guide["1"]["3"]));
+        Assert.Equal(3, Game.DataManager.DataGuide.Index);
+        Assert.Equal(3, (int)Save()["DataGuide"]["Index"]);
+
+        // Resumed mid-walk, the patient is put back where that stretch starts.
+        foreach (var (saved, resumed) in new[] { (2, 3), (5, 4), (8, 6), (9, 9) })
         {
-            log.WriteLine($"step {g.Index} text='{panel?.desc?.text}' pos={people?.transform.position} dest={people?.nav?.destination} lv={Game.DataManager.DataFetalMonitorRoom.Level} money={Money.ToString()} exc={Host.ExceptionCount}");
-            int idx = g.Index;
-            if (Host.ExceptionCount > 0) { foreach (var e in Host.Exceptions.Take(2)) log.WriteLine(e.ToString()); return; }
-            if (idx == 3) { Trigger(people, "RouteList/Enter"); Run(1); Trigger(people, "RouteList/Nurse"); Run(3); }
-            else if (idx == 5) { Trigger(people, "RouteList/Ward"); Run(3); }
-            else if (idx == 7) { Run(2); if (!people.peopleAnim.chuan.gameObject.activeSelf) people.peopleAnim.OnSitEnd(); Run(3); }
-            else if (idx == 9) { Trigger(people, "RouteList/FetalMonitorRoom"); Run(8); }
-            else if (idx == 11) { panel.but.onClick.Invoke(); Run(0.1f);
-                var vp = GameObject.Find("Canvas/VenuePanel(Clone)"); log.WriteLine($"vp={vp} win={GameObject.Find("Canvas/VenuePanel(Clone)/window")} lp={GameObject.Find("Canvas/VenuePanel(Clone)/window/levelPanel")} field={vp?.GetComponent<VenuePanel>().levelPanel?.transform.parent?.name}");
-                foreach (Transform c in vp.transform) log.WriteLine($"  {c.name} {c.gameObject.activeSelf}"); foreach (Transform c in vp.transform.Find("window")) log.WriteLine($"    {c.name} {c.gameObject.activeSelf}");
-                Run(2); }
-            else if (idx == 12) { panel.click1.onClick.Invoke(); Run(1); }
-            else { panel.btQuit.onClick.Invoke(); Run(3); }
+            LaunchWithSave("{\"DataGuide\":{\"IsGuide\":true,\"Index\":" + saved + "}}");
+            Assert.Equal(resumed, Game.DataManager.DataGuide.Index);
+            Assert.True(Find<Guide>("Guide").people.gameObject.activeSelf);
+            Assert.Equal(resumed, (int)Save()["DataGuide"]["Index"]);
         }
-        Run(5);
-        log.WriteLine($"end: guide={g.IsGuide} idx={g.Index} gp={GameObject.Find("Canvas/GuidePanel(Clone)")} gg={GameObject.Find("Canvas/GarbageGuide(Clone)")} money={Money.ToString()} exc={Host.ExceptionCount}");
-        foreach (var e in Host.Exceptions.Take(3)) log.WriteLine(e.ToString());
+
+        // At the upgrade steps without money, the pointed tap buys nothing and the guide waits.
+        LaunchWithSave("{\"DataGuide\":{\"IsGuide\":true,\"Index\":12},\"DataUser\":{\"Money\":0}}");
+        Run(1);
+        Assert.Equal(11, Game.DataManager.DataGuide.Index);
+        panel = Panel<GuidePanel>();
+        Tap(panel.but);
+        Tap(panel.click1);
+        Assert.Equal(1, Game.DataManager.DataFetalMonitorRoom.Level);
+        Assert.Equal(12, Game.DataManager.DataGuide.Index);
+
+        // A finished guide places no patient and opens no panel.
+        LaunchWithSave(Done(800));
+        Run(1);
+        Assert.True(Find<Guide>("Guide").people == null);
+        Assert.Null(Panel<GuidePanel>());
+        Assert.Null(Panel<GarbageGuide>());
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void GarbageGuidePointsAtTheGarbageWhoseTapPaysAndOpensTheSignIn()
+    {
+        // Resumed at the upgrade steps: the novice guide's end hands over to the garbage guide.
+        LaunchWithSave("{\"DataGuide\":{\"IsGuide\":true,\"Index\":12}}");
+        Run(1);
+        var panel = Panel<GuidePanel>();
+        Tap(panel.but);
+        for (int i = 0; i < 12 && Game.DataManager.DataGuide.Index == 12; i++) Tap(panel.click1);
+        Read(panel, Text(Game.MyUtils.Config.Guide["1"]["13"]));
+        Assert.False(Game.DataManager.DataGuide.IsGuide);
+        RunUntil(() => Panel<GarbageGuide>() != null, 5);
+        var guide = Panel<GarbageGuide>();
+        Garbage garbage = GameObject.Find("OtherRoute/GarbageSpot/spot (4)").GetComponentInChildren<Garbage>();
+        Assert.NotNull(garbage);
+
+        Read(guide, Text(Game.MyUtils.Config.VenueGuide["garbage"]["1"]));
+        Assert.True(guide.click1.gameObject.activeSelf);
+        Assert.False(guide.btQuit.gameObject.activeSelf);
+        BigNumber profit = Game.DataManager.DataGarbage.GetProfit();
+        BigNumber before = Money.Clone();
+        Tap(guide.click1);
+        Assert.Equal(before.Add(profit).ToString(), Money.ToString());
+        Assert.True(guide == null);
+        Assert.True(Game.DataManager.DataSignIn.IsGarbageGuide);
+        Run(2);
+        Assert.True(Panel<SignInPanel>().gameObject.activeSelf);
+        Assert.True((bool)Save()["DataSignIn"]["IsGarbageGuide"]);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void MidwiferyStoppedInTheWindowWinsAndCollectingPaysTheDeliveryReward()
+    {
+        LaunchWithSave(Done(20000));
+        var room = StartOperation();
+        int deliveries = 0;
+        Game.DataManager.DataDeliveryRoom.On(DataDeliveryRoom.EType.DeliveryCompleted, d => deliveries++);
+        var info = OpenMidwifery(room);
+        Assert.True(Game.m_Camera.GetComponent<GestureControl>().isMidwifery);
+
+        RunUntil(() => Math.Abs(Needle(info)) <= 20, 3);
+        info.btStop.onClick.Invoke();
+        Assert.True((bool)info.isWin);
+        Run(1);
+        var win = Panel<MidwiferyWinPanel>();
+        Assert.True(win.gameObject.activeSelf);
+        Assert.Equal(1, deliveries);
+        // One patient in the room: one baby, a boy or a girl, shown on its page.
+        Assert.True(win.boy.activeSelf ^ win.girl.activeSelf);
+        Assert.Contains(">1<", win.desc.text);
+        BigNumber reward = (BigNumber)Game.DataManager.DataDeliveryRoom.GetCapacityInfo()["DeliverSuccessReward"];
+        Assert.Equal(reward.ToString(2), win.moneyNum.text);
+        // A win ends the operation at once.
+        Assert.False(room.isClean);
+
+        BigNumber before = Money.Clone();
+        for (int i = 0; i < 3 && win.gameObject.activeSelf; i++) { Run(1); Tap(win.but); }
+        Assert.False(win.gameObject.activeSelf);
+        Assert.True(Money.ToString() == before.Clone().Add(reward).ToString() || Money.Greater(before.Clone().Add(reward)));
+        Run(3);
+        Assert.Equal(1f, Find<CanvasGroup>("CameraUI/Canvas/TipsPanel").alpha);
+        Assert.False(Game.m_Camera.GetComponent<GestureControl>().isMidwifery);
+        Assert.Equal(20f, Game.m_Camera.fieldOfView);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    static bool Tipped(string text) => GameObject.Find("Canvas").GetComponentsInChildren<TipsPanel>().Any(t => t.desc.text == text);
+
+    [Fact]
+    public void MidwiferyStopWindowRescueAndLossRules()
+    {
+        // No operation running: the button only tells so.
+        LaunchWithSave(Done(20000));
+        Build("DeliveryRoom");
+        var room = Find<BuildDeliveryRoom>("ModelClick/DeliveryRoom");
+        room.OnModelClick();
+        Run(1);
+        Tab(Panel<VenuePanel>().toggleManger, 2);
+        Panel<VenuePanel>().midwiferyPanel.btMidwifery.onClick.Invoke();
+        Run(0.2f);
+        Assert.True(Tipped("手术尚未开始，请耐心等待！"));
+        Assert.False(Panel<MidwiferyInfoPanel>()?.gameObject.activeSelf ?? false);
+        Tap(Panel<VenuePanel>().btQuit);
+
+        // Not stopped within InstantDeliverTime: the stop button goes, and the room's timer ends
+        // the round by CommonDeliverSuccessRate.
+        room = StartOperation();
+        var info = OpenMidwifery(room);
+        Run((float)Game.MyUtils.Config.BaseValue["InstantDeliverTime"] + 0.2f);
+        Assert.False(info.btStop.gameObject.activeSelf);
+        Assert.Equal("您本次无法立即接生", info.stopTime.text);
+        RunUntil(() => info.isWin != null, 20);
+        bool won = (bool)info.isWin;
+        Run(1);
+        Assert.True(won ? Panel<MidwiferyWinPanel>().gameObject.activeSelf : Panel<MidwiferyLossPanel>().gameObject.activeSelf);
+        Assert.Equal(0, Host.ExceptionCount);
+
+        // Stopped off the centre: rescue. Short of the save price its tap does nothing; ✕ is a loss.
+        long savePrice = (long)Game.MyUtils.Config.DeliveryRoom["capacity"][0]["SavePrice"];
+        BigNumber price = (BigNumber)savePrice;
+        LaunchWithSave(Done(10000 + savePrice - 1));
+        info = OpenMidwifery(room = StartOperation());
+        RunUntil(() => Math.Abs(Needle(info)) >= 40, 3);
+        info.btStop.onClick.Invoke();
+        Run(1);
+        var rescue = Panel<MidwiferyRescuePanel>();
+        Assert.True(rescue.gameObject.activeSelf);
+        Assert.Contains(price.ToString(2), rescue.desc.text);
+        rescue.btRescue.onClick.Invoke();
+        Run(0.2f);
+        Assert.True(Tipped("钞票不足，请等待或放弃！"));
+        Assert.True(rescue.gameObject.activeSelf);
+        Assert.Equal(price.Clone().Sub(1).ToString(), Money.ToString());
+        rescue.btQuit.onClick.Invoke();
+        Assert.False((bool)info.isWin);
+        Run(2);
+        var loss = Panel<MidwiferyLossPanel>();
+        Assert.True(loss.gameObject.activeSelf);
+        Assert.Equal("接生失败", loss.title.text);
+        Tap(loss.btQuit);
+        Assert.Equal(1f, Find<CanvasGroup>("CameraUI/Canvas/TipsPanel").alpha);
+        Assert.Equal(0, Host.ExceptionCount);
+
+        // With the price: paid, then a win or a rescue loss by SaveSuccessRate.
+        LaunchWithSave(Done(20000));
+        info = OpenMidwifery(StartOperation());
+        RunUntil(() => Math.Abs(Needle(info)) >= 40, 3);
+        info.btStop.onClick.Invoke();
+        Run(1);
+        BigNumber before = Money.Clone();
+        Panel<MidwiferyRescuePanel>().btRescue.onClick.Invoke();
+        Assert.Equal(before.Sub(price).ToString(), Money.ToString());
+        won = (bool)info.isWin;
+        Run(2);
+        if (won) Assert.True(Panel<MidwiferyWinPanel>().gameObject.activeSelf);
+        else Assert.Equal("抢救失败", Panel<MidwiferyLossPanel>().title.text);
+        Assert.Equal(0, Host.ExceptionCount);
     }
 }

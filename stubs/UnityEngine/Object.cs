@@ -494,10 +494,10 @@ namespace UnityEngine
                 }
                 if (value == null && !typeof(Object).IsAssignableFrom(ft))
                 {
-                    // The serializer never leaves a serialized field null.
+                    // The serializer never leaves a serialized field null (a System.Object field is not serialized).
                     if (ft == typeof(string)) value = "";
                     else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
-                    else if (!ft.IsAbstract && (ft.IsSerializable || typeof(Events.UnityEventBase).IsAssignableFrom(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                    else if (!ft.IsAbstract && ft != typeof(object) && (ft.IsSerializable || typeof(Events.UnityEventBase).IsAssignableFrom(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                              && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                         value = Activator.CreateInstance(ft, true);
                     f.SetValue(c, value);
