@@ -220,7 +220,7 @@ public class GuideTests : GameTest
         Run(2);
         Assert.True(Panel<SignInPanel>().gameObject.activeSelf);
         Assert.True((bool)Save()["DataSignIn"]["IsGarbageGuide"]);
-        Assert.Equal(0, Host.ExceptionCount);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
 
     [Fact]

@@ -25,6 +25,8 @@ namespace DG.Tweening
         internal int loopDone;
 
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : delay + duration * loops;
+        /// <summary>DOTween's safe mode: a tween whose target was destroyed is killed, without its OnComplete.</summary>
+        internal virtual bool Dead => false;
 
         /// <summary>Takes the start values, when the tween first runs after its delay.</summary>
         internal virtual void Begin() { }
@@ -35,6 +37,7 @@ namespace DG.Tweening
         internal bool Goto(float time)
         {
             if (completed) return true;
+            if (Dead) return completed = true;
             if (time < delay) return false;
             float local = time - delay;
             if (!begun) { begun = true; Begin(); }
@@ -84,7 +87,12 @@ namespace DG.Tweening
         internal Tweener(Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp, Func<T, T, T> by = null)
         {
             this.get = get; this.set = set; this.end = end; this.duration = duration; this.lerp = lerp; this.by = by;
+            owner = get.Target?.GetType().GetFields().Select(f => f.GetValue(get.Target)).OfType<UnityEngine.Object>().FirstOrDefault();
         }
+
+        /// <summary>The engine object the tween reads and moves.</summary>
+        readonly UnityEngine.Object owner;
+        internal override bool Dead => !ReferenceEquals(owner, null) && owner == null;
 
         internal override void Begin()
         {
@@ -109,6 +117,7 @@ namespace DG.Tweening
             duration = Math.Max(duration, at + t.FullDuration);
         }
         internal void Extend(float seconds) => duration += seconds;
+        internal override bool Dead => parts.Any(p => p.tween.Dead);
 
         internal override void Apply(float t, int loop)
         {
