@@ -32,11 +32,11 @@ public class GuideTests : GameTest
     static string Text(JToken step) => (string)step["word_description"];
 
     /// <summary>Taps the ✕ of a text step once its text is typed out.</summary>
-    static void Read(Component guide, string text)
+    static void Read(Component guide, string text, Button close = null)
     {
         var desc = (Text)guide.GetType().GetField("desc").GetValue(guide);
         RunUntil(() => desc.text == text, 10);
-        Tap(((CmpBase)guide).btQuit);
+        Tap(close ?? ((CmpBase)guide).btQuit);
     }
 
     static T Panel<T>() where T : Component => GameObject.Find("Canvas").transform.Find(typeof(T).Name + "(Clone)")?.GetComponent<T>();
@@ -329,6 +329,82 @@ public class GuideTests : GameTest
         Run(2);
         if (won) Assert.True(Panel<MidwiferyWinPanel>().gameObject.activeSelf);
         else Assert.Equal("抢救失败", Panel<MidwiferyLossPanel>().title.text);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void LiveGuideAfterYogaOpensPointsAtAStarWhoseTapCountsIt()
+    {
+        LaunchWithSave(Done(5000));
+        Build("Yoga");
+        var guide = Panel<LiveGuide>();
+        Read(guide, Text(Game.MyUtils.Config.VenueGuide["live"]["1"]));
+        Assert.True(guide.click1.gameObject.activeSelf);
+        int stars = Game.DataManager.DataLive.StarsNum;
+        Tap(guide.click1);
+        Assert.Equal(stars + 1, Game.DataManager.DataLive.StarsNum);
+        Assert.True(guide == null);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void MidwiferyGuideAfterTheDeliveryRoomOpensLeadsToTheMinigame()
+    {
+        LaunchWithSave(Done(20000));
+        var room = StartOperation();
+        var guide = Panel<MidwiferyGuide>();
+        Read(guide, Text(Game.MyUtils.Config.VenueGuide["midwifery"]["1"]));
+        // The hand points at the room, then at the midwifery tab, then at its button.
+        Assert.True(guide.click1.gameObject.activeSelf);
+        Tap(guide.click1);
+        var venue = Panel<VenuePanel>();
+        Assert.True(venue.gameObject.activeSelf);
+        Assert.True(venue.toggleManger.list[2].gameObject.activeSelf);
+        Assert.True(guide.click1.gameObject.activeSelf);
+        Tap(guide.click1);
+        Assert.True(venue.midwiferyPanel.gameObject.activeSelf);
+        Assert.True(guide.click1.gameObject.activeSelf);
+        Tap(guide.click1);
+        Assert.True(guide == null);
+        Assert.True(Panel<MidwiferyInfoPanel>().gameObject.activeSelf);
+        Assert.True(room.isClean);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void ExpansionGuideLeadsToTheNextFloorAndTheNewFloorsGuideIsDoneOnce()
+    {
+        LaunchWithSave(Done(60000));
+        long price = (long)Game.MyUtils.Config.Extension[1]["Price"];
+        Assert.Null(Panel<GuideExtension>());
+        // The first money change with the next floor affordable shows it.
+        var room = Find<BuildFetalMonitorRoom>("ModelClick/FetalMonitorRoom");
+        room.OnModelClick();
+        Run(1);
+        Tap(Panel<VenuePanel>().levelPanel.btUp);
+        var guide = Panel<GuideExtension>();
+        Assert.NotNull(guide);
+        Read(guide, Text(Game.MyUtils.Config.Guide["2"]["1"]));
+        // The hand points at the expansion button, the next page, the second floor's button.
+        Tap(guide.click1);
+        Assert.True(Panel<ExtensionPanel>().gameObject.activeSelf);
+        Tap(guide.click1);
+        Assert.Equal(1, Panel<ExtensionPanel>().pageView.Index);
+        BigNumber before = Money.Clone();
+        Tap(guide.click1);
+        Assert.Equal(2, Game.DataManager.DataExtension.Level);
+        Assert.Equal(before.Sub(price).ToString(), Money.ToString());
+        Assert.True(guide == null);
+
+        // The new floor's guide: the banner, then its ExtensionGuide hints, then marked done.
+        var floor = Panel<ExtensionGuide>();
+        Assert.NotNull(floor);
+        JArray hints = (JArray)Game.MyUtils.Config.ExtensionGuide["2"];
+        foreach (var hint in hints) { RunUntil(() => floor.but.gameObject.activeInHierarchy, 20); Read(floor, Text(hint), floor.but); }
+        Run(5);
+        Assert.True(floor == null);
+        Assert.Equal(2, Game.DataManager.DataExtension.Guide);
+        Assert.Equal(2, (int)Save()["DataExtension"]["Guide"]);
         Assert.Equal(0, Host.ExceptionCount);
     }
 }

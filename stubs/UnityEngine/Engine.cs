@@ -101,11 +101,11 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>A child the prefab's data file lays out, at a path below the prefab, with its components.</summary>
+        /// <summary>A child the prefab's data file lays out, at a path below the prefab (the prefab itself for ""), with its components.</summary>
         static void AddChild(GameObject prefab, string path, IEnumerable<string> components)
         {
             Transform t = prefab.transform;
-            foreach (string part in path.Split('/'))
+            foreach (string part in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
             {
                 Transform next = t.children.FirstOrDefault(c => c.name == part);
                 if (next == null)
