@@ -407,4 +407,23 @@ public class GuideTests : GameTest
         Assert.Equal(2, (int)Save()["DataExtension"]["Guide"]);
         Assert.Equal(0, Host.ExceptionCount);
     }
+
+    [Fact]
+    public void ExpansionPromptWaitsForTheFloorsPriceAndANewFloorsGuideResumesAfterARestart()
+    {
+        // Short of the next floor's price, a money change shows nothing.
+        LaunchWithSave(Done(40000));
+        Find<BuildFetalMonitorRoom>("ModelClick/FetalMonitorRoom").OnModelClick();
+        Run(1);
+        Tap(Panel<VenuePanel>().levelPanel.btUp);
+        Assert.Null(Panel<GuideExtension>());
+
+        // A floor bought but its guide not seen: the next launch opens it at its first hint, without the banner.
+        LaunchWithSave("{\"DataGuide\":{\"IsGuide\":false},\"DataSignIn\":{\"IsGarbageGuide\":true},\"DataExtension\":{\"Level\":2,\"Guide\":1}}");
+        var floor = Panel<ExtensionGuide>();
+        Assert.Equal(0, Game.DataManager.DataExtension.GuideIndex);
+        JArray hints = (JArray)Game.MyUtils.Config.ExtensionGuide["2"];
+        RunUntil(() => floor.desc.text == Text(hints[0]), 10);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
 }
