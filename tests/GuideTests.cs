@@ -248,10 +248,12 @@ public class GuideTests : GameTest
         // A win ends the operation at once.
         Assert.False(room.isClean);
 
+        // One baby: the first tap collects.
+        Run(3);
         BigNumber before = Money.Clone();
-        for (int i = 0; i < 3 && win.gameObject.activeSelf; i++) { Run(1); Tap(win.but); }
+        Tap(win.but);
         Assert.False(win.gameObject.activeSelf);
-        Assert.True(Money.ToString() == before.Clone().Add(reward).ToString() || Money.Greater(before.Clone().Add(reward)));
+        Assert.Equal(before.Add(reward).ToString(), Money.ToString());
         Run(3);
         Assert.Equal(1f, Find<CanvasGroup>("CameraUI/Canvas/TipsPanel").alpha);
         Assert.False(Game.m_Camera.GetComponent<GestureControl>().isMidwifery);
