@@ -340,7 +340,11 @@ public class GuideTests : GameTest
         LaunchWithSave(Done(5000));
         Build("Yoga");
         var guide = Panel<LiveGuide>();
+        // The guide's star in the yoga room stays hidden until the hint shows.
+        Stars star = GameObject.Find("map/map(clone)/Yoga").GetComponentsInChildren<Stars>(true).Single();
+        Assert.False(star.gameObject.activeSelf);
         Read(guide, Text(Game.MyUtils.Config.VenueGuide["live"]["1"]));
+        Assert.True(star.gameObject.activeSelf);
         Assert.True(guide.click1.gameObject.activeSelf);
         int stars = Game.DataManager.DataLive.StarsNum;
         Tap(guide.click1);
@@ -370,6 +374,19 @@ public class GuideTests : GameTest
         Assert.True(guide == null);
         Assert.True(Panel<MidwiferyInfoPanel>().gameObject.activeSelf);
         Assert.True(room.isClean);
+        Assert.Equal(0, Host.ExceptionCount);
+
+        // Before the patient is in the room, the last pointed tap only tells that no operation runs.
+        LaunchWithSave(Done(20000));
+        Build("DeliveryRoom");
+        guide = Panel<MidwiferyGuide>();
+        Read(guide, Text(Game.MyUtils.Config.VenueGuide["midwifery"]["1"]));
+        Tap(guide.click1);
+        Tap(guide.click1);
+        guide.click1.onClick.Invoke();
+        Run(0.2f);
+        Assert.True(Tipped("手术尚未开始，请耐心等待！"));
+        Assert.Null(Panel<MidwiferyInfoPanel>());
         Assert.Equal(0, Host.ExceptionCount);
     }
 
