@@ -487,7 +487,7 @@ namespace UnityEngine
                 string key = c.GetType().Name + "." + f.Name;
                 if (counts != null && counts.TryGetValue(key, out var spec) && spec.Type != Newtonsoft.Json.Linq.JTokenType.Integer)
                 {
-                    // A string for an object field is the path of what it refers to: a scene object or a prefab.
+                    // A string for an object field is the path of what it refers to: an object of the asset itself, a scene object or a prefab.
                     f.SetValue(c, spec.Type == Newtonsoft.Json.Linq.JTokenType.String && typeof(Object).IsAssignableFrom(ft)
                         ? Reference((string)spec, ft, AssetRoot(go)) : spec.ToObject(ft));
                     continue;
