@@ -487,18 +487,18 @@ namespace UnityEngine
                 string key = c.GetType().Name + "." + f.Name;
                 if (counts != null && counts.TryGetValue(key, out var spec) && spec.Type != Newtonsoft.Json.Linq.JTokenType.Integer && !(value is Object))
                 {
-                    // A string for an object field is the path of what it refers to: a scene object or a prefab
-                    // (a clone keeps the reference Instantiate mapped into the copy).
+                    // A string for an object field is the path of what it refers to: an object of the asset itself, a
+                    // scene object or a prefab (a clone keeps the reference Instantiate mapped into the copy).
                     f.SetValue(c, spec.Type == Newtonsoft.Json.Linq.JTokenType.String && typeof(Object).IsAssignableFrom(ft)
-                        ? Reference((string)spec, ft) : spec.ToObject(ft));
+                        ? Reference((string)spec, ft, AssetRoot(go)) : spec.ToObject(ft));
                     continue;
                 }
                 if (value == null && !typeof(Object).IsAssignableFrom(ft))
                 {
-                    // The serializer never leaves a serialized field null.
+                    // The serializer never leaves a serialized field null (a System.Object field is not serialized).
                     if (ft == typeof(string)) value = "";
                     else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
-                    else if (!ft.IsAbstract && (ft.IsSerializable || typeof(Events.UnityEventBase).IsAssignableFrom(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                    else if (!ft.IsAbstract && ft != typeof(object) && (ft.IsSerializable || typeof(Events.UnityEventBase).IsAssignableFrom(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                              && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                         value = Activator.CreateInstance(ft, true);
                     f.SetValue(c, value);
@@ -533,11 +533,20 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The scene object at <paramref name="path"/>, else the prefab at that path under Resources.</summary>
-        static object Reference(string path, Type t)
+        /// <summary>The object at <paramref name="path"/> inside the asset itself, else the scene object, else the prefab at that path under Resources.</summary>
+        static object Reference(string path, Type t, Transform asset)
         {
-            GameObject go = GameObject.Find(path) ?? Resources.Load<GameObject>(path);
+            foreach (var part in path.Split('/')) asset = asset?.children.FirstOrDefault(c => c.name == part && !c.destroyed);
+            GameObject go = asset?.gameObject ?? GameObject.Find(path) ?? Resources.Load<GameObject>(path);
             return go == null || t == typeof(GameObject) ? go : (object)go.GetComponent(t);
+        }
+
+        /// <summary>The root of the asset whose data the object reads.</summary>
+        static Transform AssetRoot(GameObject go)
+        {
+            Transform t = go.transform;
+            while (t.gameObject.counts == null) t = t.parent;
+            return t;
         }
 
         static object Make(Transform parent, string name, Type t)
