@@ -24,7 +24,7 @@ public class RewardTests : GameTest
     static void NewDay()
     {
         typeof(DataTimeRun).GetField("lastDate", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Game.DataManager.DataTimeRun, 0);
-        Run(1);
+        Run(5); // the date is checked every 5 s
     }
 
     static string Diamonds => Game.DataManager.DataUser.Diamonds.ToString();
