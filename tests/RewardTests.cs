@@ -72,4 +72,138 @@ public class RewardTests : GameTest
         Assert.Equal("5", ui.luckTimes.text);
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
+
+    [Fact]
+    public void TheSignInButtonOpensTheDaysRewardWhichPaysOnceADay()
+    {
+        LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true}}");
+        var ui = Find<GameUI>("CameraUI");
+        var sign = Game.DataManager.DataSignIn;
+        Tap(ui.btSignIn);
+        var panel = Cmp<SignInPanel>();
+        Assert.True(panel.btGet.gameObject.activeSelf);
+        Tap(panel.btGet);
+        Run(1);
+        Assert.Equal("20", Diamonds); // day 1: 20 diamonds
+        Assert.Equal(1, sign.Day);
+        Assert.True(panel == null || !panel.gameObject.activeSelf);
+
+        // Once claimed today, the button is hidden and a close claims nothing.
+        Tap(ui.btSignIn);
+        panel = Cmp<SignInPanel>();
+        Assert.False(panel.btGet.gameObject.activeSelf);
+        Tap(panel.btQuit);
+        Run(1);
+        Assert.Equal(1, sign.Day);
+        Assert.Equal("20", Diamonds);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void SignInDaysGiveFlowYogaAndTheStatueAndANewDayOpensThePanel()
+    {
+        LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":1}}");
+        var sign = Game.DataManager.DataSignIn;
+        float flow = Game.FormulaUtils.GetFirstflow();
+        NewDay(); // not claimed today: the panel opens by itself
+        var panel = Cmp<SignInPanel>();
+        Assert.NotNull(panel);
+        Tap(panel.btGet);
+        Run(1);
+        Assert.True(sign.IsFlow); // day 2: +30 % flow
+        Assert.Equal(flow * 1.3f, Game.FormulaUtils.GetFirstflow(), 3);
+        Assert.Equal(2, sign.Day);
+
+        Game.DataManager.DataSignIn.GetType().GetField("day", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sign, 3);
+        Assert.False(Game.DataManager.DataMap.LockInfo["Yoga"]);
+        sign.GetReward(); // day 4: Yoga opens
+        Assert.True(Game.DataManager.DataMap.LockInfo["Yoga"]);
+        sign.GetType().GetField("day", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sign, 5);
+        BigNumber revenue = MinuteRevenue.Clone();
+        sign.GetReward(); // day 6: the golden statue doubles revenue
+        Assert.True(sign.IsProfit);
+        Assert.Equal(revenue.Multi(2).ToString(), MinuteRevenue.ToString());
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void PropagandaLevelsRaiseTheFlowAndACampaignAddsItsEffectWhileItRuns()
+    {
+        LaunchPlain();
+        Tap(Find<GameUI>("CameraUI").btBuild);
+        var manage = Cmp<ManagePanel>();
+        manage.toggleManger.ToggleChanged(1);
+        Run(1);
+        var panel = manage.propagatePanel;
+        var data = Game.DataManager.DataPropaganda;
+        float flow = Game.FormulaUtils.GetFirstflow();
+        BigNumber money = Money.Clone();
+        Tap(panel.btUp);
+        Assert.Equal(2, data.Level);
+        Assert.Equal(money.Sub(500).ToString(), Money.ToString());
+        Assert.Equal(flow * 1.1f, Game.FormulaUtils.GetFirstflow(), 3);
+
+        panel.toggleManger.ToggleChanged(0);
+        BigNumber price = Game.FormulaUtils.GetActivityUse(0);
+        money = Money.Clone();
+        Tap(panel.btPublicity);
+        Assert.Equal(money.Sub(price).ToString(), Money.ToString());
+        Assert.Equal(0, data.ActivityIndex);
+        Assert.Equal(flow * 1.3f, Game.FormulaUtils.GetFirstflow(), 3);
+        PassSeconds(3);
+        Assert.InRange(data.ActivityTime, 290, 298);
+
+        // Without the money, a level up changes nothing.
+        Game.DataManager.DataUser.SubMoney(Money.Clone());
+        Tap(panel.btUp);
+        Assert.Equal(2, data.Level);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void TheInvestorBuffIsOfferedAfterItsCoolDownAndPaysFiveMinutesOfRevenue()
+    {
+        LaunchPlain();
+        Assert.Null(Cmp<BuffItem>());
+        PassSeconds(62);
+        var item = Cmp<BuffItem>();
+        Assert.NotNull(item);
+        Tap(item.but);
+        var panel = Cmp<BuffPanel>();
+        BigNumber pay = Game.DataManager.DataMap.GetMinuteRevenue().Clone().Multi(5);
+        BigNumber money = Money.Clone();
+        Tap(panel.btAD);
+        Assert.Equal(money.Add(pay).ToString(), Money.ToString());
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
+    public void TheTaskItemShowsProgressAndItsClaimPaysAndMovesToTheNextTask()
+    {
+        LaunchPlain("{\"DataFetalMonitorRoom\":{\"Level\":11}}");
+        var tasks = Game.DataManager.DataTask;
+        Assert.Equal(1, tasks.MainIndex); // FetalMonitorRoom to level 12, 300 money
+        var item = Cmp<TaskItem>();
+        Assert.Equal(11f / 12, item.progressbar.Value, 3);
+        Tap(item.but); // not done: no reward panel
+        Assert.Null(Cmp<TaskPanel>());
+        Game.DataManager.DataFetalMonitorRoom.LevelUp();
+        Assert.True(item.ok.activeSelf);
+        Tap(item.but);
+        var panel = Cmp<TaskPanel>();
+        BigNumber money = Money.Clone();
+        Tap(panel.btGet);
+        Run(1);
+        Assert.Equal(money.Add(300).ToString(), Money.ToString());
+        Assert.Equal(2, tasks.MainIndex);
+        Assert.True(item == null);
+
+        // The finished task's item is gone: the venue's next level reaches only the new item.
+        Game.DataManager.DataFetalMonitorRoom.LevelUp();
+        Run(1);
+        var next = Cmp<TaskItem>();
+        Assert.NotNull(next);
+        Assert.Equal(0f, next.progressbar.Value, 3);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
 }
