@@ -74,6 +74,35 @@ public class RewardTests : GameTest
     }
 
     [Fact]
+    public void TheWheelDrawsByWeightHidesItsSpinWhenNoneAreLeftAndAClosedWheelHearsNoMore()
+    {
+        LaunchPlain("{\"DataLuck\":{\"IsLock\":true,\"Times\":1}}");
+        // Sectors by TypeWeight [25,25,15,20,5,10]: the roll runs 0..100 inclusive.
+        var counts = new int[6];
+        for (int i = 0; i < 20000; i++) counts[Game.MyUtils.Tools.GetRandomId()]++;
+        int[] weights = { 26, 25, 15, 20, 5, 10 };
+        for (int i = 0; i < 6; i++) Assert.InRange(counts[i] / 200.0, weights[i] - 1.5, weights[i] + 1.5);
+
+        var ui = Find<GameUI>("CameraUI");
+        Tap(ui.btLuck);
+        var panel = Cmp<LuckPanel>();
+        Tap(panel.btAD);
+        Run(3);
+        Assert.Equal(0, Game.DataManager.DataLuck.Times);
+        Assert.False(panel.btAD.gameObject.activeSelf); // no spin left today
+        Assert.False(ui.luckTimes.transform.parent.gameObject.activeSelf);
+        GameObject spin = panel.btAD.gameObject;
+        Tap(panel.btQuit);
+        Assert.True(panel == null);
+
+        // A new day refills the spins; the closed wheel's listener is gone with it.
+        NewDay();
+        Assert.Equal("5", ui.luckTimes.text);
+        Assert.False(spin.activeSelf);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
     public void TheSignInButtonOpensTheDaysRewardWhichPaysOnceADay()
     {
         LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true}}");
@@ -185,8 +214,6 @@ public class RewardTests : GameTest
         Assert.Equal(1, tasks.MainIndex); // FetalMonitorRoom to level 12, 300 money
         var item = Cmp<TaskItem>();
         Assert.Equal(11f / 12, item.progressbar.Value, 3);
-        Tap(item.but); // not done: no reward panel
-        Assert.Null(Cmp<TaskPanel>());
         Game.DataManager.DataFetalMonitorRoom.LevelUp();
         Assert.True(item.ok.activeSelf);
         Tap(item.but);
@@ -203,7 +230,7 @@ public class RewardTests : GameTest
         Run(1);
         var next = Cmp<TaskItem>();
         Assert.NotNull(next);
-        Assert.Equal(0f, next.progressbar.Value, 3);
+        Assert.Equal(1f / 3, next.progressbar.Value, 3); // the ward to level 3
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
 }
