@@ -103,6 +103,29 @@ public class RewardTests : GameTest
     }
 
     [Fact]
+    public void AVenuePanelMovedOnToTheNextVenueNoLongerHearsThePreviousOne()
+    {
+        LaunchPlain("{\"DataMap\":{\"LockInfo\":{\"FetalMonitorRoom\":true,\"Yoga\":true,\"DeliveryRoom\":false,\"Restaurant\":false,\"PostpartumRepairRoom\":false}}}");
+        Find<BuildFetalMonitorRoom>("ModelClick/FetalMonitorRoom").OnModelClick();
+        Run(2);
+        var panel = Cmp<VenuePanel>();
+        Transform window = panel.transform.Find("window");
+        int Shown() => window.Cast<Transform>().Count(t => t.name.StartsWith("row") && t.gameObject.activeSelf);
+        Game.DataManager.DataFetalMonitorRoom.LevelUp();
+        Assert.Equal(1, Shown()); // the level-up text rises
+        Run(2);
+        Assert.Equal(0, Shown());
+
+        Tap(panel.btNext);
+        Assert.Equal(Game.MyUtils.Config.BaseValue["venueName"]["Yoga"].ToString(), panel.venueName.text);
+        Game.DataManager.DataFetalMonitorRoom.LevelUp();
+        Assert.Equal(0, Shown());
+        Game.DataManager.DataYoga.LevelUp();
+        Assert.Equal(1, Shown());
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
     public void TheSignInButtonOpensTheDaysRewardWhichPaysOnceADay()
     {
         LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true}}");
