@@ -229,6 +229,37 @@ public class RewardTests : GameTest
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
 
+    static BuffItem Offered(int index) => GameObject.Find("CameraUI/Canvas").GetComponentsInChildren<BuffItem>()
+        .FirstOrDefault(b => (int)typeof(BuffItem).GetField("index", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(b) == index);
+
+    [Fact]
+    public void PainlessDeliveryCountsDownAndTheSpecialCarDoublesTheFlowWhileTheyLast()
+    {
+        LaunchPlain();
+        var buffs = Game.DataManager.DataBuff;
+        PassSeconds(91);
+        Assert.Null(Offered(1)); // the investor went untaken: its item is gone after BuffBtnExisTime
+        Tap(Offered(2).but);
+        Tap(Cmp<BuffPanel>().btAD);
+        PassSeconds(2);
+        Assert.InRange(buffs.GetBuff(2).Duration, 1, 3);
+        var timer = Cmp<BuffTimeItem>();
+        Assert.True(timer.PainlessDelivery.activeSelf);
+        Assert.Equal(Game.MyUtils.Tools.FormatIntToStringDate(60 - buffs.GetBuff(2).Duration), timer.time.text);
+
+        float flow = Game.FormulaUtils.GetFirstflow();
+        PassSeconds(29);
+        Tap(Offered(3).but);
+        Tap(Cmp<BuffPanel>().btAD);
+        PassSeconds(1);
+        Assert.Equal(flow * 2, Game.FormulaUtils.GetFirstflow(), 3);
+
+        PassSeconds(30); // painless delivery's 60 s are over
+        Assert.Equal(0, buffs.GetBuff(2).Duration);
+        Assert.True(timer == null);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
     [Fact]
     public void TheTaskItemShowsProgressAndItsClaimPaysAndMovesToTheNextTask()
     {
