@@ -287,4 +287,34 @@ public class RewardTests : GameTest
         Assert.Equal(1f / 3, next.progressbar.Value, 3); // the ward to level 3
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
+
+    [Fact]
+    public void SignInsYogaDoesTheBuildTaskWhoseAdClaimPaysDoubleAndACloseClaimsNothing()
+    {
+        LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":3},\"DataTask\":{\"MainIndex\":3,\"Task\":{\"NowVal\":0,\"MaxVal\":1,\"Index\":3}}}");
+        var tasks = Game.DataManager.DataTask;
+        Assert.False(Cmp<TaskItem>().ok.activeSelf);
+        Tap(Find<GameUI>("CameraUI").btSignIn);
+        Tap(Cmp<SignInPanel>().btGet); // day 4: Yoga opens, at full capacity
+        Run(1);
+        Assert.True(Game.DataManager.DataMap.LockInfo["Yoga"]);
+        var item = Cmp<TaskItem>();
+        Assert.True(item.ok.activeSelf);
+        Tap(item.but);
+        Tap(Cmp<TaskPanel>().btAD);
+        Run(1);
+        Assert.Equal("40", Diamonds); // 20 diamonds, twice
+        Assert.Equal(4, tasks.MainIndex);
+
+        // Yoga's capacity task is done already; closing its panel with ✕ completes it for nothing.
+        item = Cmp<TaskItem>();
+        Assert.True(item.ok.activeSelf);
+        Tap(item.but);
+        BigNumber money = Money.Clone();
+        Tap(Cmp<TaskPanel>().btQuit);
+        Run(1);
+        Assert.Equal(money.ToString(), Money.ToString());
+        Assert.Equal(5, tasks.MainIndex);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
 }
