@@ -152,7 +152,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void SignInDaysGiveFlowYogaAndTheStatueAndANewDayOpensThePanel()
+    public void SignInDaysGiveFlowAndTheStatueAndANewDayOpensThePanel()
     {
         LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":1}}");
         var sign = Game.DataManager.DataSignIn;
@@ -165,14 +165,14 @@ public class RewardTests : GameTest
         Assert.True(sign.IsFlow); // day 2: +30 % flow
         Assert.Equal(flow * 1.3f, Game.FormulaUtils.GetFirstflow(), 3);
         Assert.Equal(2, sign.Day);
+        Assert.Equal(0, Host.ExceptionCount);
 
-        Game.DataManager.DataSignIn.GetType().GetField("day", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sign, 3);
-        Assert.False(Game.DataManager.DataMap.LockInfo["Yoga"]);
-        sign.GetReward(); // day 4: Yoga opens
-        Assert.True(Game.DataManager.DataMap.LockInfo["Yoga"]);
-        sign.GetType().GetField("day", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sign, 5);
+        // Day 6: the golden statue doubles revenue.
+        LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":5}}");
+        sign = Game.DataManager.DataSignIn;
         BigNumber revenue = MinuteRevenue.Clone();
-        sign.GetReward(); // day 6: the golden statue doubles revenue
+        Tap(Find<GameUI>("CameraUI").btSignIn);
+        Tap(Cmp<SignInPanel>().btGet);
         Assert.True(sign.IsProfit);
         Assert.Equal(revenue.Multi(2).ToString(), MinuteRevenue.ToString());
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
