@@ -9,10 +9,10 @@ using Xunit;
 /// <summary>Rewards and progression: the lucky wheel, daily sign-in, propaganda, buffs, tasks.</summary>
 public class RewardTests : GameTest
 {
-    /// <summary>A returning player past the guides, signed in on day 1 today, today already seen; <paramref name="more"/> adds or overrides modules.</summary>
+    /// <summary>A returning player past the guides (expanded once, so money brings no expansion prompt), signed in on day 1 today, today already seen; <paramref name="more"/> adds or overrides modules.</summary>
     void LaunchPlain(string more = "{}")
     {
-        var save = JObject.Parse("{\"DataGuide\":{\"IsGuide\":false,\"Index\":99},\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":1},\"DataUser\":{\"Money\":1000000}}");
+        var save = JObject.Parse("{\"DataGuide\":{\"IsGuide\":false,\"Index\":99},\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":1},\"DataUser\":{\"Money\":1000000},\"DataExtension\":{\"Level\":2,\"Guide\":2}}");
         save["DataSignIn"]["Time"] = DateTime.Now;
         save["DataTimeRun"] = new JObject { ["LastDate"] = DateTime.Now.Day };
         foreach (var p in JObject.Parse(more)) save[p.Key] = p.Value;
@@ -66,6 +66,8 @@ public class RewardTests : GameTest
             Assert.Equal(diamonds.ToString(), Diamonds);
             Assert.Equal(money.Add(MinuteRevenue.Clone().Multi(reward)).ToString(), Money.ToString());
         }
+        Tap(panel.btReward);
+        Assert.False(panel.rewardPanel.activeSelf);
 
         NewDay();
         Assert.Equal(5, luck.Times);
