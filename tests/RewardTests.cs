@@ -76,7 +76,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void TheWheelDrawsByWeightHidesItsSpinWhenNoneAreLeftAndAClosedWheelHearsNoMore()
+    public void TheWheelDrawsByWeightHidesItsSpinWhenNoneAreLeftAndANewDayRefillsThem()
     {
         LaunchPlain("{\"DataLuck\":{\"IsLock\":true,\"Times\":1}}");
         // Sectors by TypeWeight [25,25,15,20,5,10]: the roll runs 0..100 inclusive.
@@ -97,7 +97,7 @@ public class RewardTests : GameTest
         Tap(panel.btQuit);
         Assert.True(panel == null);
 
-        // A new day refills the spins; the closed wheel's listener is gone with it.
+        // A new day refills the spins; the closed (destroyed) wheel is not refreshed.
         NewDay();
         Assert.Equal("5", ui.luckTimes.text);
         Assert.False(spin.activeSelf);
