@@ -78,6 +78,29 @@ public class EarningTests : GameTest
     }
 
     [Fact]
+    public void PainlessDeliveryHalvesARoomsServiceWhileItRuns()
+    {
+        LaunchWithSave(Played + "}");
+        // The fetal monitor room serves in 5 s; with buff 2 (painless delivery) taken, in 2.5 s.
+        BuffBase painless = Game.DataManager.DataBuff.GetBuff(2);
+        painless.GetBuff();
+        Ticks(1);
+        Assert.True(painless.Duration > 0);
+        Arrive(Patient(), "RouteList/FetalMonitorRoom");
+        Run(4.5f);
+        Assert.Equal(806, Cash, 3);
+
+        // Once it is over, the next patient takes the full time.
+        painless.GetType().GetMethod("EnterTime", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(painless, null);
+        Arrive(Patient(), "RouteList/FetalMonitorRoom");
+        Run(4.5f);
+        Assert.Equal(806, Cash, 3);
+        Run(3);
+        Assert.Equal(812, Cash, 3);
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
+    }
+
+    [Fact]
     public void AFullRoomQueuesTheNextAndAFullReceptionSendsThemOut()
     {
         LaunchWithSave(Played + "}");
