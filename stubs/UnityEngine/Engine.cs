@@ -16,7 +16,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
@@ -29,7 +28,6 @@ namespace UnityEngine
             Environment.GetEnvironmentVariable("GAME_DATA_DIR") is string d && d.Length > 0 ? d : AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string dataPath => persistentDataPath;
         public static int targetFrameRate = -1;
-        public static bool isPlaying => true;
         public static bool quitRequested { get; private set; }
         public static void Quit() => quitRequested = true;
         [Obsolete("Use SceneManager.LoadScene")]
@@ -61,9 +59,7 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Read().TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) { var p = Read(); p[key] = value; Write(p); }
-        public static void DeleteKey(string key) { var p = Read(); p.Remove(key); Write(p); }
         public static void DeleteAll() => Write(new Dictionary<string, string>());
-        public static void Save() { }
     }
 
     public class TextAsset : Object
@@ -218,7 +214,6 @@ namespace UnityEngine
             { 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" },
         };
         public static int NameToLayer(string layerName) => Layers.FirstOrDefault(p => p.Value == layerName).Value == null ? -1 : Layers.First(p => p.Value == layerName).Key;
-        public static string LayerToName(int layer) => Layers.TryGetValue(layer, out var n) ? n : "";
     }
 
     /// <summary>There is no physics scene: a ray hits nothing (the host calls a tapped object's handler instead).</summary>
@@ -230,8 +225,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
-        public float orthographicSize = 5;
         public static Camera main => Host.AllObjects().Where(g => g.tag == "MainCamera").SelectMany(g => g.components).OfType<Camera>().FirstOrDefault(c => !c.destroyed);
 
         /// <summary>A pinhole camera looking along its forward axis, on a Screen-sized image.</summary>
@@ -253,7 +246,6 @@ namespace UnityEngine
     {
         public float alpha = 1;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public sealed class Canvas : Behaviour { }
@@ -279,7 +271,6 @@ namespace UnityEngine
             if (value && controller != null && controller.TryGetValue("Animator." + name, out var next)) state = (string)next;
         }
         public void SetTrigger(string name) => state = name;
-        public void Play(string stateName) => state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state, normalizedTime = 1 };
     }
 
@@ -315,7 +306,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
     public class BoxCollider : Collider { }
 
@@ -350,11 +340,9 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     public class PropertyAttribute : Attribute { }
     public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
     public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
     public sealed class AddComponentMenu : Attribute
@@ -362,8 +350,6 @@ namespace UnityEngine
         public AddComponentMenu(string menuName) { }
         public AddComponentMenu(string menuName, int order) { }
     }
-    public sealed class DisallowMultipleComponent : Attribute { }
-    public sealed class ExecuteInEditMode : Attribute { }
 }
 
 namespace UnityEngine.Scripting
@@ -379,12 +365,10 @@ namespace UnityEngine.AI
         Vector3 target;
         bool hasPath;
         public float speed = 3.5f;
-        public float stoppingDistance;
         public bool isStopped;
         public Vector3 velocity { get; set; }
         public Vector3 destination { get => hasPath ? target : transform.position; set => SetDestination(value); }
         public Vector3 nextPosition { get => transform.position; set => transform.position = value; }
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, target) : 0;
 
         public bool SetDestination(Vector3 target)
         {

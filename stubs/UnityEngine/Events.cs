@@ -16,7 +16,6 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> calls = new List<Delegate>();
         public void RemoveAllListeners() => calls.Clear();
-        public int GetListenerCount() => calls.Count;
         protected void AddCall(Delegate d) { if (d != null) calls.Add(d); }
         protected void RemoveCall(Delegate d) { int i = calls.IndexOf(d); if (i >= 0) calls.RemoveAt(i); }
         protected IEnumerable<T> Live<T>() where T : Delegate =>

@@ -350,8 +350,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float timeScale = 1;
-        public static float unscaledDeltaTime => deltaTime;
     }
 }
 

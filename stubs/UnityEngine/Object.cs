@@ -28,13 +28,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Clone(original, null);
-            GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-            if (go != null) { go.transform.position = position; go.transform.localRotation = rotation; }
-            return copy;
-        }
 
         static Object Clone(Object original, Transform parent)
         {
@@ -125,7 +118,6 @@ namespace UnityEngine
             if (obj == null) return;
             Host.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -171,8 +163,6 @@ namespace UnityEngine
             else if (was && !activeInHierarchy) Host.Deactivated(this);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         internal void Attach(Component c, bool wake)
         {
             c.gameObject = this;
@@ -202,7 +192,6 @@ namespace UnityEngine
             Type t = Placeholders.FindType(type);
             return t == null ? null : GetComponent(t);
         }
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -237,7 +226,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => Host.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -250,11 +238,9 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(string type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public bool CompareTag(string t) => gameObject.tag == t;
     }
 
     public class Behaviour : Component
@@ -277,14 +263,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void StopAllCoroutines() => Host.StopCoroutines(this);
-        public void Invoke(string methodName, float time) =>
-            StartCoroutine(Delayed(methodName, time));
-        IEnumerator Delayed(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Host.Send(this, methodName);
-        }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -329,7 +307,6 @@ namespace UnityEngine
             set => localEulerAngles = parentT == null ? value : value - parentT.eulerAngles;
         }
         public Quaternion localRotation { get => Quaternion.Euler(localEulerAngles); set => localEulerAngles = value.euler; }
-        public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.euler; }
         public Vector3 forward
         {
             get
@@ -375,7 +352,6 @@ namespace UnityEngine
             while (children.Count <= index) Placeholders.Child(this, children.Count.ToString());
             return children[index];
         }
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (parentT == null) return;
@@ -384,7 +360,6 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 target)
         {
@@ -395,7 +370,6 @@ namespace UnityEngine
         }
         public void Rotate(Vector3 euler) => localEulerAngles += euler;
         public void Rotate(Vector3 axis, float angle) => localEulerAngles += axis * angle;
-        public void Translate(Vector3 d) => localPosition += d;
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         internal virtual void CopyTo(Transform t)

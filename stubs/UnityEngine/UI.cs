@@ -56,7 +56,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material = new Material();
-        public bool raycastTarget = true;
         public void SetNativeSize() { }
     }
 
@@ -73,8 +72,6 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public float fillAmount = 1;
     }
-
-    public class RawImage : MaskableGraphic { }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
     {
@@ -124,9 +121,6 @@ namespace UnityEngine.UI
         public bool horizontal = true;
         public bool vertical = true;
         public MovementType movementType = MovementType.Elastic;
-        public Vector2 normalizedPosition;
-        public float horizontalNormalizedPosition;
-        public float verticalNormalizedPosition;
     }
 
     public abstract class LayoutGroup : UIBehaviour { }
