@@ -37,9 +37,7 @@ public class EarningTests : GameTest
     }
 
     /// <summary>The visitor walks into the room's trigger: the scene's collider hands it to the room's queue.</summary>
-    static void Arrive(PeopleCollision p, string route) =>
-        typeof(PeopleCollision).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(p, new object[] { GameObject.Find(route).GetComponent<BoxCollider>() });
+    static void Arrive(PeopleCollision p, string route) => Trigger(p, GameObject.Find(route).transform);
 
     [Fact]
     public void EachRoomServesAPatientPaysItsRevenueAndFreesTheSeat()

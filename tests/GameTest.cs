@@ -60,6 +60,11 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>The scene's trigger firing (no physics runs it): <paramref name="target"/>'s OnTriggerEnter with <paramref name="other"/>'s collider.</summary>
+    protected static void Trigger(MonoBehaviour target, Component other) =>
+        target.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(target, new object[] { other.GetComponent<BoxCollider>() });
+
     protected static void Tap(UnityEngine.UI.Button button)
     {
         button.onClick.Invoke();

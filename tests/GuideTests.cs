@@ -25,8 +25,7 @@ public class GuideTests : GameTest
     {
         GameObject point = GameObject.Find(route);
         RunUntil(() => Vector3.Distance(patient.transform.position, point.transform.position) <= 0.16f);
-        typeof(PeopleCollision).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(patient, new object[] { point.GetComponent<Collider>() });
+        Trigger(patient, point.transform);
     }
 
     static string Text(JToken step) => (string)step["word_description"];
@@ -62,8 +61,7 @@ public class GuideTests : GameTest
         Build("DeliveryRoom");
         var patient = GameObject.Find("BornPoint/peopleList").transform.Find("deliveryRoomGuide").GetComponent<PeopleCollision>();
         RunUntil(() => patient.gameObject.activeSelf, 3);
-        typeof(PeopleCollision).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(patient, new object[] { GameObject.Find("RouteList/DeliveryRoom").GetComponent<Collider>() });
+        Trigger(patient, GameObject.Find("RouteList/DeliveryRoom").transform);
         var room = Find<BuildDeliveryRoom>("ModelClick/DeliveryRoom");
         RunUntil(() => room.isClean, 5);
         return room;

@@ -13,18 +13,17 @@ public class PatientTests : GameTest
     static string At(PeopleCollision p) => Game.DataManager.DataPeople.GetPeople(p.Id).GetRoute().name;
     static Animator Door(string side) => Find<Animator>(DoorPath + side);
 
-    /// <summary>The scene's trigger firing: <paramref name="target"/>'s OnTriggerEnter with <paramref name="other"/>'s collider.</summary>
-    static void Trigger(MonoBehaviour target, Component other)
+    /// <summary>The scene's trigger firing, and a few frames after it.</summary>
+    static void Reach(MonoBehaviour target, Component other)
     {
-        target.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(target, new object[] { other.GetComponent<BoxCollider>() });
+        Trigger(target, other);
         Run(0.2f);
     }
 
     /// <summary>A patient at a door: queued, the door opens for her, its animation sends her on, it closes.</summary>
     static void PassDoor(PeopleCollision p, string route, string side)
     {
-        Trigger(p, GameObject.Find("RouteList/" + route).transform);
+        Reach(p, GameObject.Find("RouteList/" + route).transform);
         Assert.True(Door(side).GetBool("isOpen"));
         Door(side).GetComponent<Door>().OnDoorWait();
         Run(0.5f);
@@ -43,7 +42,7 @@ public class PatientTests : GameTest
     static void LeaveRoom(PeopleCollision p, string end)
     {
         p.gameObject.layer = LayerMask.NameToLayer(end);
-        Trigger(Find<VenueEnd>("OtherRoute/" + end), p);
+        Reach(Find<VenueEnd>("OtherRoute/" + end), p);
     }
 
     static void SetBase(string key, float value) => Game.MyUtils.Config.BaseValue[key] = value;
@@ -100,10 +99,10 @@ public class PatientTests : GameTest
         PeopleCollision p = FirstPatient();
         PassDoor(p, "Enter", "L");
         Assert.Equal("Nurse", At(p));
-        Trigger(p, Find<Nurse>("RouteList/Nurse"));
+        Reach(p, Find<Nurse>("RouteList/Nurse"));
         Run(10);
         Assert.Equal("Ward", At(p));
-        Trigger(p, Find<Ward>("RouteList/Ward"));
+        Reach(p, Find<Ward>("RouteList/Ward"));
         Run(1);
         int bed = Game.DataManager.DataPeople.GetPeople(p.Id).WardId;
         Assert.True(bed >= 0);
@@ -145,7 +144,7 @@ public class PatientTests : GameTest
 
         // Another room's end lets her pass: her layer is not its own.
         p.gameObject.layer = LayerMask.NameToLayer("FetalMonitorRoomEnd");
-        Trigger(Find<VenueEnd>("OtherRoute/YogaEnd"), p);
+        Reach(Find<VenueEnd>("OtherRoute/YogaEnd"), p);
         Assert.Equal(LayerMask.NameToLayer("FetalMonitorRoomEnd"), p.gameObject.layer);
         Assert.NotEqual(wc, p.nav.destination);
 
@@ -155,7 +154,7 @@ public class PatientTests : GameTest
         Assert.Equal(0, p.gameObject.layer);
         Assert.Equal(wc, p.nav.destination);
         Assert.Equal("FetalMonitorRoom", At(p));
-        Trigger(p, Find<WC>("OtherRoute/WC"));
+        Reach(p, Find<WC>("OtherRoute/WC"));
         float use = (float)Game.DataManager.DataWC.GetInfo()["ShittingTime"];
         Run(use + 2);
         Assert.Equal(LayerMask.NameToLayer("WcEnd"), p.gameObject.layer);
@@ -185,7 +184,7 @@ public class PatientTests : GameTest
         Enter enter = Find<Enter>("RouteList/Enter");
 
         // Still walking to the front spot: the door stays shut.
-        Trigger(a, enter);
+        Reach(a, enter);
         Assert.True(enter.IsContains(a.gameObject));
         Assert.False(Door("L").GetBool("isOpen"));
         Run(3.5f);
@@ -195,7 +194,7 @@ public class PatientTests : GameTest
         DataGate gate = Game.DataManager.DataGate;
         while (gate.GetWaitNum() < gate.GetPeopleNum()) gate.AddWaitNum();
         SetBase("Expression", 1);
-        Trigger(b, enter);
+        Reach(b, enter);
         Assert.False(enter.IsContains(b.gameObject));
         Assert.Equal("Export", At(b));
         Assert.NotEmpty(GameObject.Find("CameraUI/Canvas/TipsPanel").GetComponentsInChildren<Expression>());
@@ -205,8 +204,8 @@ public class PatientTests : GameTest
         Game.DataManager.DataPeople.GetPeople(a.Id).ExitRoute();
         a.SetPathfinding();
         Export export = Find<Export>("RouteList/Export");
-        Trigger(b, export);
-        Trigger(a, export);
+        Reach(b, export);
+        Reach(a, export);
         Assert.True(export.IsContains(a.gameObject) && export.IsContains(b.gameObject));
         Assert.True(Door("L1").GetBool("isOpen"));
         Door("L1").GetComponent<Door>().OnDoorWait();
