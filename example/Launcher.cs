@@ -31,11 +31,11 @@ public static class Launcher
     /// <summary>Runs frames at the game's 30 per second, as fast as they go.</summary>
     public static void Run(float seconds) => Host.Run(seconds, FrameTime);
 
-    /// <summary>Runs frames at the game's 30 per second in real time, so the game's clock (wall time) keeps pace.</summary>
+    /// <summary>Runs frames at the game's 30 per second in real time, so the game's clock (wall time) keeps pace, until the game quits.</summary>
     public static void RunRealTime(float seconds)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
-        for (int frame = 1; frame * FrameTime <= seconds + 1e-4f; frame++)
+        for (int frame = 1; frame * FrameTime <= seconds + 1e-4f && !Application.quitRequested; frame++)
         {
             Host.RunFrame(FrameTime);
             double wait = frame * FrameTime - clock.Elapsed.TotalSeconds;

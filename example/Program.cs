@@ -1,5 +1,5 @@
 // Starts the game as Unity would on launch: loads scene 0, runs frames at 30 per second for the
-// seconds given on the command line (10 by default), then quits, which saves.
+// seconds given on the command line (10 by default) or until the game quits, then quits, which saves.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -11,7 +11,7 @@ public static class Program
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10;
         Launcher.Launch();
         Launcher.RunRealTime(seconds);
-        Host.Quit();
+        if (!Application.quitRequested) Host.Quit();
         Console.WriteLine($"Ran {seconds} s; exceptions logged: {Host.ExceptionCount}");
         return Host.ExceptionCount == 0 ? 0 : 1;
     }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -443,19 +442,18 @@ public class HudTests : GameTest
     public void TheSdkMenuLoadsItsDemoScenesByNameAndReportsAMissingOne()
     {
         Launch();
-        var entry = new GameObject("Entry").AddComponent<Entry>();
-        MethodInfo onGui = typeof(Entry).GetMethod("OnGUI", BindingFlags.Instance | BindingFlags.NonPublic);
+        new GameObject("Entry").AddComponent<Entry>();
         var errors = new StringWriter();
         TextWriter stderr = Console.Error;
         Console.SetError(errors);
         try
         {
             // No click: nothing happens.
-            onGui.Invoke(entry, null);
+            Run(1);
             Assert.Equal("", errors.ToString());
             // "Push" asks for PushDemo, which is not in the build: reported, and scene 1 stays.
             GUI.Click("Push");
-            onGui.Invoke(entry, null);
+            Run(1);
             Assert.Contains("Scene 'PushDemo' couldn't be loaded", errors.ToString());
             Assert.Equal(1, Host.ActiveScene);
         }
@@ -464,7 +462,7 @@ public class HudTests : GameTest
         // A demo scene in the build is loaded by its name.
         Host.RegisterScene(2, "SocialDemo", () => new GameObject("Social"));
         GUI.Click("Social");
-        onGui.Invoke(entry, null);
+        Run(1);
         Assert.Equal(2, Host.ActiveScene);
         Assert.NotNull(GameObject.Find("Social"));
         Assert.Null(GameObject.Find("ModelClick"));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -69,6 +70,32 @@ public class PatientTests : GameTest
         Assert.Equal(2, two.Length);
         Assert.NotSame(Game.DataManager.DataPeople.GetPeople(two[0].Id), Game.DataManager.DataPeople.GetPeople(two[1].Id));
         Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
+    public void ButtonAndLevelUpEffectsGoBackToTheirOwnPoolsAndVisitorsStillCome()
+    {
+        LaunchWithSave("{\"DataGuide\":{\"IsGuide\":false,\"Index\":99},\"DataUser\":{\"Money\":5000}}");
+        GameObject.Find("ModelClick/FetalMonitorRoom").GetComponent<ModelClick>().OnModelClick();
+        Run(2);
+        ButtonMove up = GameObject.Find(MySys.CanvasNodePath).GetComponentInChildren<VenuePanel>().levelPanel.btUp;
+        for (int i = 0; i < 2; i++)
+        {
+            up.OnPointerDown(null);
+            up.OnPointerUp(null);
+            up.onClick.Invoke();
+            Run(2);
+        }
+        string Pool(string list) => string.Join(",", ((List<GameObject>)typeof(SingletonManger)
+            .GetField(list, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SingletonManger.Instance)).Select(o => o.name).Distinct());
+        Assert.Equal("", Pool("peopleList"));
+        Assert.Equal("dianji(Clone)", Pool("clickEffectsLiset"));
+        Assert.Equal("effect_dianjiguang 2(Clone)", Pool("upEffectsLiset"));
+        Assert.Equal("xuetiao(Clone)", Pool("progressbarEffectsList"));
+
+        PassSeconds(25);
+        Assert.NotEmpty(Patients());
+        Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
 
     [Fact]

@@ -154,29 +154,34 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void SignInDaysGiveFlowAndTheStatueAndANewDayOpensThePanel()
+    public void SignInDaysGiveTheStatueAndFlowAndANewDayOpensThePanel()
     {
         LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":1}}");
         var sign = Game.DataManager.DataSignIn;
-        float flow = Game.FormulaUtils.GetFirstflow();
+        GameObject statue = Find<Map>("map").diaoxiang;
+        Assert.False(statue.activeSelf);
+        BigNumber revenue = MinuteRevenue.Clone();
         NewDay(); // not claimed today: the panel opens by itself
         var panel = Cmp<SignInPanel>();
         Assert.NotNull(panel);
-        Tap(panel.btGet);
+        panel.btGet.onClick.Invoke();
         Run(1);
-        Assert.True(sign.IsFlow); // day 2: +30 % flow
-        Assert.Equal(flow * 1.3f, Game.FormulaUtils.GetFirstflow(), 3);
+        // Day 2: the golden statue is built on the map and doubles revenue.
+        Assert.True(sign.IsProfit);
+        Assert.Equal(revenue.Multi(2).ToString(), MinuteRevenue.ToString());
+        Assert.True(statue.activeSelf);
+        Assert.Equal("建造成功", Cmp<OtherPanel>().desc.text);
         Assert.Equal(2, sign.Day);
         Assert.Equal(0, Host.ExceptionCount);
 
-        // Day 6: the golden statue doubles revenue.
-        LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":5}}");
+        // Day 4: +30 % flow.
+        LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":3}}");
         sign = Game.DataManager.DataSignIn;
-        BigNumber revenue = MinuteRevenue.Clone();
+        float flow = Game.FormulaUtils.GetFirstflow();
         Tap(Find<GameUI>("CameraUI").btSignIn);
         Tap(Cmp<SignInPanel>().btGet);
-        Assert.True(sign.IsProfit);
-        Assert.Equal(revenue.Multi(2).ToString(), MinuteRevenue.ToString());
+        Assert.True(sign.IsFlow);
+        Assert.Equal(flow * 1.3f, Game.FormulaUtils.GetFirstflow(), 3);
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
 
@@ -293,11 +298,11 @@ public class RewardTests : GameTest
     [Fact]
     public void SignInsYogaDoesTheBuildTaskWhoseAdClaimPaysDoubleAndACloseClaimsNothing()
     {
-        LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":3},\"DataTask\":{\"MainIndex\":3,\"Task\":{\"NowVal\":0,\"MaxVal\":1,\"Index\":3}}}");
+        LaunchPlain("{\"DataSignIn\":{\"IsGarbageGuide\":true,\"Day\":6},\"DataTask\":{\"MainIndex\":3,\"Task\":{\"NowVal\":0,\"MaxVal\":1,\"Index\":3}}}");
         var tasks = Game.DataManager.DataTask;
         Assert.False(Cmp<TaskItem>().ok.activeSelf);
         Tap(Find<GameUI>("CameraUI").btSignIn);
-        Tap(Cmp<SignInPanel>().btGet); // day 4: Yoga opens, at full capacity
+        Tap(Cmp<SignInPanel>().btGet); // day 7: Yoga opens, at full capacity
         Run(1);
         Assert.True(Game.DataManager.DataMap.LockInfo["Yoga"]);
         var item = Cmp<TaskItem>();

@@ -56,6 +56,19 @@ public class StartTests : GameTest
     }
 
     [Fact]
+    public void TheBackKeyQuitsTheRunningGameWhichSaves()
+    {
+        Launch();
+        Assert.False(PlayerPrefs.HasKey(MySys.DataKey));
+        int frame = Time.frameCount;
+        Input.SetKeyDown(KeyCode.Escape);
+        Launcher.RunRealTime(60);
+        Assert.Equal(frame + 1, Time.frameCount);
+        Assert.Equal(Game.DataManager.PlayId, (string)Save()["PlayId"]);
+        Assert.Equal(0, Host.ExceptionCount);
+    }
+
+    [Fact]
     public void BigNumberArithmeticComparesAndShowsTheConfigUnits()
     {
         Launch();

@@ -28,8 +28,9 @@ namespace UnityEngine
             Environment.GetEnvironmentVariable("GAME_DATA_DIR") is string d && d.Length > 0 ? d : AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string dataPath => persistentDataPath;
         public static int targetFrameRate = -1;
-        public static bool quitRequested { get; private set; }
-        public static void Quit() => quitRequested = true;
+        public static bool quitRequested { get; internal set; }
+        /// <summary>Quits as the host does: the scripts hear OnApplicationQuit.</summary>
+        public static void Quit() => Host.Quit();
         [Obsolete("Use SceneManager.LoadScene")]
         public static void LoadLevel(string name)
         {

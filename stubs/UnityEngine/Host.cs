@@ -81,6 +81,8 @@ namespace UnityEngine
             }
             foreach (var c in behaviours.ToList())
                 if (c.started && !c.destroyed && c.enabledFlag && c.gameObject.activeInHierarchy) Send(c, "Update");
+            foreach (var c in behaviours.ToList())
+                if (c.started && !c.destroyed && c.enabledFlag && c.gameObject.activeInHierarchy) Send(c, "OnGUI");
             StepCoroutines();
             Tick?.Invoke(seconds);
             Input.EndFrame();
@@ -99,7 +101,11 @@ namespace UnityEngine
         }
 
         public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
-        public static void Quit() => Broadcast("OnApplicationQuit");
+        public static void Quit()
+        {
+            Application.quitRequested = true;
+            Broadcast("OnApplicationQuit");
+        }
 
         /// <summary>Clears every object, scene, coroutine, tween and exception, and sets the clock to 0.</summary>
         public static void Reset()
@@ -109,6 +115,7 @@ namespace UnityEngine
             scenes.Clear(); sceneNames.Clear(); pendingLoads.Clear(); Exceptions.Clear();
             loading = 0;
             ActiveScene = -1;
+            Application.quitRequested = false;
             Time.time = 0; Time.frameCount = 0; Time.deltaTime = 0;
             Input.Reset();
             Resources.Clear();
