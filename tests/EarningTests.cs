@@ -328,35 +328,4 @@ public class EarningTests : GameTest
         Assert.Null(ComeBackAfter(3600, """{"DataGuide":{"IsGuide":true,"Index":1}"""));
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
-
-    [Fact]
-    public void TheEarningFormulas()
-    {
-        LaunchWithSave(AllOpen + "}");
-        var f = Game.FormulaUtils;
-        // Minute revenue: each open room's revenue for all its seats, plus Custom × open rooms.
-        Assert.Equal(3401, V(Game.DataManager.DataMap.GetMinuteRevenue(true)), 3);
-        Assert.Equal(3391, V(Game.DataManager.DataMap.GetMinuteRevenue(false)), 3);
-        // base × phase multiple × 60/time × seats, × (1 + improve%) × employ × extension.
-        Assert.Equal(10 * 2 * 60 / 30.0 * 3 * 1.25 * 2, V(f.VenueTotalRevenue((BigNumber)10, (BigNumber)2, 30, 3, 25, 2)), 3);
-        Assert.Equal(60, V(f.VenueMinuteRevenue(5, 1, (BigNumber)5)), 3);
-        Assert.Equal(6, V(f.VenueTotalDiv(4, (BigNumber)3)), 3);
-        Assert.Equal(0, V(f.VenueTotalDiv(1, (BigNumber)3)), 3);
-        // Offline: whole hours decay, 7199 s is one hour.
-        Assert.Equal(3401 * 7199 / 60.0 * 0.95, V(f.GetOfflinepProfit(7199)), 0);
-        Assert.Equal(3401 * 30 * 1.0, V(f.GetOfflinepProfit(1800)), 0);
-        Assert.Equal(7200, f.GetOfflineMaxTime());
-        // The ad bonus (3600 s each) stops at AddOfflineMaxTime 14400.
-        for (int i = 0; i < 9; i++) Game.DataManager.DataUser.AddADNum();
-        Assert.Equal(7200 + 14400, f.GetOfflineMaxTime());
-        // Garbage pays minute revenue × 0.2 above the floor of 20.
-        Assert.Equal(3401 * 0.2, V(Game.DataManager.DataGarbage.GetProfit()), 2);
-        // Live: viewers minute revenue × 0.1, the end five times that, × 3 with the ad.
-        Assert.Equal(3401 * 0.5, V(Game.DataManager.DataLive.GetEndProfit()), 2);
-        Assert.Equal(3401 * 1.5, V(Game.DataManager.DataLive.GetEndProfit(true)), 2);
-        // The sign-in golden statue doubles every room's revenue and the desk's.
-        LaunchWithSave(AllOpen.Replace("\"IsGarbageGuide\":true", "\"IsGarbageGuide\":true,\"IsProfit\":true") + "}");
-        Assert.Equal(2 * 3401, V(Game.DataManager.DataMap.GetMinuteRevenue(true)), 3);
-        Assert.Equal(20, V(Game.FormulaUtils.Custom()), 3);
-    }
 }

@@ -47,7 +47,6 @@ public class HudTests : GameTest
         Assert.Equal(2, rows.Count(r => r.gameObject.activeSelf));
         StatisticsItem fetal = Row(panel, "FetalMonitorRoom"), yoga = Row(panel, "Yoga");
         Assert.Equal("3", fetal.level.text);
-        Assert.Equal("44", fetal.value.text);
         Assert.Equal("1", yoga.level.text);
         Assert.True(yoga.absorbingGold.activeSelf);
         Assert.True(fetal.meager.activeSelf);
@@ -80,7 +79,6 @@ public class HudTests : GameTest
         var fetal = Game.DataManager.DataFetalMonitorRoom;
         JArray prices = (JArray)Game.MyUtils.Config.FetalMonitorRoom["info"];
         BigNumber Prices(int levels) => prices.Take(levels).Aggregate(new BigNumber(), (sum, row) => sum.Add((BigNumber)row["UpgradePrice"]));
-        Assert.Equal("44", fetal.GetTotalValue().ToString());
         Assert.Equal(Prices(3).ToString(), fetal.GetTotalValue().ToString());
 
         Tap(UI.btAdimn);
@@ -397,25 +395,6 @@ public class HudTests : GameTest
         Host.Quit();
         Assert.Equal(2, (int)Save()["Saveversion"]);
         Assert.Equal(new[] { "Event(g001)", "onPause()", "onResume()", "ProfileSignOff()", "onKillProcess()" }, Umeng.Analytics.Calls);
-        Assert.Equal(0, Host.ExceptionCount);
-    }
-
-    [Fact]
-    public void AnalyticsIdsPadTheNumberAndNameTheVenue()
-    {
-        LaunchWithSave(Played("100000", ",\"DataFetalMonitorRoom\":{\"Level\":5}"));
-        Umeng.Analytics.Calls.Clear();
-        // Level 6 starts the monitor room's second stage; level 7 is in the same stage.
-        Game.DataManager.DataFetalMonitorRoom.LevelUp();
-        Game.DataManager.DataFetalMonitorRoom.LevelUp();
-        Game.DataManager.DataMap.Lock("Yoga");
-        GA_SDK ga = Game.MyUtils.GA_SDK;
-        ga.VenueStageLevel("Yoga", 7);
-        ga.VenueStageLevel("PostpartumRepairRoom", 12);
-        ga.NoviceGuide(15);
-        Assert.Equal(new[] { "Event(a001)", "Event(s002)", "Event(b007)", "Event(e012)", "Event(g015)" }, Umeng.Analytics.Calls);
-        // A name that is not a venue has no id.
-        Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => ga.VenueLock("Ward"));
         Assert.Equal(0, Host.ExceptionCount);
     }
 

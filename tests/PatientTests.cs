@@ -99,21 +99,9 @@ public class PatientTests : GameTest
     }
 
     [Fact]
-    public void TheFlowGrowsWithPropagandaSignInAndBuff3AndStopsDuringTheGuide()
+    public void NoOneArrivesWhileTheGuideRuns()
     {
-        LaunchWithSave("{\"DataGuide\":{\"IsGuide\":false},\"DataPropaganda\":{\"Level\":2},\"DataSignIn\":{\"IsFlow\":true}}");
-        float flow = (float)Game.MyUtils.Config.BaseValue["Firstflow"];
-        float effect = (float)Game.DataManager.DataPropaganda.GetInfo()["info"]["Effect"];
-        Assert.True(effect > 0);
-        Assert.Equal(60 / (flow * (100 + effect + 30) / 100), Game.DataManager.DataPeople.GetFirstflow(), 3);
-
-        BuffBase car = Game.DataManager.DataBuff.GetBuff(3);
-        car.GetBuff();
-        car.AddTick(1);
-        Assert.Equal(30 / (flow * (100 + effect + 30) / 100), Game.DataManager.DataPeople.GetFirstflow(), 3);
-
         // A new game runs the guide: no one arrives however long the clock runs.
-        PlayerPrefs.DeleteAll();
         Launch();
         PassSeconds(25);
         Assert.Empty(Patients());

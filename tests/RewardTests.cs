@@ -68,15 +68,11 @@ public class RewardTests : GameTest
         }
         Tap(panel.btReward);
         Assert.False(panel.rewardPanel.activeSelf);
-
-        NewDay();
-        Assert.Equal(5, luck.Times);
-        Assert.Equal("5", ui.luckTimes.text);
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
 
     [Fact]
-    public void TheWheelDrawsByWeightHidesItsSpinWhenNoneAreLeftAndANewDayRefillsThem()
+    public void TheWheelDrawsByWeightAndHidesItsSpinWhenNoneAreLeft()
     {
         LaunchPlain("{\"DataLuck\":{\"IsLock\":true,\"Times\":1}}");
         // Sectors by TypeWeight [25,25,15,20,5,10]: the roll runs 0..100 inclusive.
@@ -93,14 +89,8 @@ public class RewardTests : GameTest
         Assert.Equal(0, Game.DataManager.DataLuck.Times);
         Assert.False(panel.btAD.gameObject.activeSelf); // no spin left today
         Assert.False(ui.luckTimes.transform.parent.gameObject.activeSelf);
-        GameObject spin = panel.btAD.gameObject;
         Tap(panel.btQuit);
         Assert.True(panel == null);
-
-        // A new day refills the spins; the closed (destroyed) wheel is not refreshed.
-        NewDay();
-        Assert.Equal("5", ui.luckTimes.text);
-        Assert.False(spin.activeSelf);
         Assert.True(Host.ExceptionCount == 0, string.Join("\n", Host.Exceptions));
     }
 

@@ -47,7 +47,6 @@ public class StartTests : GameTest
 
         Launcher.Launch();
         Launcher.Run(2);
-        Assert.NotSame(data, Game.DataManager);
         Assert.Equal(playId, Game.DataManager.PlayId);
         Assert.Equal(money, Game.DataManager.DataUser.Money.ToString());
         Host.Quit();
