@@ -11,8 +11,8 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum Ease { Linear, OutQuad }
+    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd }
 
     public abstract class Tween
     {
@@ -59,8 +59,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
                 default: return 1 - (1 - t) * (1 - t);
             }
         }
@@ -192,13 +190,9 @@ namespace DG.Tweening
         public static Tweener DOScaleY(this Transform t, float to, float d) =>
             DOTween.To(() => t.localScale.y, v => t.localScale = new Vector3(t.localScale.x, v, t.localScale.z), to, d);
         public static Tweener DORotate(this Transform t, Vector3 to, float d, RotateMode mode = RotateMode.Fast) =>
-            mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd
-                ? DOTween.To(() => t.eulerAngles, v => t.eulerAngles = v, to, d, true)
-                : DOTween.To(() => t.eulerAngles, v => t.eulerAngles = v, to, d);
-        public static Tweener DOLocalRotate(this Transform t, Vector3 to, float d, RotateMode mode = RotateMode.Fast) =>
-            mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd
-                ? DOTween.To(() => t.localEulerAngles, v => t.localEulerAngles = v, to, d, true)
-                : DOTween.To(() => t.localEulerAngles, v => t.localEulerAngles = v, to, d);
+            DOTween.To(() => t.eulerAngles, v => t.eulerAngles = v, to, d);
+        public static Tweener DOLocalRotate(this Transform t, Vector3 to, float d) =>
+            DOTween.To(() => t.localEulerAngles, v => t.localEulerAngles = v, to, d);
         public static Tween DOBlendableLocalRotateBy(this Transform t, Vector3 by, float d, RotateMode mode = RotateMode.Fast) =>
             DOTween.To(() => t.localEulerAngles, v => t.localEulerAngles = v, by, d, true);
         public static Tweener DOFieldOfView(this Camera c, float to, float d) =>

@@ -154,8 +154,8 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape }
+    public enum TouchPhase { Began, Ended }
 
     public struct Touch
     {
@@ -287,27 +287,22 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
-    public enum ParticleSystemStopAction { None, Disable, Destroy, Callback }
+    public enum ParticleSystemStopAction { Callback }
 
     /// <summary>Keeps play state; draws nothing.</summary>
     public class ParticleSystem : Component
     {
         public struct MainModule
         {
-            internal ParticleSystem owner;
-            public ParticleSystemStopAction stopAction { get => owner.stopAction; set => owner.stopAction = value; }
+            public ParticleSystemStopAction stopAction { get; set; }
         }
-        internal ParticleSystemStopAction stopAction;
-        public MainModule main => new MainModule { owner = this };
+        public MainModule main => new MainModule();
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
     }
 
-    public class Collider : Component
-    {
-        public bool enabled = true;
-    }
+    public class Collider : Component { }
     public class BoxCollider : Collider { }
 
     public class TextMesh : Component

@@ -279,17 +279,12 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (var co in coroutines) if (co.owner == (object)owner) co.stopped = true;
-        }
-
         static void StepCoroutines()
         {
             foreach (var co in coroutines.ToList())
             {
                 if (co.done) continue;
-                if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy || co.stopped) { co.done = true; continue; }
+                if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
                 if (co.Waiting()) continue;
                 Advance(co);
             }
@@ -324,7 +319,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal float resumeAt;
-        internal bool done, stopped;
+        internal bool done;
 
         internal bool Waiting()
         {

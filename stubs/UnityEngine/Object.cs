@@ -245,24 +245,12 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled
-        {
-            get => enabledFlag;
-            set
-            {
-                if (enabledFlag == value) return;
-                enabledFlag = value;
-                if (gameObject.activeInHierarchy && awoken) Host.Send(this, value ? "OnEnable" : "OnDisable");
-            }
-        }
         public bool isActiveAndEnabled => enabledFlag && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-        public void StopAllCoroutines() => Host.StopCoroutines(this);
     }
 
     public class Transform : Component, IEnumerable
@@ -384,7 +372,7 @@ namespace UnityEngine
     {
         public Vector2 anchoredPosition;
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 offsetMin { get => anchoredPosition - sizeDelta / 2; set { var max = offsetMax; sizeDelta = max - value; anchoredPosition = (max + value) / 2; } }
         public Vector2 offsetMax { get => anchoredPosition + sizeDelta / 2; set { var min = offsetMin; sizeDelta = value - min; anchoredPosition = (value + min) / 2; } }
         public Vector3 anchoredPosition3D { get => new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z); set => anchoredPosition = value; }
@@ -396,7 +384,7 @@ namespace UnityEngine
             if (t is RectTransform r)
             {
                 r.anchoredPosition = anchoredPosition; r.sizeDelta = sizeDelta;
-                r.anchorMin = anchorMin; r.anchorMax = anchorMax; r.pivot = pivot;
+                r.pivot = pivot;
             }
         }
     }

@@ -8,7 +8,6 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
@@ -33,12 +32,7 @@ namespace UnityEngine.EventSystems
 
     public abstract class AbstractEventData { }
     public class BaseEventData : AbstractEventData { }
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position;
-        public Vector2 delta;
-        public Vector2 pressPosition;
-    }
+    public class PointerEventData : BaseEventData { }
 
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
@@ -110,7 +104,7 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
+        public enum MovementType { Unrestricted, Clamped }
         RectTransform contentRect;
         /// <summary>The scrolled content: until set, Viewport/Content, as Unity's scroll view has it.</summary>
         public RectTransform content
@@ -120,7 +114,7 @@ namespace UnityEngine.UI
         }
         public bool horizontal = true;
         public bool vertical = true;
-        public MovementType movementType = MovementType.Elastic;
+        public MovementType movementType;
     }
 
     public abstract class LayoutGroup : UIBehaviour { }
