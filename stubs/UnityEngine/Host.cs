@@ -81,10 +81,10 @@ namespace UnityEngine
             }
             foreach (var c in behaviours.ToList())
                 if (c.started && !c.destroyed && c.enabledFlag && c.gameObject.activeInHierarchy) Send(c, "Update");
-            foreach (var c in behaviours.ToList())
-                if (c.started && !c.destroyed && c.enabledFlag && c.gameObject.activeInHierarchy) Send(c, "OnGUI");
             StepCoroutines();
             Tick?.Invoke(seconds);
+            foreach (var c in behaviours.ToList())
+                if (c.started && !c.destroyed && c.enabledFlag && c.gameObject.activeInHierarchy) Send(c, "OnGUI");
             Input.EndFrame();
             foreach (var d in toDestroy.Where(d => d.at <= Time.time + 1e-4f).ToList())
             {
