@@ -134,10 +134,10 @@ public static class Launcher
 
         // The visitors: spawn points, the pooled template, the guides' patients (inactive until Init).
         Add("BornPoint/0");
-        Add("BornPoint/people", """{"PeopleCollision.nav": "BornPoint/people"}""", typeof(NavMeshAgent), typeof(PeopleCollision)).SetActive(false);
-        Add("BornPoint/peopleList/deliveryRoomGuide", """{"PeopleCollision.nav": "BornPoint/peopleList/deliveryRoomGuide"}""", typeof(NavMeshAgent), typeof(PeopleCollision));
+        Add("BornPoint/people", """{"PeopleCollision.nav": "BornPoint/people", "Animator.isZuo": "zuo", "Animator.isTang": "tang"}""", typeof(NavMeshAgent), typeof(PeopleCollision)).SetActive(false);
+        Add("BornPoint/peopleList/deliveryRoomGuide", """{"PeopleCollision.nav": "BornPoint/peopleList/deliveryRoomGuide", "Animator.isZuo": "zuo", "Animator.isTang": "tang"}""", typeof(NavMeshAgent), typeof(PeopleCollision));
         Add("BornPoint", """{"BornPoint.pointList": 2}""", typeof(BornPoint));
-        Add("Guide/people", """{"PeopleCollision.nav": "Guide/people"}""", typeof(NavMeshAgent), typeof(PeopleCollision)).SetActive(false);
+        Add("Guide/people", """{"PeopleCollision.nav": "Guide/people", "Animator.isZuo": "zuo", "Animator.isTang": "tang"}""", typeof(NavMeshAgent), typeof(PeopleCollision)).SetActive(false);
         Add("Guide", """{"Guide.buildWard": "ModelClick/Ward", "Guide.FetalmonitorRoomEnd": "OtherRoute/FetalMonitorRoomEnd"}""", typeof(Guide));
 
         // The map: the rooms that hold stars, the doors, a stage per extension level.

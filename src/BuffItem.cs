@@ -62,6 +62,11 @@ public class BuffItem : MonoBehaviour
         progress.fillAmount = time / max;
     }
 
+    private void OnDestroy()
+    {
+        buff.Off(BuffBase.EventType.WAIT_TIME, Progress_Change);
+    }
+
 
 
 }

@@ -43,5 +43,10 @@ public class BuffTimeItem : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        buff.Off(BuffBase.EventType.DURATION_CHANGE, Refresh);
+    }
+
 
 }

@@ -59,7 +59,7 @@ public class BuildPostpartumRepairRoom : ModelClick
         BindData(Game.DataManager.DataPostpartumRepairRoom, VenueBase.EventType.CAPACITYLEVEL_CHANGE, Refrsh);
         BindData(Game.DataManager.DataMap, DataMap.EventType.LOCK_CHANGE, RefreshLock);
         BindData(Game.DataManager.DataPostpartumRepairRoom, VenueBase.EventType.LEVEL_CHANGE, RefreshLevel);
-        Game.DataManager.DataExtension.On(DataExtension.EventType.LEVEL_CHANGE, OnExtension);
+        BindData(Game.DataManager.DataExtension, DataExtension.EventType.LEVEL_CHANGE, OnExtension);
     }
 
     /// <summary>
@@ -84,7 +84,7 @@ public class BuildPostpartumRepairRoom : ModelClick
         {
             Dictionary<string, bool> lockInfo = Game.DataManager.DataMap.LockInfo;
             bool l = lockInfo[MySys.VenueName.PostpartumRepairRoom];
-            this.isMoveCamera = l;
+            this.isMoveCamera = l && Game.DataManager.DataExtension.Level >= 2;
             effect_shengji.gameObject.SetActive(true);
             StartCoroutine(ShowLockState());
             IEnumerator ShowLockState()

@@ -71,7 +71,7 @@ public class BuildRestaurant : ModelClick
         BindData(Game.DataManager.DataRestaurant, VenueBase.EventType.LEVEL_CHANGE, RefreshLevel);
 
         //扩建
-        Game.DataManager.DataExtension.On(DataExtension.EventType.LEVEL_CHANGE, OnExtension);
+        BindData(Game.DataManager.DataExtension, DataExtension.EventType.LEVEL_CHANGE, OnExtension);
     }
 
     /// <summary>
@@ -98,7 +98,7 @@ public class BuildRestaurant : ModelClick
         {
             Dictionary<string, bool> lockInfo = Game.DataManager.DataMap.LockInfo;
             bool l = lockInfo[MySys.VenueName.Restaurant];
-            this.isMoveCamera = l;
+            this.isMoveCamera = l && Game.DataManager.DataExtension.Level >= 2;
             effect_shengji.gameObject.SetActive(true);
             StartCoroutine(ShowLockState());
             IEnumerator ShowLockState()

@@ -143,12 +143,12 @@ public class ButtonMove : Button, IPointerDownHandler, IPointerUpHandler, IPoint
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        // Exit only counts while held, so hovering out without a press leaves the animator state
-        // untouched.
+        base.OnPointerExit(eventData);
+
+        // Exit only resets the animator while held, so hovering out without a press leaves the
+        // animator state untouched.
         if (isDown)
         {
-            base.OnPointerExit(eventData);
-
             isDown = false;
             animator.SetTrigger("Normal");
         }

@@ -55,7 +55,7 @@ public abstract class CmpBase : DataManagerBase
     {
         Sequence sequence = DOTween.Sequence();
 
-        sequence.Append(sequence.SetDelay(0.5f));
+        sequence.SetDelay(0.5f);
         sequence.AppendInterval(1);
 
         // While this window shows, "otherPanel" under the canvas fades out and drops 50 units, and

@@ -142,9 +142,10 @@ public class DataTask : DataBase
 
 	private void OnTaskEnd(object obj = null)
     {
-		// Clearing task first ensures a duplicate end event does nothing.
+		// The ended task's handler is removed, so a repeated end event from it does nothing.
 		if(task != null)
         {
+			task.Off(TaskBase.EventType.ON_END, OnTaskEnd);
 			task = null;
 			mainIndex++;
 			AddTask(mainIndex);

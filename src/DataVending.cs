@@ -55,7 +55,7 @@ public class DataVending : DataBase
 	public override void InitRefresh()
 	{
 		// Rebuilds the count from open departments: one machine per odd count, e.g. 5 open gives
-		// 3.
+		// 3, never more than the slots.
 		if(num == 0)
         {
 			int lockNum = DataManager.DataMap.GetLockNum();
@@ -67,7 +67,7 @@ public class DataVending : DataBase
 					n++;
 				}
 			}
-			num = n;
+			num = Math.Min(n, info.Count);
 		}
 	}
 	public override void OnDayChange()

@@ -60,6 +60,7 @@ public class Guide : MonoBehaviour
         {
             people.OpenPathfinding();
             Game.DataManager.DataGuide.SetGuide(3);
+            isRun = true;
         }
         else if (index <= 6)
         {

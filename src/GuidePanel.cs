@@ -26,6 +26,8 @@ public class GuidePanel : CmpBase {
 
     private LevelPanel LevelPanel;
 
+    private Coroutine typing;
+
     private void Awake() {
         base.Awake();
         monitorRoom = GameObject.Find("ModelClick/FetalMonitorRoom").GetComponent<BuildFetalMonitorRoom>();
@@ -63,7 +65,10 @@ public class GuidePanel : CmpBase {
         var data = Game.DataManager.DataGuide.GetInfo();
         if (null != data) {
             string desc0 = (string)data["word_description"];
-            StartCoroutine(TypeText(desc0));
+            if (null != typing) {
+                StopCoroutine(typing);
+            }
+            typing = StartCoroutine(TypeText(desc0));
 
             Game.MyUtils.Music.PlaySound("guide" + soundIndex);
             soundIndex++;

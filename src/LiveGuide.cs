@@ -27,6 +27,8 @@ public class LiveGuide : CmpBase {
 
     private Stars stars;
 
+    private Coroutine typing;
+
     private void Start() {
         base.Start();
         info = Game.MyUtils.Config.VenueGuide["live"];
@@ -71,7 +73,10 @@ public class LiveGuide : CmpBase {
             window.SetActive(true);
             ShowWindowAni();
             string desc = (string)data["word_description"];
-            StartCoroutine(TypeText(desc));
+            if (null != typing) {
+                StopCoroutine(typing);
+            }
+            typing = StartCoroutine(TypeText(desc));
 
             Game.MyUtils.Music.PlaySound("guide" + soundIndex);
             soundIndex++;

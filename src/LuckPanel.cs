@@ -86,12 +86,15 @@ public class LuckPanel : CmpBase
                     // degrees.
                     end = cyclesNum * 360 + rotNum * 60;
 
-                    // isPause is reset only after the tween ends; a failed ad leaves the wheel
-                    // locked.
+                    // isPause is reset after the tween ends, or at once when the ad fails.
                     luck.DORotate(new Vector3(0, 0, end), duration, RotateMode.FastBeyond360).SetEase(Ease.OutQuad).OnComplete(() => {
                         isPause = true;
                         GetReward(rotNum);
                     });
+                }
+                else
+                {
+                    isPause = true;
                 }
             });
         }

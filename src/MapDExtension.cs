@@ -17,6 +17,11 @@ public class MapDExtension : MonoBehaviour
         Game.DataManager.DataExtension.On(DataExtension.EventType.LEVEL_CHANGE, OnExtension);
     }
 
+    private void OnDestroy()
+    {
+        Game.DataManager.DataExtension.Off(DataExtension.EventType.LEVEL_CHANGE, OnExtension);
+    }
+
     /// <summary>
     /// 扩编
     /// </summary>

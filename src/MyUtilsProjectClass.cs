@@ -136,6 +136,10 @@ public class MyUtilsProjectClass  {
                 _GarbageSpots.Add(item); //所有空的垃圾点
             } 
         }
+        if (_GarbageSpots.Count == 0)
+        {
+            return;
+        }
         //随机一个空点
         int index = UnityEngine.Random.Range(0, _GarbageSpots.Count);
         Transform spot = _GarbageSpots[index]; //加载垃圾的点

@@ -20,7 +20,7 @@ public class MyUtilsToolsClass
 		//定义格林威治时间
 		DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 		//返回当前时间
-		return (DateTime.Now.Ticks - dateTime.Ticks) / 10000;
+		return (DateTime.UtcNow.Ticks - dateTime.Ticks) / 10000;
     }
 
 	//生成随机字符串
@@ -31,6 +31,7 @@ public class MyUtilsToolsClass
 		RNGCryptoServiceProvider rngen = new RNGCryptoServiceProvider();
 
 		rngen.GetBytes(rndBuffer);
+		rngen.Dispose();
 
 		// The four crypto bytes only pick the seed. Every character is then drawn from this
 		// System.Random.
@@ -157,16 +158,16 @@ public class MyUtilsToolsClass
 			totalWeight += token;
 		}
 		//根据权重随机出值
-		int randomVal = UnityEngine.Random.Range(0, totalWeight + 1);
+		int randomVal = UnityEngine.Random.Range(0, totalWeight);
 		int count = 0;
 
-		// The roll runs from 0 to the total inclusive. Example: weights [2,3] roll 0–5; rolls 0–2
-		// return 0 and rolls 3–5 return 1.
+		// The roll runs from 0 to the total exclusive. Example: weights [2,3] roll 0–4; rolls 0–1
+		// return 0 and rolls 2–4 return 1.
 		for (int i = 0; i < jArray.Count; i++)
 		{
 			int val = (int)jArray[i];
 			count += val;
-			if ((int)randomVal <= count)
+			if ((int)randomVal < count)
 			{
 				return i;
 			}
@@ -183,10 +184,10 @@ public class MyUtilsToolsClass
 
 		Rect m_Rect = Screen.safeArea;
 
-		// The top edges of both bars are moved down by the safe area's y value, and the x offset
-		// is reset to 0.
-		top.offsetMax = new Vector2(0, -m_Rect.y);
-		left.offsetMax = new Vector2(0, -m_Rect.y);
+		// The top edges of both bars are moved down by the inset above the safe area, and the x
+		// offset is reset to 0.
+		top.offsetMax = new Vector2(0, -(Screen.height - m_Rect.yMax));
+		left.offsetMax = new Vector2(0, -(Screen.height - m_Rect.yMax));
 	}
 
 	//Guide克隆功能组件 

@@ -108,13 +108,9 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     {
         index++;
         int childCount = scrollRect.content.childCount;
-        if (isCenter)
-        {
-            childCount--;
-        }
+        childCount--;
 
-        // The clamp is childCount, not childCount - 1, so the last index allowed is one step past
-        // the final child outside centered mode.
+        // The last index allowed is the final child's, in both modes.
         if (index >= childCount)
         {
             index = childCount;

@@ -184,27 +184,31 @@ public class PeopleAnim : MonoBehaviour
 
         if (anim.normalizedTime >= 1)
         {
-            // The callback is not cleared here, so it fires again on every frame while the
-            // finished state stays current.
+            // The callback is cleared before it runs, so it fires once even while the finished
+            // state stays current.
             if (anim.IsName("zuo") || anim.IsName("tang"))
             {
                 if (null != call)
                 {
-                    MySys.Call(call);
+                    UnityAction c = call;
+                    call = null;
+                    MySys.Call(c);
                 }
             }
         }
     }
 
     /// <summary>
-    /// Animation event hooks; they run the same callback as the Update check, so a callback can be
-    /// reached from both.
+    /// Animation event hooks; they run the same callback as the Update check, and whichever comes
+    /// first clears it.
     /// </summary>
     public void OnSitEnd()
     {
         if (null != call)
         {
-            MySys.Call(call);
+            UnityAction c = call;
+            call = null;
+            MySys.Call(c);
         }
     }
 
@@ -212,7 +216,9 @@ public class PeopleAnim : MonoBehaviour
     {
         if (null != call)
         {
-            MySys.Call(call);
+            UnityAction c = call;
+            call = null;
+            MySys.Call(c);
         }
     }
 }

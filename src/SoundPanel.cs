@@ -76,9 +76,11 @@ public class SoundPanel : DataManagerBase
             soundArray.Add(audioSource);
 
             audioSource.clip = clip;
+            // Sound is on here, so a pooled object muted while it last played is unmuted.
+            audioSource.mute = false;
 
-            // Only these two names get their own volume. Other clips keep whatever volume the
-            // pooled object already has, so a recycled object can carry 0.35 or 0.7 over.
+            // Only these two names get their own volume; other clips play at the template's.
+            audioSource.volume = sound.volume;
             if (name == "btClick")
             {
                 audioSource.volume = 0.35f;
@@ -125,7 +127,10 @@ public class SoundPanel : DataManagerBase
         if (name != nowPlayBgName)
         {
             // 停掉旧的
-            ((AudioSource)Game.MyUtils.Tools.GetProperty(nowPlayBgName, this)).Stop();
+            if (null != nowPlayBgName)
+            {
+                ((AudioSource)Game.MyUtils.Tools.GetProperty(nowPlayBgName, this)).Stop();
+            }
 
             // 播放新的
             var newBg = (AudioSource)Game.MyUtils.Tools.GetProperty(name, this);

@@ -87,7 +87,7 @@ public class SysRes
             Sprite SpritA = Resources.Load<Sprite>(path);
 
             //存入内存
-            loadinfo["img"].Add(path, SpritA);
+            loadinfo["img"][path] = SpritA;
             // Sprites, prefabs and clips are cached as the loaded object itself, so every caller
             // receives the same reference.
             return SpritA;
@@ -108,7 +108,7 @@ public class SysRes
             GameObject GameObjectObj = Resources.Load<GameObject>(path);
 
             //存入内存
-            loadinfo["prefab"].Add(path, GameObjectObj);
+            loadinfo["prefab"][path] = GameObjectObj;
             return GameObjectObj;
         }
         else
@@ -125,7 +125,7 @@ public class SysRes
             //开始加载
             AudioClip audio = Resources.Load<AudioClip>(path);
             //存入内存
-            loadinfo["music"].Add(path, audio);
+            loadinfo["music"][path] = audio;
             return audio;
         }
         else

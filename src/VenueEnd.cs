@@ -25,8 +25,9 @@ public class VenueEnd : MonoBehaviour
                 // Resetting the patient to Default keeps this trigger from firing for the same
                 // patient again.
                 other.gameObject.layer = LayerMask.NameToLayer("Default");
-                // IsEnter stays true for 0.5 s after a patient passes.
+                // IsEnter stays true for 0.5 s after the last patient passes.
                 isEnter = true;
+                StopAllCoroutines();
                 StartCoroutine(Invoke());
             }
         }

@@ -316,6 +316,10 @@ public class BuildTests : GameTest
         Assert.True(Floor(1).isOk.activeSelf);
         Assert.True(Floor(2).btUp.interactable);
         Assert.False(Floor(3).btUp.interactable);
+        // Dragged on past the last floor, the pages stay on it.
+        for (int i = 0; i < 3; i++) panel.pageView.OnBeginDrag(null);
+        Assert.Equal(2, panel.pageView.Index);
+        Assert.Equal("3/3", panel.PageTab.text);
 
         Tap(Floor(2).btUp);
         Run(2);

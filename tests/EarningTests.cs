@@ -158,6 +158,11 @@ public class EarningTests : GameTest
         for (int i = 0; i < 30 * 7; i++) garbage.AddTick(1);
         Assert.Equal(5, count.GetValue(garbage));
         Assert.Equal(5, Litter().Count(g => g.effect.activeSelf));
+        // One more, placed by hand as the garbage guide does, takes the last of the 6 spots; a
+        // spawn then finds no place and adds none.
+        Game.MyUtils.Project.LoadGarbage();
+        Game.MyUtils.Project.LoadGarbage();
+        Assert.Equal(6, Litter().Length);
     }
 
     [Fact]

@@ -153,10 +153,12 @@ public class GuideTests : GameTest
     [Fact]
     public void NoviceGuideStepsAreSavedAndARestartResumesAtTheStepsStart()
     {
-        // A text ✕ at a walking step does not move the guide on: the patient does.
+        // A text ✕ at a walking step does not move the guide on: the patient does. A ✕ tapped
+        // while the text still types moves on, and the next text types alone.
         Launch();
         var panel = Panel<GuidePanel>();
-        Read(panel, Text(Game.MyUtils.Config.Guide["1"]["1"]));
+        Run(1);
+        Tap(panel.btQuit);
         Read(panel, Text(Game.MyUtils.Config.Guide["1"]["2"]));
         Read(panel, Text(Game.MyUtils.Config.Guide["1"]["3"]));
         Assert.Equal(3, Game.DataManager.DataGuide.Index);
@@ -170,6 +172,13 @@ public class GuideTests : GameTest
             Assert.True(Find<Guide>("Guide").people.gameObject.activeSelf);
             Assert.Equal(resumed, (int)Save()["DataGuide"]["Index"]);
         }
+        // Resumed on the way to the reception, her arrival there moves the guide on.
+        LaunchWithSave("{\"DataGuide\":{\"IsGuide\":true,\"Index\":2}}");
+        var patient = Find<Guide>("Guide").people;
+        WalkTo(patient, "RouteList/Enter");
+        WalkTo(patient, "RouteList/Nurse");
+        Run(0.5f);
+        Assert.Equal(4, Game.DataManager.DataGuide.Index);
 
         // At the upgrade steps without money, the pointed tap buys nothing and the guide waits.
         LaunchWithSave("{\"DataGuide\":{\"IsGuide\":true,\"Index\":12},\"DataUser\":{\"Money\":0}}");

@@ -106,8 +106,13 @@ public class HudTests : GameTest
         LaunchWithSave(Played());
         var sound = Find<SoundPanel>("SoundPanel");
         Assert.Same(sound.bgList.transform, sound.mainBg.transform.parent);
+        // The first music asked for starts.
+        Game.MyUtils.Music.PlayBg("mainBg");
+        Assert.True(sound.mainBg.isPlaying);
         Tap(UI.btAdimn);
         var panel = Panel<ManagePanel>("ManagePanel");
+        // While it shows, the HUD's other buttons have faded out.
+        Assert.Equal(0, GameObject.Find("Canvas/otherPanel").GetComponent<CanvasGroup>().alpha);
         panel.toggleManger.list[3].isOn = true;
         Run(1);
         var settings = panel.settingPanel;
@@ -176,14 +181,25 @@ public class HudTests : GameTest
         Assert.True(sound.mainBg.mute);
         Game.DataManager.DataSetting.SetSound(true);
         Assert.False(sound.mainBg.mute);
+        // btClose was muted as it played; the pooled sources play heard again.
+        Game.MyUtils.Music.PlaySound("guide1");
+        Game.MyUtils.Music.PlaySound("guide2");
+        Run(0.1f);
+        Assert.Equal(2, Playing().Length);
+        Assert.All(Playing(), a => Assert.False(a.mute));
         Assert.Equal(0, Host.ExceptionCount);
     }
 
     [Fact]
     public void TheResourceBarAndTheHintsFollowMoneyAndToastsAndBannersShowTheirText()
     {
-        LaunchWithSave(Played("800"));
+        // A notched screen, 60 cut at the bottom and 80 at the top: the bars move down 80.
+        Screen.safeArea = new Rect(0, 60, Screen.width, Screen.height - 140);
+        try { LaunchWithSave(Played("800")); }
+        finally { Screen.safeArea = new Rect(0, 0, Screen.width, Screen.height); }
         var bar = Find<ResourceBar>("Canvas/ResourceBar");
+        Assert.Equal(new Vector2(0, -80), bar.GetComponent<RectTransform>().offsetMax);
+        Assert.Equal(new Vector2(0, -80), GameObject.Find("Canvas/otherPanel").GetComponent<RectTransform>().offsetMax);
         GameUI ui = UI;
         Assert.Equal("800", bar.moneyNum.text);
         Assert.Equal("0", bar.diamondsNum.text);

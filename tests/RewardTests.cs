@@ -75,11 +75,16 @@ public class RewardTests : GameTest
     public void TheWheelDrawsByWeightAndHidesItsSpinWhenNoneAreLeft()
     {
         LaunchPlain("{\"DataLuck\":{\"IsLock\":true,\"Times\":1}}");
-        // Sectors by TypeWeight [25,25,15,20,5,10]: the roll runs 0..100 inclusive.
+        // Sectors by TypeWeight [25,25,15,20,5,10], each drawn by its share of the 100.
         var counts = new int[6];
         for (int i = 0; i < 20000; i++) counts[Game.MyUtils.Tools.GetRandomId()]++;
-        int[] weights = { 26, 25, 15, 20, 5, 10 };
+        int[] weights = { 25, 25, 15, 20, 5, 10 };
         for (int i = 0; i < 6; i++) Assert.InRange(counts[i] / 200.0, weights[i] - 1.5, weights[i] + 1.5);
+        // A sector of weight 0 is never drawn, the first no more than the others.
+        var typeWeight = (JArray)Game.DataManager.DataLuck.GetInfo()["TypeWeight"];
+        typeWeight[0] = 0;
+        Assert.DoesNotContain(0, Enumerable.Range(0, 2000).Select(i => Game.MyUtils.Tools.GetRandomId()));
+        typeWeight[0] = 25;
 
         var ui = Find<GameUI>("CameraUI");
         Tap(ui.btLuck);

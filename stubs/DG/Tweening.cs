@@ -108,7 +108,7 @@ namespace DG.Tweening
 
         internal void Add(float at, Tween t)
         {
-            if (t == null || t == this) return;
+            if (t == null) return;
             DOTween.active.Remove(t);
             t.inSequence = true;
             parts.Add((at, t));

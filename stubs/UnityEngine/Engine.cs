@@ -42,7 +42,7 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width = 1080, height = 1920;
-        public static Rect safeArea => new Rect(0, 0, width, height);
+        public static Rect safeArea = new Rect(0, 0, width, height);
     }
 
     /// <summary>Keeps the prefs in PlayerPrefs.json in Application.persistentDataPath, written on every change.</summary>

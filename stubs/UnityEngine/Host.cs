@@ -279,6 +279,11 @@ namespace UnityEngine
             return co;
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (var co in coroutines) if (co.owner == owner) co.done = true;
+        }
+
         static void StepCoroutines()
         {
             foreach (var co in coroutines.ToList())
