@@ -89,6 +89,12 @@ public class StartTests : GameTest
     public void AClockSetBackInTimeResetsWithoutATick()
     {
         Launch();
+        // The clock is unix time in milliseconds, whatever zone the device is in.
+        string zone = System.Environment.GetEnvironmentVariable("TZ");
+        System.Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai");
+        System.TimeZoneInfo.ClearCachedData();
+        try { Assert.InRange(Game.MyUtils.Tools.GetTimeLikeJS() - System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), -1000, 1000); }
+        finally { System.Environment.SetEnvironmentVariable("TZ", zone); System.TimeZoneInfo.ClearCachedData(); }
         var clock = Game.DataManager.DataTimeRun;
         int ticks = 0;
         clock.On(DataTimeRun.EventType.TICKING, t => ticks++);
