@@ -40,7 +40,7 @@ public class BuffBase : DataBase
     }
 
     public override void InitRefresh() {
-        EnterTime();
+        ResetTimers();
     }
 
     public override void OnDayChange() {
@@ -56,13 +56,13 @@ public class BuffBase : DataBase
     /// 清除Buff
     /// </summary>
     public void ClearBuff() {
-        EnterTime();
+        ResetTimers();
     }
 
     /// <summary>
     /// 设置初始值
     /// </summary>
-    private void EnterTime() {
+    private void ResetTimers() {
         time = duration = waitTime = 0;
         isClick = isDuration = false;
     }
@@ -77,7 +77,7 @@ public class BuffBase : DataBase
             Emit(BuffBase.EventType.DurationShow, index);
             return true;
         } else {
-            EnterTime(); return false;
+            ResetTimers(); return false;
         }
     }
 
@@ -101,7 +101,7 @@ public class BuffBase : DataBase
 
             long ExisTime = (long)MyUtils.Config.BaseValue["BuffBtnExisTime"];
             if (waitTime >= ExisTime) {//按钮显示时间到了 消除该按钮 并且回到初始计时状态
-                EnterTime();
+                ResetTimers();
             }
         }
         //显示持续时间
@@ -110,7 +110,7 @@ public class BuffBase : DataBase
             Emit(BuffBase.EventType.DURATION_CHANGE, null);
             long DurationTime = (long)MyUtils.Config.BaseValue["BuffDuration"];
             if (duration >= DurationTime) {//持续时间到了 复位
-                EnterTime();
+                ResetTimers();
             }
         }
     }

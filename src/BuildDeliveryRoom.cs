@@ -330,6 +330,6 @@ public class BuildDeliveryRoom : ModelClick
         go.GetComponent<PeopleCollision>().isProduction = true;
         go.layer = LayerMask.NameToLayer("DeliveryRoomEnd");
         go.GetComponent<PeopleCollision>().Pathfinding(end);
-        Game.DataManager.DataDeliveryRoom.SubUsedNUm();
+        Game.DataManager.DataDeliveryRoom.SubUsedNum();
     }
 }

@@ -145,7 +145,7 @@ public class BuildFetalMonitorRoom : ModelClick
                         waitTime[i] = 0;
                         // The used count is decreased here and increased in PutQueue; both must
                         // stay paired or the venue's occupancy drifts.
-                        Game.DataManager.DataFetalMonitorRoom.SubUsedNUm();
+                        Game.DataManager.DataFetalMonitorRoom.SubUsedNum();
                         _anim.SetDefault();
                         // Puts the doctor back at its resting height after being raised to 0.00516
                         // during service.

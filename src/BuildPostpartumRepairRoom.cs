@@ -294,7 +294,7 @@ public class BuildPostpartumRepairRoom : ModelClick
         }
         _npc.layer = LayerMask.NameToLayer("PostpartumRepairRoomEnd");
         _npc.GetComponent<PeopleCollision>().Pathfinding(end);
-        Game.DataManager.DataPostpartumRepairRoom.SubUsedNUm();
+        Game.DataManager.DataPostpartumRepairRoom.SubUsedNum();
     }
 
     /// <summary>

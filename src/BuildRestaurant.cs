@@ -214,7 +214,7 @@ public class BuildRestaurant : ModelClick
                         // The timer is reset to zero so that the next customer in this seat
                         // triggers the snap-and-eat setup again.
                         waitTime[i] = 0;
-                        Game.DataManager.DataRestaurant.SubUsedNUm();
+                        Game.DataManager.DataRestaurant.SubUsedNum();
                         GameObject _npc = seat.RemoveSeat(i);
                         _npc.GetComponent<PeopleCollision>().SetDefault();
                         _npc.GetComponent<PeopleCollision>().peopleAnim.ShowBady();

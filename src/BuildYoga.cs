@@ -253,7 +253,7 @@ public class BuildYoga : ModelClick
         }
         obj.layer = LayerMask.NameToLayer("YogaEnd");
         obj.GetComponent<PeopleCollision>().Pathfinding(end);
-        DataManager.DataYoga.SubUsedNUm();
+        DataManager.DataYoga.SubUsedNum();
     }
     /// <summary>
     /// Returns false when full without changing the used count.

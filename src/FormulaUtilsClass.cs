@@ -149,7 +149,7 @@ public class FormulaUtilsClass
 	}
 
 	//获取离线收益
-	public BigNumber GetOfflinepProfit(long time)
+	public BigNumber GetOfflineProfit(long time)
     {
 		//玩家每分钟产出
 		BigNumber _totalOutput = Game.DataManager.DataMap.GetMinuteRevenue(true);

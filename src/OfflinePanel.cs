@@ -32,7 +32,7 @@ public class OfflinePanel : CmpBase
 
     private void Refresh()
     {
-        BigNumber number = FormulaUtils.GetOfflinepProfit(tick);
+        BigNumber number = FormulaUtils.GetOfflineProfit(tick);
         rewardNum.text = number.ToString(2);
 
         long time = FormulaUtils.GetOfflineMaxTime();
@@ -49,7 +49,7 @@ public class OfflinePanel : CmpBase
         MyUtils.Project.AD.Load((object data) =>{
             if ((bool)data)
             {
-                BigNumber minSR = FormulaUtils.GetOfflinepProfit(tick);
+                BigNumber minSR = FormulaUtils.GetOfflineProfit(tick);
                 DataManager.DataUser.AddMoney(minSR);
                 // The ad adds one extra payout, and OnQuit then pays the base amount, so the total
                 // is twice the base.
@@ -65,7 +65,7 @@ public class OfflinePanel : CmpBase
 
     protected override void OnQuit()
     {
-        BigNumber minSR = FormulaUtils.GetOfflinepProfit(tick);
+        BigNumber minSR = FormulaUtils.GetOfflineProfit(tick);
         DataManager.DataUser.AddMoney(minSR);
         Destroy(this.gameObject);
 

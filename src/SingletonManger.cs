@@ -22,9 +22,9 @@ public class SingletonManger : MonoBehaviour
     /// <summary>
     /// Each list is used first in, first out: GetPool takes index 0 and PutPool appends.
     /// </summary>
-    private List<GameObject> clickEffectsLiset = new List<GameObject>();
+    private List<GameObject> clickEffectsList = new List<GameObject>();
 
-    private List<GameObject> upEffectsLiset = new List<GameObject>();
+    private List<GameObject> upEffectsList = new List<GameObject>();
 
     private List<GameObject> progressbarEffectsList = new List<GameObject>();
 
@@ -51,17 +51,17 @@ public class SingletonManger : MonoBehaviour
                 }
                 break;
             case PoolType.ClickEffects:
-                if (clickEffectsLiset.Count > 0)
+                if (clickEffectsList.Count > 0)
                 {
-                    obj = clickEffectsLiset[0];
-                    clickEffectsLiset.RemoveAt(0);
+                    obj = clickEffectsList[0];
+                    clickEffectsList.RemoveAt(0);
                 }
                 break;
             case PoolType.UpEffects:
-                if (upEffectsLiset.Count > 0)
+                if (upEffectsList.Count > 0)
                 {
-                    obj = upEffectsLiset[0];
-                    upEffectsLiset.RemoveAt(0);
+                    obj = upEffectsList[0];
+                    upEffectsList.RemoveAt(0);
                 }
                 break;
             case PoolType.ProgressbarEffects:
@@ -114,10 +114,10 @@ public class SingletonManger : MonoBehaviour
                 peopleList.Add(obj);
                 break;
             case PoolType.ClickEffects:
-                clickEffectsLiset.Add(obj);
+                clickEffectsList.Add(obj);
                 break;
             case PoolType.UpEffects:
-                upEffectsLiset.Add(obj);
+                upEffectsList.Add(obj);
                 break;
             case PoolType.ProgressbarEffects:
                 progressbarEffectsList.Add(obj);
@@ -150,18 +150,18 @@ public class SingletonManger : MonoBehaviour
                 peopleList.Clear();
                 break;
             case PoolType.ClickEffects:
-                foreach (var item in clickEffectsLiset)
+                foreach (var item in clickEffectsList)
                 {
                     Destroy(item);
                 }
-                clickEffectsLiset.Clear();
+                clickEffectsList.Clear();
                 break;
             case PoolType.UpEffects:
-                foreach (var item in upEffectsLiset)
+                foreach (var item in upEffectsList)
                 {
                     Destroy(item);
                 }
-                upEffectsLiset.Clear();
+                upEffectsList.Clear();
                 break;
             case PoolType.ProgressbarEffects:
                 foreach (var item in progressbarEffectsList)
@@ -198,17 +198,17 @@ public class SingletonManger : MonoBehaviour
         }
         peopleList.Clear();
 
-        foreach (var item in clickEffectsLiset)
+        foreach (var item in clickEffectsList)
         {
             Destroy(item);
         }
-        clickEffectsLiset.Clear();
+        clickEffectsList.Clear();
 
-        foreach (var item in upEffectsLiset)
+        foreach (var item in upEffectsList)
         {
             Destroy(item);
         }
-        upEffectsLiset.Clear();
+        upEffectsList.Clear();
 
         foreach (var item in progressbarEffectsList)
         {

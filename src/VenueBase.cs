@@ -67,7 +67,7 @@ public class VenueBase : DataBase
     /// <summary>
     /// 减少使用量
     /// </summary>
-    public void SubUsedNUm() {
+    public void SubUsedNum() {
         usedNum -= 1;
         if (usedNum <= 0) { usedNum = 0; }
         Emit(EventType.USEDNUM_CHANGE, usedNum);

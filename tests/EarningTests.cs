@@ -89,7 +89,7 @@ public class EarningTests : GameTest
         Assert.Equal(806, Cash, 3);
 
         // Once it is over, the next patient takes the full time.
-        painless.GetType().GetMethod("EnterTime", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(painless, null);
+        painless.GetType().GetMethod("ResetTimers", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(painless, null);
         Arrive(Patient(), "RouteList/FetalMonitorRoom");
         Run(4.5f);
         Assert.Equal(806, Cash, 3);

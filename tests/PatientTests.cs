@@ -89,8 +89,8 @@ public class PatientTests : GameTest
         string Pool(string list) => string.Join(",", ((List<GameObject>)typeof(SingletonManger)
             .GetField(list, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SingletonManger.Instance)).Select(o => o.name).Distinct());
         Assert.Equal("", Pool("peopleList"));
-        Assert.Equal("dianji(Clone)", Pool("clickEffectsLiset"));
-        Assert.Equal("effect_dianjiguang 2(Clone)", Pool("upEffectsLiset"));
+        Assert.Equal("dianji(Clone)", Pool("clickEffectsList"));
+        Assert.Equal("effect_dianjiguang 2(Clone)", Pool("upEffectsList"));
         Assert.Equal("xuetiao(Clone)", Pool("progressbarEffectsList"));
 
         PassSeconds(25);
