@@ -47,14 +47,14 @@ public class BornPoint : MonoBehaviour
             nowFirstflow = 0;
 
             //随机出生点 和终点
-            int pos = UnityEngine.Random.Range(0, 2);
-            GameObject start = pointList[pos];
+            int pointIndex = UnityEngine.Random.Range(0, 2);
+            GameObject start = pointList[pointIndex];
             GameObject end;
             // The end is the next point. If that index does not exist, it wraps to point 0, so
-            // with two points pos 1 goes to point 0.
+            // with two points pointIndex 1 goes to point 0.
             try
             {
-                end = pointList[pos + 1];
+                end = pointList[pointIndex + 1];
             }
             catch (System.Exception)
             {
@@ -70,17 +70,17 @@ public class BornPoint : MonoBehaviour
     /// </summary>
     public PeopleCollision PeopleBirth(GameObject point, GameObject end)
     {
-        GameObject obj = SingletonManger.Instance.GetPool(people, PoolType.people);
+        GameObject visitor = SingletonManger.Instance.GetPool(people, PoolType.people);
         ///设置父节点
-        obj.transform.parent = peopleList.transform;
-        obj.transform.position = point.transform.position;
+        visitor.transform.parent = peopleList.transform;
+        visitor.transform.position = point.transform.position;
         //设置朝向
-        obj.transform.LookAt(end.transform);
+        visitor.transform.LookAt(end.transform);
 
         //生成Id
         string id = Game.DataManager.DataPeople.AddPople();
         //初始化人物
-        obj.GetComponent<PeopleCollision>().Init(id,end);
-        return obj.GetComponent<PeopleCollision>();
+        visitor.GetComponent<PeopleCollision>().Init(id,end);
+        return visitor.GetComponent<PeopleCollision>();
     }
 }

@@ -48,10 +48,10 @@ public class BuildDeliveryRoom : ModelClick
     protected override void Start()
     {
         base.Start();
-        JToken token = MyUtils.Config.BaseValue["venuePos"]["DeliveryRoom"];
-        JToken token1 = token["pos"];
-        clickPos = new Vector3((float)token1["x"], (float)token1["y"], (float)token1["z"]);
-        fieldOfView = (float)token["fieldOfView"];
+        JToken info = MyUtils.Config.BaseValue["venuePos"]["DeliveryRoom"];
+        JToken pos = info["pos"];
+        clickPos = new Vector3((float)pos["x"], (float)pos["y"], (float)pos["z"]);
+        fieldOfView = (float)info["fieldOfView"];
         exitPos = new Vector3(clickPos.x, clickPos.y + 3, clickPos.z);
 
         end = GameObject.Find("OtherRoute/DeliveryRoomEnd");
@@ -63,10 +63,10 @@ public class BuildDeliveryRoom : ModelClick
 
         // A true entry shows unlock, hides Lock and enables camera moves; LoadCmp uses the same
         // entry to pick VenuePanel over ManagePanel.
-        bool islock = Game.DataManager.DataMap.LockInfo["DeliveryRoom"];
-        Lock.SetActive(!islock);
-        unlock.SetActive(islock);
-        isMoveCamera = islock;
+        bool isUnlocked = Game.DataManager.DataMap.LockInfo["DeliveryRoom"];
+        Lock.SetActive(!isUnlocked);
+        unlock.SetActive(isUnlocked);
+        isMoveCamera = isUnlocked;
 
         BindData(Game.DataManager.DataDeliveryRoom, VenueBase.EventType.CAPACITYLEVEL_CHANGE, Refrsh);
 
@@ -93,10 +93,9 @@ public class BuildDeliveryRoom : ModelClick
         {
             if ((string)data == "DeliveryRoom")
             {
-                var jdict = Game.DataManager.DataMap.LockInfo;
-                bool islock = jdict["DeliveryRoom"];
+                bool isUnlocked = Game.DataManager.DataMap.LockInfo["DeliveryRoom"];
 
-                isMoveCamera = islock;
+                isMoveCamera = isUnlocked;
                 effect_shengji.gameObject.SetActive(true);
                 StartCoroutine(DelayShowLock());
 
@@ -105,8 +104,8 @@ public class BuildDeliveryRoom : ModelClick
                     // The effect plays for 2 s before the lock visuals swap.
                     yield return new WaitForSeconds(2);
                     effect_shengji.gameObject.SetActive(false);
-                    Lock.SetActive(!islock);
-                    unlock.SetActive(islock);
+                    Lock.SetActive(!isUnlocked);
+                    unlock.SetActive(isUnlocked);
                 }
             }
         }
@@ -145,8 +144,8 @@ public class BuildDeliveryRoom : ModelClick
 
     protected override void LoadCmp(UnityEngine.Events.UnityAction call)
     {
-        bool islock = Game.DataManager.DataMap.LockInfo["DeliveryRoom"];
-        if (islock)
+        bool isUnlocked = Game.DataManager.DataMap.LockInfo["DeliveryRoom"];
+        if (isUnlocked)
         {
             var cmp = (VenuePanel)MyUtils.Cmps.LoadCmp("VenuePanel");
             cmp.Init("DeliveryRoom", call);
@@ -154,7 +153,7 @@ public class BuildDeliveryRoom : ModelClick
         else
         {
             var cmp = (ManagePanel)MyUtils.Cmps.LoadCmp("ManagePanel");
-            cmp.Init(1);
+            cmp.Init((int)MySys.OpenType.Map);
         }
     }
 
@@ -166,7 +165,7 @@ public class BuildDeliveryRoom : ModelClick
 
         if (Game.DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu).Duration > 0)
         {
-            // The Operation buff halves both, e.g. a 10 s interval and 30 s delivery become 5 s
+            // The Baoxiaosu buff halves both, e.g. a 10 s interval and 30 s delivery become 5 s
             // and 15 s.
             intervalTm = intervalTm / 2;
             procTm = procTm / 2;
@@ -194,8 +193,7 @@ public class BuildDeliveryRoom : ModelClick
                 waitTime = 0;
                 intervalTime.Show(waitTime, IntervalTime.DescType.Clean);
 
-                var cap = Game.DataManager.DataDeliveryRoom.GetCapacityInfo();
-                bool IsFull = true;
+                bool allSeated = true;
 
                 foreach (var item in seat.seatArrays)
                 {
@@ -206,16 +204,16 @@ public class BuildDeliveryRoom : ModelClick
                         // not block the start.
                         if (Vector3.Distance(seat.positionArrays[item.Key].transform.position, people.nav.nextPosition) > 0.2f)
                         {
-                            IsFull = false;
+                            allSeated = false;
                         }
                     }
                 }
                 // Nothing starts while the used count is 0 or less, even if every seat is empty.
                 if (Game.DataManager.DataDeliveryRoom.GetUsedNum() <= 0)
                 {
-                    IsFull = false;
+                    allSeated = false;
                 }
-                if (IsFull)
+                if (allSeated)
                 {
                     isClean = true;
                     // Reloaded here and left untouched during the delivery, so the next start
@@ -322,8 +320,8 @@ public class BuildDeliveryRoom : ModelClick
         IEnumerator DelaySpeak()
         {
             yield return new WaitForSeconds(2);
-            float wt = (float)Game.MyUtils.Config.BaseValue["DeliveryCustomerSayRate"];
-            go.GetComponent<PeopleCollision>().SpeakAndNext(wt);
+            float sayRate = (float)Game.MyUtils.Config.BaseValue["DeliveryCustomerSayRate"];
+            go.GetComponent<PeopleCollision>().SpeakAndNext(sayRate);
         }
         StartCoroutine(DelaySpeak());
 

@@ -46,8 +46,7 @@ public class BuildFetalMonitorRoom : ModelClick
             waitTime.Add(0);
             RoundProgressbar roundProgressbar = (RoundProgressbar)MyUtils.Cmps.LoadCmp("RoundProgressbar");
             roundProgressbar.transform.SetParent(tipsPanel);
-            GameObject obj = seat.positionArrays[i];
-            roundProgressbar.Init(obj, "monitorRoom" + i);
+            roundProgressbar.Init(seat.positionArrays[i], "monitorRoom" + i);
             progressbars.Add(roundProgressbar);
         }
         Refrsh();
@@ -74,12 +73,12 @@ public class BuildFetalMonitorRoom : ModelClick
     private void RefreshLevel(object data = null)
     {
         var pfb = MyUtils.Project.GetParticle("effect_dianjiguang 2");
-        var info = SingletonManger.Instance.GetPool(pfb, PoolType.UpEffects);
-        info.transform.parent = this.transform;
-        info.transform.localPosition =new Vector3(0, 0, 0);
-        info.transform.localScale = new Vector3(0.128f, 0.1f, 1);
-        info.SetActive(true);
-        info.GetComponent<ParticlePoolManager>().Play();
+        var effect = SingletonManger.Instance.GetPool(pfb, PoolType.UpEffects);
+        effect.transform.parent = this.transform;
+        effect.transform.localPosition =new Vector3(0, 0, 0);
+        effect.transform.localScale = new Vector3(0.128f, 0.1f, 1);
+        effect.SetActive(true);
+        effect.GetComponent<ParticlePoolManager>().Play();
         //动态调整放大
         if (!isTween)
         {

@@ -42,10 +42,10 @@ public class BuildItem : DataManagerBase
         buildName.text = MyUtils.Config.BaseValue["venueName"][id].ToString();
 
         // In LockInfo, true means already built.
-        bool istrue = DataManager.DataMap.LockInfo[id];
-        btBuild.gameObject.SetActive(!istrue);
+        bool isBuilt = DataManager.DataMap.LockInfo[id];
+        btBuild.gameObject.SetActive(!isBuilt);
 
-        isok.SetActive(istrue);
+        isok.SetActive(isBuilt);
 
         BigNumber CostCoins = (BigNumber)info["CostCoins"];
         buildUse.text = CostCoins.ToString(2);
@@ -54,7 +54,7 @@ public class BuildItem : DataManagerBase
 
 
         tipsPanel.SetActive(false);
-        if (!istrue)
+        if (!isBuilt)
         {
             // A building needs extension level minus one to reach UnlockTime. For example,
             // UnlockTime 2 needs extension level 3.
@@ -72,13 +72,13 @@ public class BuildItem : DataManagerBase
     /// Applies only once the building is unlocked by level. Passing true hides the build button and
     /// shows the tip instead.
     /// </summary>
-    public void RefreshTips(bool istrue)
+    public void RefreshTips(bool showTip)
     {
         var info = MyUtils.Config.Build[id];
         if (DataManager.DataExtension.Level-1 >= (int)info["UnlockTime"])
         {
-            btBuild.gameObject.SetActive(!istrue);
-            tipsPanel.SetActive(istrue);
+            btBuild.gameObject.SetActive(!showTip);
+            tipsPanel.SetActive(showTip);
         }
 
     }

@@ -48,11 +48,11 @@ public class BuildPostpartumRepairRoom : ModelClick
         Refrsh();
         RefreshLock();
         //锁状态
-        bool l = Game.DataManager.DataMap.LockInfo[MySys.VenueName.PostpartumRepairRoom];
+        bool isUnlocked = Game.DataManager.DataMap.LockInfo[MySys.VenueName.PostpartumRepairRoom];
         // The camera moves to this venue only once it is unlocked.
-        this.isMoveCamera = l;
-        Lock.SetActive(!l);
-        unlock.SetActive(l);
+        this.isMoveCamera = isUnlocked;
+        Lock.SetActive(!isUnlocked);
+        unlock.SetActive(isUnlocked);
         //事件监听
         OnExtension();
         //添加事件
@@ -83,8 +83,8 @@ public class BuildPostpartumRepairRoom : ModelClick
         if (data != null && (string)data == MySys.VenueName.PostpartumRepairRoom)
         {
             Dictionary<string, bool> lockInfo = Game.DataManager.DataMap.LockInfo;
-            bool l = lockInfo[MySys.VenueName.PostpartumRepairRoom];
-            this.isMoveCamera = l && Game.DataManager.DataExtension.Level >= 2;
+            bool isUnlocked = lockInfo[MySys.VenueName.PostpartumRepairRoom];
+            this.isMoveCamera = isUnlocked && Game.DataManager.DataExtension.Level >= 2;
             effect_shengji.gameObject.SetActive(true);
             StartCoroutine(ShowLockState());
             IEnumerator ShowLockState()
@@ -93,8 +93,8 @@ public class BuildPostpartumRepairRoom : ModelClick
                 // swapped for the unlocked one.
                 yield return new WaitForSeconds(2);
                 effect_shengji.gameObject.SetActive(false);
-                Lock.SetActive(!l);
-                unlock.SetActive(l);
+                Lock.SetActive(!isUnlocked);
+                unlock.SetActive(isUnlocked);
             }
         }
     }
@@ -102,15 +102,15 @@ public class BuildPostpartumRepairRoom : ModelClick
     private void RefreshLevel(object data = null)
     {
         var pfb = MyUtils.Project.GetParticle("effect_dianjiguang 2");
-        var info = SingletonManger.Instance.GetPool(pfb, PoolType.UpEffects);
-        info.transform.parent = this.transform;
-        info.transform.localPosition =new Vector3(0, 0, 0);
+        var effect = SingletonManger.Instance.GetPool(pfb, PoolType.UpEffects);
+        effect.transform.parent = this.transform;
+        effect.transform.localPosition =new Vector3(0, 0, 0);
         // The scale and the "fang" child scale are tuned to this room's footprint and differ from
         // the other venues.
-        info.transform.localScale = new Vector3(0.06f, 0.1f, 1);
-        info.transform.Find("fang").localScale = new Vector3(4.2f, 2f, 1.8f);
-        info.SetActive(true);
-        info.GetComponent<ParticlePoolManager>().Play();
+        effect.transform.localScale = new Vector3(0.06f, 0.1f, 1);
+        effect.transform.Find("fang").localScale = new Vector3(4.2f, 2f, 1.8f);
+        effect.SetActive(true);
+        effect.GetComponent<ParticlePoolManager>().Play();
         //动态调整放大
         if (!isTween)
         {
@@ -132,8 +132,8 @@ public class BuildPostpartumRepairRoom : ModelClick
         // matter the lock state.
         if (Game.DataManager.DataExtension.Level >= 2)
         {
-            bool l = Game.DataManager.DataMap.LockInfo[MySys.VenueName.PostpartumRepairRoom];
-            this.isMoveCamera = l;
+            bool isUnlocked = Game.DataManager.DataMap.LockInfo[MySys.VenueName.PostpartumRepairRoom];
+            this.isMoveCamera = isUnlocked;
         }
         else
         {
@@ -184,7 +184,7 @@ public class BuildPostpartumRepairRoom : ModelClick
                 waitTime = 0;
                 intervalTime.Show(waitTime, IntervalTime.DescType.Clean);
                 //开始服务
-                bool can = true;
+                bool canStart = true;
                 foreach (KeyValuePair<int, GameObject> item in seat.seatArrays)
                 {
                     if (item.Value != null)
@@ -195,16 +195,16 @@ public class BuildPostpartumRepairRoom : ModelClick
                         // walking.
                         if (Vector3.Distance(seat.positionArrays[item.Key].transform.position, pc.nav.nextPosition) > 0.2f)
                         {
-                            can = false;
+                            canStart = false;
                         }
                     }
                 }
                 //没有座位？？
                 if (Game.DataManager.DataPostpartumRepairRoom.GetUsedNum() <= 0)
                 {
-                    can = false;
+                    canStart = false;
                 }
-                if (can)
+                if (canStart)
                 {
                     isClean = true;
                     // The next interval is armed now, so it begins counting only after this
@@ -249,7 +249,7 @@ public class BuildPostpartumRepairRoom : ModelClick
                     GameObject item = seat.seatArrays[i];
                     if (item != null)
                     {
-                        BigNumber profit = Game.DataManager.DataPostpartumRepairRoom.GetTotalRevenue("PostpartumRepairRoom", 1);
+                        BigNumber profit = Game.DataManager.DataPostpartumRepairRoom.GetTotalRevenue(MySys.VenueName.PostpartumRepairRoom, 1);
                         var aniProfit = (ProfitAni)MyUtils.Cmps.LoadCmp("profitAni");
                         aniProfit.transform.SetParent(tipsPanel);
                         aniProfit.Show(profit, item, true);

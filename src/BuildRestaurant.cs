@@ -52,16 +52,15 @@ public class BuildRestaurant : ModelClick
             waitTime.Add(0);
             RoundProgressbar roundProgressbar = (RoundProgressbar)MyUtils.Cmps.LoadCmp("RoundProgressbar");
             roundProgressbar.transform.SetParent(tipsPanel);
-            GameObject obj = seat.positionArrays[i];
-            roundProgressbar.Init(obj, "restaurant" + i);
+            roundProgressbar.Init(seat.positionArrays[i], "restaurant" + i);
             progressbars.Add(roundProgressbar);
         }
         Refrsh();
         //锁状态
-        bool l = Game.DataManager.DataMap.LockInfo[MySys.VenueName.Restaurant];
-        this.isMoveCamera = l;
-        Lock.SetActive(!l);
-        unlock.SetActive(l);
+        bool isUnlocked = Game.DataManager.DataMap.LockInfo[MySys.VenueName.Restaurant];
+        this.isMoveCamera = isUnlocked;
+        Lock.SetActive(!isUnlocked);
+        unlock.SetActive(isUnlocked);
         //事件监听
         OnExtension();
 
@@ -97,16 +96,16 @@ public class BuildRestaurant : ModelClick
         if (data != null && (string)data == MySys.VenueName.Restaurant)
         {
             Dictionary<string, bool> lockInfo = Game.DataManager.DataMap.LockInfo;
-            bool l = lockInfo[MySys.VenueName.Restaurant];
-            this.isMoveCamera = l && Game.DataManager.DataExtension.Level >= 2;
+            bool isUnlocked = lockInfo[MySys.VenueName.Restaurant];
+            this.isMoveCamera = isUnlocked && Game.DataManager.DataExtension.Level >= 2;
             effect_shengji.gameObject.SetActive(true);
             StartCoroutine(ShowLockState());
             IEnumerator ShowLockState()
             {
                 yield return new WaitForSeconds(2);
                 effect_shengji.gameObject.SetActive(false);
-                Lock.SetActive(!l);
-                unlock.SetActive(l);
+                Lock.SetActive(!isUnlocked);
+                unlock.SetActive(isUnlocked);
             }
         }
     }
@@ -114,14 +113,14 @@ public class BuildRestaurant : ModelClick
     private void RefreshLevel(object data = null)
     {
         var pfb = MyUtils.Project.GetParticle("effect_dianjiguang 2");
-        var info = SingletonManger.Instance.GetPool(pfb, PoolType.UpEffects);
-        info.transform.parent = this.transform;
-        info.transform.localPosition =new Vector3(0, 0, 0);
+        var effect = SingletonManger.Instance.GetPool(pfb, PoolType.UpEffects);
+        effect.transform.parent = this.transform;
+        effect.transform.localPosition =new Vector3(0, 0, 0);
         // These scale values are tuned to this building and differ from the other venues.
-        info.transform.localScale = new Vector3(0.1f, 0.06f, 1);
-        info.transform.Find("fang").localScale = new Vector3(2.4f, 2.9f, 1.8f);
-        info.SetActive(true);
-        info.GetComponent<ParticlePoolManager>().Play();
+        effect.transform.localScale = new Vector3(0.1f, 0.06f, 1);
+        effect.transform.Find("fang").localScale = new Vector3(2.4f, 2.9f, 1.8f);
+        effect.SetActive(true);
+        effect.GetComponent<ParticlePoolManager>().Play();
         //动态调整放大
         if (!isTween)
         {
@@ -141,8 +140,8 @@ public class BuildRestaurant : ModelClick
         // Below expansion level 2 the camera never moves here, whatever the lock state.
         if (Game.DataManager.DataExtension.Level >= 2)
         {
-            bool l = Game.DataManager.DataMap.LockInfo[MySys.VenueName.Restaurant];
-            this.isMoveCamera = l;
+            bool isUnlocked = Game.DataManager.DataMap.LockInfo[MySys.VenueName.Restaurant];
+            this.isMoveCamera = isUnlocked;
         }
         else
         {
@@ -193,8 +192,8 @@ public class BuildRestaurant : ModelClick
 
                         // This offset puts the eating model against the table on the seat's local
                         // axes.
-                        var posx = new Vector3(-1.1f, 0.05f, 0.6f);
-                        pc.peopleAnim.transform.localPosition = posx;
+                        var eatOffset = new Vector3(-1.1f, 0.05f, 0.6f);
+                        pc.peopleAnim.transform.localPosition = eatOffset;
                         pc.SetEat();
                     }
                     var info = Game.DataManager.DataRestaurant.GetTimeConsumeInfo();

@@ -53,7 +53,7 @@ public class BuildWC : ModelClick
             float TotalTime = (float)DataManager.DataWC.GetInfo()["ShittingTime"];
             waitTime[i] += Time.deltaTime;
             var buff = DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu);
-            // While the XinShouD buff lasts the use time is halved; e.g. 10 s becomes 5 s.
+            // While the Baoxiaosu buff lasts the use time is halved; e.g. 10 s becomes 5 s.
             if (buff.Duration > 0)
             {
                 TotalTime /= 2;

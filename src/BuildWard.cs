@@ -24,9 +24,9 @@ public class BuildWard : ModelClick
     }
     void Refresh(object data = null)
     {
-        JToken js = DataManager.DataWard.GetInfo();
-        int EntityLv = (int)js["EntityLv"];
-        int num = (int)js["Num"];
+        JToken info = DataManager.DataWard.GetInfo();
+        int EntityLv = (int)info["EntityLv"];
+        int num = (int)info["Num"];
         fieldOfView = 15;
         clickPos = new Vector3(16.5759f, 35.80746f, -26.87899f);
         // Each bed object stands for three capacity; e.g. Num 10 shows 3 beds, and the leftover 1
@@ -45,10 +45,10 @@ public class BuildWard : ModelClick
                 clickPos = new Vector3(13.45619f, 40.04142f, -23.32313f);
                 // Capacity beyond the regular beds goes to the VIP wing; e.g. 4 beds and Num 14
                 // leaves 14 - 12 = 2 VIP slots, and a negative result hides them all.
-                int activeNum2 = num - sickbed.Count * 3;
+                int activeVipNum = num - sickbed.Count * 3;
                 for (int i = 0; i < VipList.Count; i++)
                 {
-                    VipList[i].SetActive(i < activeNum2);
+                    VipList[i].SetActive(i < activeVipNum);
                 }
             }
         }
@@ -74,8 +74,8 @@ public class BuildWard : ModelClick
             var finished = sickbedList.leaveArrays[item.Key];
             if (item.Value != null && finished == false)
             {
-                var peopledata = item.Value.GetComponent<PeopleCollision>();
-                if (!peopledata.isRun)
+                var people = item.Value.GetComponent<PeopleCollision>();
+                if (!people.isRun)
                 {
                     sickbedList.LeaveSeat(item.Key);
                     // Seat keys above 53 are treated as the men's side.

@@ -49,10 +49,10 @@ public class BuildYoga : ModelClick
         Refrsh();
         RefreshLock();
         // Initial lock state is applied directly here, without the effect that RefreshLock plays.
-        bool isLock = DataManager.DataMap.LockInfo["Yoga"];
-        isMoveCamera = isLock;
-        Lock.SetActive(!isLock);
-        unlock.SetActive(isLock);
+        bool isUnlocked = DataManager.DataMap.LockInfo["Yoga"];
+        isMoveCamera = isUnlocked;
+        Lock.SetActive(!isUnlocked);
+        unlock.SetActive(isUnlocked);
         BindData(DataManager.DataYoga, VenueBase.EventType.CAPACITYLEVEL_CHANGE, Refrsh);
         BindData(DataManager.DataMap, DataMap.EventType.LOCK_CHANGE, RefreshLock);
         BindData(DataManager.DataYoga, VenueBase.EventType.LEVEL_CHANGE, RefreshLevel);
@@ -72,9 +72,8 @@ public class BuildYoga : ModelClick
         // LOCK_CHANGE fires for any venue; only the "Yoga" payload is handled.
         if (data == null || (string)data != "Yoga")
             return;
-        var LockInfo = DataManager.DataMap.LockInfo;
-        var islock = LockInfo["Yoga"];
-        isMoveCamera = islock;
+        var isUnlocked = DataManager.DataMap.LockInfo["Yoga"];
+        isMoveCamera = isUnlocked;
         effect_shengji.gameObject.SetActive(true);
         StartCoroutine(Delay());
         // The lock visuals switch only after the 2 second effect finishes.
@@ -82,20 +81,20 @@ public class BuildYoga : ModelClick
         {
             yield return new WaitForSeconds(2);
             effect_shengji.gameObject.SetActive(false);
-            Lock.SetActive(!islock);
-            unlock.SetActive(islock);
+            Lock.SetActive(!isUnlocked);
+            unlock.SetActive(isUnlocked);
         }
     }
     private void RefreshLevel(object data = null)
     {
-        var obj = MyUtils.Project.GetParticle("effect_dianjiguang 2");
-        GameObject pool = SingletonManger.Instance.GetPool(obj, PoolType.UpEffects);
-        pool.transform.parent = transform;
-        pool.transform.localPosition = new Vector3(0, 0, 0);
-        pool.transform.localScale = new Vector3(0.065f, 0.1f, 1);
-        pool.transform.Find("fang").localScale = new Vector3(3.2f, 1.8f, 1.8f);
-        pool.SetActive(true);
-        pool.GetComponent<ParticlePoolManager>().Play();
+        var prefab = MyUtils.Project.GetParticle("effect_dianjiguang 2");
+        GameObject effect = SingletonManger.Instance.GetPool(prefab, PoolType.UpEffects);
+        effect.transform.parent = transform;
+        effect.transform.localPosition = new Vector3(0, 0, 0);
+        effect.transform.localScale = new Vector3(0.065f, 0.1f, 1);
+        effect.transform.Find("fang").localScale = new Vector3(3.2f, 1.8f, 1.8f);
+        effect.SetActive(true);
+        effect.GetComponent<ParticlePoolManager>().Play();
         // isTween stops overlapping bounce tweens when the level changes several times quickly.
         if (!isTween)
         {
@@ -123,7 +122,7 @@ public class BuildYoga : ModelClick
         else
         {
             ManagePanel panel = (ManagePanel)MyUtils.Cmps.LoadCmp("ManagePanel");
-            panel.Init(1);
+            panel.Init((int)MySys.OpenType.Map);
         }
     }
     void Update()
@@ -132,7 +131,7 @@ public class BuildYoga : ModelClick
         float interval = (float)TimeInfo["IntervalTime"];
         float physical = (float)TimeInfo["Time"];
         var buff = DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu);
-        // The XinShouD buff halves both the wait and the exercise time.
+        // The Baoxiaosu buff halves both the wait and the exercise time.
         if (buff.Duration > 0)
         {
             interval /= 2;
@@ -147,28 +146,27 @@ public class BuildYoga : ModelClick
             {
                 waitTime = 0;
                 intervalTime.Show(waitTime, IntervalTime.DescType.Clean);
-                var capcityInfo = DataManager.DataYoga.GetCapacityInfo();
-                bool finished = true;
+                bool allSeated = true;
                 foreach (var item in seat.seatArrays)
                 {
                     if (item.Value != null)
                     {
-                        PeopleCollision data = item.Value.GetComponent<PeopleCollision>();
+                        PeopleCollision people = item.Value.GetComponent<PeopleCollision>();
                         var target = seat.positionArrays[item.Key];
-                        float min = Vector3.Distance(target.transform.position, data.nav.nextPosition);
+                        float distance = Vector3.Distance(target.transform.position, people.nav.nextPosition);
                         // Anyone more than 0.2 units from their seat holds the session back.
-                        if (min > 0.2f)
+                        if (distance > 0.2f)
                         {
-                            finished = false;
+                            allSeated = false;
                         }
                     }
                 }
                 // A session never starts with nobody counted as using the room.
                 if (DataManager.DataYoga.GetUsedNum() <= 0)
                 {
-                    finished = false;
+                    allSeated = false;
                 }
-                if (finished)
+                if (allSeated)
                 {
                     isClean = true;
                     // Starting the session reloads the next wait and sets the exercise length.
@@ -179,8 +177,8 @@ public class BuildYoga : ModelClick
                         if (item.Value != null)
                         {
                             item.Value.GetComponent<PeopleCollision>().yan.SetActive(true);
-                            StartCoroutine(yanTime());
-                            IEnumerator yanTime()
+                            StartCoroutine(StartYoga());
+                            IEnumerator StartYoga()
                             {
                                 yield return new WaitForSeconds(0.2f);
                                 //更换运动服
@@ -212,13 +210,13 @@ public class BuildYoga : ModelClick
                     if (item != null)
                     {
                         //金币
-                        BigNumber get = DataManager.DataYoga.GetTotalRevenue("Yoga", 1);
-                        ProfitAni info = (ProfitAni)MyUtils.Cmps.LoadCmp("profitAni");
-                        info.transform.SetParent(tipsPanel);
-                        info.Show(get, item, true);
+                        BigNumber profit = DataManager.DataYoga.GetTotalRevenue("Yoga", 1);
+                        ProfitAni profitAni = (ProfitAni)MyUtils.Cmps.LoadCmp("profitAni");
+                        profitAni.transform.SetParent(tipsPanel);
+                        profitAni.Show(profit, item, true);
                         item.GetComponent<PeopleCollision>().yan.SetActive(true);
-                        StartCoroutine(MyTime());
-                        IEnumerator MyTime()
+                        StartCoroutine(HideSmoke());
+                        IEnumerator HideSmoke()
                         {
                             yield return new WaitForSeconds(0.2f);
                             item.GetComponent<PeopleCollision>().yan.SetActive(false);
@@ -244,12 +242,12 @@ public class BuildYoga : ModelClick
         obj.GetComponent<PeopleCollision>().peopleAnim.SetWearSickClothes();
         obj.GetComponent<PeopleCollision>().SetDefault();
         obj.GetComponent<PeopleCollision>().Expression();
-        StartCoroutine(NextTime());
-        IEnumerator NextTime()
+        StartCoroutine(SpeakLater());
+        IEnumerator SpeakLater()
         {
             yield return new WaitForSeconds(2);
-            float pay = (float)MyUtils.Config.BaseValue["YogaCustomerSayRate"];
-            obj.GetComponent<PeopleCollision>().SpeakAndNext(pay);
+            float sayRate = (float)MyUtils.Config.BaseValue["YogaCustomerSayRate"];
+            obj.GetComponent<PeopleCollision>().SpeakAndNext(sayRate);
         }
         obj.layer = LayerMask.NameToLayer("YogaEnd");
         obj.GetComponent<PeopleCollision>().Pathfinding(end);

@@ -27,8 +27,7 @@ public class DeliveryRoom : MonoBehaviour
             // never placed twice.
             if (!deliveryRoom.IsContains(obj))
             {
-                GameObject _obj = queue.RemoveQueue();
-                deliveryRoom.PutQueue(_obj);
+                deliveryRoom.PutQueue(queue.RemoveQueue());
             }
         }
     }

@@ -52,11 +52,11 @@ public class Door : MonoBehaviour
     {
         bool isOpen = animator.GetBool("isOpen");
         bool isClose = animator.GetBool("isClose");
-        bool flag = false;
+        bool isIdle = false;
         if (isOpen == false && isClose == false)
         {
-            flag = true;
+            isIdle = true;
         }
-        return flag;
+        return isIdle;
     }
 }

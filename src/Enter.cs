@@ -34,7 +34,7 @@ public class Enter : MonoBehaviour
                 {
                     queue.RemoveQueue().GetComponent<PeopleCollision>().NextPathfinding();
                     // The door closes 0.3 s after the patient is sent on.
-                    StartCoroutine(Invoke(door));
+                    StartCoroutine(CloseDoorLater(door));
                 });
             }
         }
@@ -77,7 +77,7 @@ public class Enter : MonoBehaviour
     /// <summary>
     /// 关门动画
     /// </summary>
-    private IEnumerator Invoke(Door door)
+    private IEnumerator CloseDoorLater(Door door)
     {
         yield return new WaitForSeconds(0.3f);
         door.DoorClose();

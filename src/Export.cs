@@ -28,7 +28,7 @@ public class Export : MonoBehaviour
                 door.SwitchAnim("isOpen", true, () =>
                 {
                     queue.RemoveQueue().GetComponent<PeopleCollision>().EndPathfinding();
-                    StartCoroutine(Invoke(door));
+                    StartCoroutine(CloseDoorLater(door));
                 });
             }
         }
@@ -62,7 +62,7 @@ public class Export : MonoBehaviour
     /// <summary>
     /// 关门动画
     /// </summary>
-    private IEnumerator Invoke(Door door)
+    private IEnumerator CloseDoorLater(Door door)
     {
         // A zero wait still puts the close off to the next frame.
         yield return new WaitForSeconds(0f);

@@ -23,8 +23,7 @@ public class FetalMonitorRoom : MonoBehaviour
             GameObject obj = queue.queueArrays[0];
             if (!monitorRoom.IsContains(obj))
             {
-                GameObject _obj = queue.RemoveQueue();
-                monitorRoom.PutQueue(_obj);
+                monitorRoom.PutQueue(queue.RemoveQueue());
             }
         }
     }

@@ -36,9 +36,9 @@ public class Nurse : MonoBehaviour
             waitTime.Add(0f);
             RoundProgressbar progressbar = Cmps.LoadCmp("RoundProgressbar") as RoundProgressbar;
             progressbar.transform.SetParent(tipsPanel);
-            GameObject obj = gate[i].positionArrays[0];
+            GameObject frontSpot = gate[i].positionArrays[0];
             // Each progress bar follows the front spot of its desk.
-            progressbar.Init(obj, "nurse" + i);
+            progressbar.Init(frontSpot, "nurse" + i);
             progressbars.Add(progressbar);
         }
     }
@@ -63,7 +63,7 @@ public class Nurse : MonoBehaviour
 
                     float minVolume = Game.DataManager.DataGate.GetMinVolume(i);
                     // While buff 2 is active the service time is halved, e.g. 4 s becomes 2 s.
-                    if (Game.DataManager.DataBuff.GetBuff(2).Duration > 0)
+                    if (Game.DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu).Duration > 0)
                     {
                         minVolume /= 2;
                     }
@@ -78,9 +78,9 @@ public class Nurse : MonoBehaviour
                     {
                         waitTime[i] = 0f;
                         npcAnim.SetDefault();
-                        GameObject queue1 = queue.RemoveQueue();
-                        queue1.GetComponent<PeopleCollision>().Expression();
-                        queue1.GetComponent<PeopleCollision>().NextPathfinding();
+                        GameObject servedPeople = queue.RemoveQueue();
+                        servedPeople.GetComponent<PeopleCollision>().Expression();
+                        servedPeople.GetComponent<PeopleCollision>().NextPathfinding();
                         Game.DataManager.DataGate.SubWaitNum();
                     }
                 }
@@ -101,13 +101,13 @@ public class Nurse : MonoBehaviour
             return false;
         }
 
-        QueueUp _queue = gate[index];
+        QueueUp queue = gate[index];
 
         bool suc = false;
-        if (!_queue.QueueFull())
+        if (!queue.QueueFull())
         {
             suc = true;
-            _queue.PutQueue(obj);
+            queue.PutQueue(obj);
             Game.DataManager.DataGate.AddWaitNum();
         }
 

@@ -87,12 +87,12 @@ public class People : MonoBehaviour
             transform.GetChild(i).gameObject.SetActive(false);
         }
 
-        // Appearance children must be named "0" to "4". A missing name makes peo null.
-        int num = Random.Range(0, 5);
-        Transform peo = transform.Find(num.ToString());
-        peo.gameObject.SetActive(true);
-        peopleAnim = peo.GetComponent<PeopleAnim>();
-        peopleAnim.Index = num;
+        // Appearance children must be named "0" to "4". A missing name makes model null.
+        int modelIndex = Random.Range(0, 5);
+        Transform model = transform.Find(modelIndex.ToString());
+        model.gameObject.SetActive(true);
+        peopleAnim = model.GetComponent<PeopleAnim>();
+        peopleAnim.Index = modelIndex;
 
         //判断寻路组件是否获取到
         if(null == nav)
@@ -217,10 +217,10 @@ public class People : MonoBehaviour
         }
     }
 
-    public void SpeakAndNext(float div)
+    public void SpeakAndNext(float chance)
     {
         // A null text means no bubble this time.
-        string text = Game.MyUtils.Project.GetBubble(div);
+        string text = Game.MyUtils.Project.GetBubble(chance);
         if (text != null)
         {
             Dialogbox Dialogbox = (Dialogbox)Game.MyUtils.Cmps.LoadCmp(nameof(Dialogbox));
@@ -246,8 +246,8 @@ public class People : MonoBehaviour
     private bool IsGoToWC()
     {
         // WCProbability is a 0-1 chance. At 0.3, about three in ten calls head to the toilet.
-        float WCToWork = (float)Game.MyUtils.Config.BaseValue["WCProbability"];
-        if (UnityEngine.Random.Range(0f, 1f) <= WCToWork)
+        float wcProbability = (float)Game.MyUtils.Config.BaseValue["WCProbability"];
+        if (UnityEngine.Random.Range(0f, 1f) <= wcProbability)
         {
             return true;
         }
@@ -262,7 +262,7 @@ public class People : MonoBehaviour
     protected void Update()
     {
         // Buff 2 active doubles the walk speed, from 1 to 2.
-        if(Game.DataManager.DataBuff.GetBuff(2).Duration>0)
+        if(Game.DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu).Duration>0)
         {
             nav.speed = 2;
         }
@@ -319,7 +319,7 @@ public class People : MonoBehaviour
         {
             peopleAnim.SetWearSickClothes();
             yan.SetActive(true);
-            StartCoroutine(hf());
+            StartCoroutine(HideSmokeAndNext());
         };
 
         if (isLie)
@@ -328,14 +328,14 @@ public class People : MonoBehaviour
         }
         else
         {
-            // The sitting pose needs the model shifted forward and up. hf resets it to zero.
+            // The sitting pose needs the model shifted forward and up. HideSmokeAndNext resets it to zero.
             Vector3 pos = new Vector3(0, 0.1f, -0.7f);
             peopleAnim.transform.localPosition = pos;
             SetSit(call);
         }
     }
 
-    IEnumerator hf()
+    IEnumerator HideSmokeAndNext()
     {
         // The smoke stays 0.2 seconds to cover the clothing swap.
         yield return new WaitForSeconds(0.2f);
@@ -384,8 +384,8 @@ public class People : MonoBehaviour
             {
                 peopleAnim.SetBigBelly();
                 yan.SetActive(true);
-                StartCoroutine(hf());
-                IEnumerator hf()
+                StartCoroutine(HideSmokeAndExit());
+                IEnumerator HideSmokeAndExit()
                 {
                     yield return new WaitForSeconds(0.2f);
                     yan.SetActive(false);
@@ -411,8 +411,8 @@ public class People : MonoBehaviour
             {
                 peopleAnim.SetBigBelly();
                 yan.SetActive(true);
-                StartCoroutine(hf());
-                IEnumerator hf()
+                StartCoroutine(HideSmokeAndExit());
+                IEnumerator HideSmokeAndExit()
                 {
                     yield return new WaitForSeconds(0.2f);
                     yan.SetActive(false);
@@ -494,14 +494,14 @@ public class People : MonoBehaviour
     public void Expression()
     {
         // Expression is a 0-1 chance. The happy or sad choice is then an even split.
-        float num = (float)Game.MyUtils.Config.BaseValue["Expression"];
+        float expressionChance = (float)Game.MyUtils.Config.BaseValue["Expression"];
 
-        if (UnityEngine.Random.Range(0f, 1f) <= num)
+        if (UnityEngine.Random.Range(0f, 1f) <= expressionChance)
         {
-            float pro = UnityEngine.Random.Range(0f, 1f);
+            float roll = UnityEngine.Random.Range(0f, 1f);
             Expression expression = (Expression)Game.MyUtils.Cmps.LoadCmp(nameof(Expression));
             expression.transform.SetParent(tipsPanel);
-            expression.Show(pro <= 0.5f, this.gameObject);
+            expression.Show(roll <= 0.5f, this.gameObject);
         }
         // Restarts the walk timer, so expressions repeat while walking every walkExpression
         // seconds.
@@ -516,10 +516,10 @@ public class People : MonoBehaviour
         {
             return;
         }
-        float num = (float)Game.MyUtils.Config.BaseValue["walkExpression"];
+        float walkExpressionInterval = (float)Game.MyUtils.Config.BaseValue["walkExpression"];
 
         walkTime += Time.deltaTime;
-        if (walkTime >= num)
+        if (walkTime >= walkExpressionInterval)
         {
             Expression();
         }

@@ -180,13 +180,13 @@ public class PeopleAnim : MonoBehaviour
     {
         // Checks layer 0 only; once the sit or lie clip has played through, the stored callback
         // runs.
-        var anim = nowAnim.GetCurrentAnimatorStateInfo(0);
+        var stateInfo = nowAnim.GetCurrentAnimatorStateInfo(0);
 
-        if (anim.normalizedTime >= 1)
+        if (stateInfo.normalizedTime >= 1)
         {
             // The callback is cleared before it runs, so it fires once even while the finished
             // state stays current.
-            if (anim.IsName("zuo") || anim.IsName("tang"))
+            if (stateInfo.IsName("zuo") || stateInfo.IsName("tang"))
             {
                 if (null != call)
                 {

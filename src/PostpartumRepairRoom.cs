@@ -24,8 +24,7 @@ public class PostpartumRepairRoom : MonoBehaviour
             GameObject obj = queue.queueArrays[0];
             if (!repairRoom.IsContains(obj))
             {
-                GameObject _obj = queue.RemoveQueue();
-                repairRoom.PutQueue(_obj);
+                repairRoom.PutQueue(queue.RemoveQueue());
             }
         }
     }

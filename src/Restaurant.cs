@@ -22,8 +22,7 @@ public class Restaurant : MonoBehaviour
             GameObject obj = queue.queueArrays[0];
             if (!buildRestaurant.IsContains(obj))
             {
-                GameObject _obj = queue.RemoveQueue();
-                buildRestaurant.PutQueue(_obj);
+                buildRestaurant.PutQueue(queue.RemoveQueue());
             }
         }
     }

@@ -83,11 +83,11 @@ public class VenueBase : DataBase
             level = info.Count;
         }
         //升级到下一阶段时 改变gif
-        JArray t = (JArray)config["upPhase"];
-        for (int i = 0; i < t.Count; i++) {
-            JToken a = t[i];
-            var min = (int)a["MinLv"];
-            var max = (int)a["MaxLv"];
+        JArray phases = (JArray)config["upPhase"];
+        for (int i = 0; i < phases.Count; i++) {
+            JToken phase = phases[i];
+            var min = (int)phase["MinLv"];
+            var max = (int)phase["MaxLv"];
             if (level >= min && level <= max && i != upPhase) {
                 upPhase = i;
                 MyUtils.GA_SDK.VenueStageLevel(VenueName, upPhase);
@@ -290,8 +290,8 @@ public class VenueBase : DataBase
         var num = new BigNumber();
         var table = (JArray)config["info"];
         for (int i = 0; i < level; i++) {
-            var a = (BigNumber)table[i]["UpgradePrice"];
-            num.Add(a);
+            var price = (BigNumber)table[i]["UpgradePrice"];
+            num.Add(price);
         }
         return num;
     }
@@ -340,9 +340,9 @@ public class VenueBase : DataBase
 
         BigNumber bp = (BigNumber)levelInfo["BaseProduction"];
         BigNumber div = (BigNumber)upPhaseInfo["TotalMultiple"];
-        var da = (int)improveInfo["Effect"];
-        var employE = isEmploy ? (int)MyUtils.Config.BaseValue["employ"][name]["Effect"] : 1;
-        return FormulaUtils.VenueTotalRevenue(bp, div, duration, posNum, da, employE);
+        var improveEffect = (int)improveInfo["Effect"];
+        var employEffect = isEmploy ? (int)MyUtils.Config.BaseValue["employ"][name]["Effect"] : 1;
+        return FormulaUtils.VenueTotalRevenue(bp, div, duration, posNum, improveEffect, employEffect);
     }
 
 

@@ -28,12 +28,12 @@ public class VenueEnd : MonoBehaviour
                 // IsEnter stays true for 0.5 s after the last patient passes.
                 isEnter = true;
                 StopAllCoroutines();
-                StartCoroutine(Invoke());
+                StartCoroutine(ClearEnterLater());
             }
         }
     }
 
-    private IEnumerator Invoke()
+    private IEnumerator ClearEnterLater()
     {
         yield return new WaitForSeconds(0.5f);
         isEnter = false;

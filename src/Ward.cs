@@ -23,8 +23,7 @@ public class Ward : MonoBehaviour
             GameObject obj = queue.queueArrays[0];
             if (!buildWard.IsContains(obj))
             {
-                GameObject _obj = queue.RemoveQueue();
-                buildWard.PutQueue(_obj);
+                buildWard.PutQueue(queue.RemoveQueue());
             }
         }
     }

@@ -24,8 +24,7 @@ public class Yoga : MonoBehaviour
             GameObject obj = queue.queueArrays[0];
             if (!yoga.IsContains(obj))
             {
-                GameObject _obj = queue.RemoveQueue();
-                yoga.PutQueue(_obj);
+                yoga.PutQueue(queue.RemoveQueue());
             }
         }
     }
