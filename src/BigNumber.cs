@@ -177,16 +177,16 @@ public class BigNumber
     /// </summary>
     public bool Greater<T>(T num) {
         BigNumber o = Parse(num);
-        var n1 = Clone().Sub(o);
-        return (n1.N > 0);
+        var diff = Clone().Sub(o);
+        return (diff.N > 0);
     }
     /// <summary>
     /// &lt;
     /// </summary>
     public bool Less<T>(T num) {
         BigNumber o = Parse(num);
-        var n1 = Clone().Sub(o);
-        return (n1.N < 0);
+        var diff = Clone().Sub(o);
+        return (diff.N < 0);
     }
 
     /// <summary>
@@ -204,10 +204,8 @@ public class BigNumber
         string n = Tofixed(N, decimalLength);
         JArray unitName = (JArray)MyUtils.Config.BaseValue["UnitName"];
 
-        string result;
         if (length - 1 >= 0) {
-            result = (string)unitName[length - 1];
-            return n + result;
+            return n + (string)unitName[length - 1];
         } else {
             return n;
         }

@@ -12,12 +12,12 @@ public class DataBuff : DataBase
     }
 
     public override void InitRefresh() {
-        long a = (long)MyUtils.Config.BaseValue["InvestorsCdTime"];
-        Investor = new BuffBase(false, a, 1);
-        long b = (long)MyUtils.Config.BaseValue["DeliveryCdTime"];
-        PainlessDelivery = new BuffBase(true, b, 2);
-        long c = (long)MyUtils.Config.BaseValue["SpecialCarCdTime"];
-        SpecialCar = new BuffBase(true, c, 3);
+        long investorCd = (long)MyUtils.Config.BaseValue["InvestorsCdTime"];
+        Investor = new BuffBase(false, investorCd, 1);
+        long deliveryCd = (long)MyUtils.Config.BaseValue["DeliveryCdTime"];
+        PainlessDelivery = new BuffBase(true, deliveryCd, (int)MySys.BuffType.Baoxiaosu);
+        long specialCarCd = (long)MyUtils.Config.BaseValue["SpecialCarCdTime"];
+        SpecialCar = new BuffBase(true, specialCarCd, 3);
     }
 
     public override void OnDayChange() {
@@ -30,7 +30,7 @@ public class DataBuff : DataBase
         switch (index) {
             case 1:
                 return Investor;
-            case 2:
+            case (int)MySys.BuffType.Baoxiaosu:
                 return PainlessDelivery;
             case 3:
                 return SpecialCar;

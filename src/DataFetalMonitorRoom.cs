@@ -13,7 +13,7 @@ public class DataFetalMonitorRoom : VenueBase
     public override void InitRefresh()
     {
         // VenueName must be set before base.InitRefresh, which may rely on it.
-        VenueName = "FetalMonitorRoom";
+        VenueName = MySys.VenueName.FetalMonitorRoom;
         base.InitRefresh();
         // The config is assigned after the base refresh, so base.InitRefresh cannot see this
         // room's config.

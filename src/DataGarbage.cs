@@ -55,17 +55,17 @@ public class DataGarbage : DataBase
     /// </summary>
     public BigNumber GetProfit()
     {
-        BigNumber a = Game.DataManager.DataMap.GetMinuteRevenue(true);
+        BigNumber minuteRevenue = Game.DataManager.DataMap.GetMinuteRevenue(true);
         float per = (float)this.config["InComePer"];
-        BigNumber b = a.Clone().Multi(per);
+        BigNumber profit = minuteRevenue.Clone().Multi(per);
         BigNumber min = (BigNumber)(int)this.config["MinProfit"];
-        if (!b.Clone().Greater(min))
+        if (!profit.Clone().Greater(min))
         {
             return min;
         }
         else
         {
-            return b;
+            return profit;
         }
     }
 
@@ -79,9 +79,9 @@ public class DataGarbage : DataBase
         if (garbageNum < max)
         {
             time++;
-            long a = (long)this.config["CoolDownTime"];
+            long coolDownTime = (long)this.config["CoolDownTime"];
             // It resets only after a spawn, so time pauses at its value while garbage is full.
-            if (time >= a)
+            if (time >= coolDownTime)
             {
                 AddNum();
                 time = 0;

@@ -53,16 +53,16 @@ public class DataGate : DataBase
             JArray locks = (JArray)config["lock"];
             for (int i = 0; i < locks.Count; i++)
             {
-                Dictionary<string, int> a = new Dictionary<string, int>()
+                Dictionary<string, int> gateInfo = new Dictionary<string, int>()
                 {
                     {"level",0},
                     {"LineUpMax",0}
                 };
-                this.info.Add(a);
+                this.info.Add(gateInfo);
             }
-            JArray Info = (JArray)config["info"];
+            JArray levelConfig = (JArray)config["info"];
             info[0]["level"] = 1;
-            this.info[0]["LineUpMax"] = (int)Info[info[0]["level"] - 1]["LineUpMax"];
+            this.info[0]["LineUpMax"] = (int)levelConfig[info[0]["level"] - 1]["LineUpMax"];
         }
     }
 
@@ -97,12 +97,12 @@ public class DataGate : DataBase
     /// </summary>
     public int GetPeopleNum()
     {
-        int a = 0;
+        int total = 0;
         foreach (var item in this.Info)
         {
-            a += item["LineUpMax"];
+            total += item["LineUpMax"];
         }
-        return a;
+        return total;
     }
 
     /// <summary>
@@ -131,8 +131,7 @@ public class DataGate : DataBase
         int level = info[index]["level"];
         if (level - 1 >= 0)
         {
-            int num = (int)config[level - 1]["MinVolume"];
-            return num;
+            return (int)config[level - 1]["MinVolume"];
         }
         return (int)config[0]["MinVolume"];
     }
@@ -141,17 +140,17 @@ public class DataGate : DataBase
     /// </summary>
     public int GetMaxPeople()
     {
-        int a = 0;
+        int total = 0;
         JArray config = (JArray)Game.MyUtils.Config.Gate["info"];
         foreach (var item in info)
         {
             int level = item["level"];
             if (level - 1 >= 0)
             {
-                a += (int)config[level - 1]["MinVolume"];
+                total += (int)config[level - 1]["MinVolume"];
             }
         }
-        return a;
+        return total;
     }
     /// <summary>
     /// The config key is 1-based per gate, e.g. index 0 reads "Gate1Upgrade". A locked gate returns
@@ -164,15 +163,14 @@ public class DataGate : DataBase
         int level = info[index]["level"];
         if (level - 1 >= 0)
         {
-            int i = index + 1;
-            bigNumber = (BigNumber)config[level - 1]["Gate" + i + "Upgrade"];
+            int gateNo = index + 1;
+            bigNumber = (BigNumber)config[level - 1]["Gate" + gateNo + "Upgrade"];
         }
         return bigNumber;
     }
     public BigNumber GetLockNum(int index)
     {
         JArray config = (JArray)Game.MyUtils.Config.Gate["lock"];
-        BigNumber bigNumber = new BigNumber();
         return (BigNumber)config[index]["UnlockPrice"];
     }
     /// <summary>

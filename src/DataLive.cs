@@ -78,12 +78,12 @@ public class DataLive : DataBase
     {
         this.config = Game.MyUtils.Config.Live;
         OverallTime = 0;
-        JArray ja = (JArray)Game.MyUtils.Config.BaseValue["Department"];
-        foreach (JToken item in ja)
+        JArray departments = (JArray)Game.MyUtils.Config.BaseValue["Department"];
+        foreach (JToken item in departments)
         {
-            string strTemp = (string)item;
-            this.timeList.Add(strTemp, 0);
-            this.numList.Add(strTemp, 0);
+            string department = (string)item;
+            this.timeList.Add(department, 0);
+            this.numList.Add(department, 0);
         }
     }
 
@@ -128,8 +128,7 @@ public class DataLive : DataBase
         {
             starsNum = 0;
         }
-        int time = (int)config["OverallTime"];
-        OverallTime = time;
+        OverallTime = (int)config["OverallTime"];
         if (!isFirstOpen)
         {
             isFirstOpen = true;
@@ -140,8 +139,8 @@ public class DataLive : DataBase
         List<string> keyList = new List<string>(numList.Keys);
         for (int j = 0; j < keyList.Count; j++)
         {
-            string strTemp = keyList[j];
-            numList[strTemp] = 0;
+            string department = keyList[j];
+            numList[department] = 0;
         }
         foreach (var item in StarsList)
         {
@@ -158,9 +157,9 @@ public class DataLive : DataBase
 
     public BigNumber GetProfit()
     {
-        BigNumber a = Game.DataManager.DataMap.GetMinuteRevenue(true);
+        BigNumber minuteRevenue = Game.DataManager.DataMap.GetMinuteRevenue(true);
         float per = (float)this.config["InComePer"];
-        return a.Clone().Multi(per);
+        return minuteRevenue.Clone().Multi(per);
     }
     /// <summary>
     /// The end reward is 5 times the per-minute live profit, times Multiplier when watched with an
@@ -168,13 +167,13 @@ public class DataLive : DataBase
     /// </summary>
     public BigNumber GetEndProfit(bool isAD = false)
     {
-        BigNumber a = GetProfit().Clone().Multi(5);
+        BigNumber profit = GetProfit().Clone().Multi(5);
         if (isAD)
         {
             int mul = (int)this.config["Multiplier"];
-            a.Multi(mul);
+            profit.Multi(mul);
         }
-        return a;
+        return profit;
     }
     public void ClickLiveMoney()
     {
@@ -206,35 +205,35 @@ public class DataLive : DataBase
         else
         {
             List<string> keyList = new List<string>(timeList.Keys);
-            List<string> TrueKeyList = new List<string>();
+            List<string> readyRooms = new List<string>();
             for (int j = 0; j < keyList.Count; j++)
             {
-                string strTemp = keyList[j];
-                if (Game.DataManager.DataMap.LockInfo[strTemp])
+                string department = keyList[j];
+                if (Game.DataManager.DataMap.LockInfo[department])
                 {
                     // Each unlocked room's timer stops resetting while its pending stars are at
                     // VenueNum, so it keeps counting.
-                    timeList[strTemp]++;
-                    int a = (int)this.config["CoolDownTime"];
-                    if (timeList[strTemp] >= a)
+                    timeList[department]++;
+                    int coolDownTime = (int)this.config["CoolDownTime"];
+                    if (timeList[department] >= coolDownTime)
                     {
                         int num = (int)this.config["VenueNum"];
-                        if (numList[strTemp] < num)
+                        if (numList[department] < num)
                         {
-                            timeList[strTemp] = 0;
-                            TrueKeyList.Add(strTemp);
+                            timeList[department] = 0;
+                            readyRooms.Add(department);
                         }
                     }
                 }
             }
             // At most one star spawns per tick, in a random eligible room; other eligible rooms
             // have already had their timers reset and so lose that cycle.
-            if (TrueKeyList.Count > 0)
+            if (readyRooms.Count > 0)
             {
-                int index = UnityEngine.Random.Range(0, TrueKeyList.Count);
-                string strTemp = TrueKeyList[index];
-                numList[strTemp]++;
-                GameObject go = Game.MyUtils.Project.LoadStars(strTemp);
+                int index = UnityEngine.Random.Range(0, readyRooms.Count);
+                string department = readyRooms[index];
+                numList[department]++;
+                GameObject go = Game.MyUtils.Project.LoadStars(department);
                 StarsList.Add(go);
             }
         }

@@ -81,18 +81,18 @@ public class DataLuck : DataBase
     /// </summary>
     public void GetReward(int index)
     {
-        JArray Type = (JArray)this.config["Type"];
-        JArray Reward = (JArray)this.config["Reward"];
-        if ((int)Type[index] == 1)//钻石
+        JArray types = (JArray)this.config["Type"];
+        JArray rewards = (JArray)this.config["Reward"];
+        if ((int)types[index] == 1)//钻石
         {
-            int num = (int)Reward[index];
+            int num = (int)rewards[index];
             Game.DataManager.DataUser.AddDiamonds(num);
         }
         else
         {
-            int value = (int)Reward[index];
-            BigNumber num = Game.DataManager.DataMap.GetMinuteRevenue(true).Clone().Multi(value);
-            Game.DataManager.DataUser.AddMoney(num);
+            int value = (int)rewards[index];
+            BigNumber money = Game.DataManager.DataMap.GetMinuteRevenue(true).Clone().Multi(value);
+            Game.DataManager.DataUser.AddMoney(money);
         }
 
         //减少次数

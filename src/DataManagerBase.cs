@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class DataManagerBase : MonoBehaviour
 {
     // 记录被绑定事件（数据对象，事件名，方法）
-    readonly List<EventData> __BingEventInfo___ = new List<EventData>();
+    readonly List<EventData> boundEvents = new List<EventData>();
 
     /// <summary>
     /// Each binding is recorded so OnDestroy can remove it; a null dataBase is logged and not
@@ -16,8 +16,8 @@ public class DataManagerBase : MonoBehaviour
         if (dataBase != null)
         {
             dataBase.On(EventName, call);
-            var varEvent = new EventData(dataBase, EventName, call);
-            __BingEventInfo___.Add(varEvent);
+            var binding = new EventData(dataBase, EventName, call);
+            boundEvents.Add(binding);
         }
         else
         {
@@ -43,26 +43,26 @@ public class DataManagerBase : MonoBehaviour
     protected void OnDestroy()
     {
         //解除绑定
-        if (__BingEventInfo___.Count > 0)
+        if (boundEvents.Count > 0)
         {
-            foreach (var varItem in __BingEventInfo___)
+            foreach (var binding in boundEvents)
             {
-                UnBindData(varItem.D, varItem.E, varItem.C);
+                UnBindData(binding.Data, binding.EventName, binding.Call);
             }
 
-            __BingEventInfo___.Clear();
+            boundEvents.Clear();
         }
     }
     class EventData
     {
-        public DataBase D { get; set; }
-        public string E { get; set; }
-        public UnityAction<object> C { get; set; }
+        public DataBase Data { get; set; }
+        public string EventName { get; set; }
+        public UnityAction<object> Call { get; set; }
         public EventData(DataBase dataBase, string EventName, UnityAction<object> call)
         {
-            this.D = dataBase;
-            this.E = EventName;
-            this.C = call;
+            this.Data = dataBase;
+            this.EventName = EventName;
+            this.Call = call;
         }
     }
 }

@@ -202,8 +202,8 @@ public class DataManagerClass : DataInfo
 
         // Modules get the full tick first; only the offline panel's tick is capped at the offline
         // maximum.
-        long time = (long)Game.MyUtils.Config.BaseValue["OfflineTime"];
-        if (tick >= time)
+        long offlineTime = (long)Game.MyUtils.Config.BaseValue["OfflineTime"];
+        if (tick >= offlineTime)
         {
             long maxofflinetimevalue = Game.FormulaUtils.GetOfflineMaxTime();
             if (tick >= maxofflinetimevalue)
@@ -213,9 +213,9 @@ public class DataManagerClass : DataInfo
             // The offline reward panel is suppressed while the guide is running.
             if (!DataGuide.IsGuide)
             {
-                OfflinePanel penel = (OfflinePanel)Game.MyUtils.Cmps.LoadCmp("OfflinePanel");
+                OfflinePanel panel = (OfflinePanel)Game.MyUtils.Cmps.LoadCmp("OfflinePanel");
 
-                penel.Init(tick);
+                panel.Init(tick);
             }
         }
 

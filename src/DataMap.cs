@@ -50,20 +50,20 @@ public class DataMap : DataBase
 		// departments added to config later.
 		if(lockInfo.Count <= 0)
         {
-			JArray arr = (JArray)MyUtils.Config.BaseValue["Department"];
-			foreach (JToken item in arr)
+			JArray departments = (JArray)MyUtils.Config.BaseValue["Department"];
+			foreach (JToken item in departments)
 			{
-				var tmp = (string)item;
+				var department = (string)item;
 				// FetalMonitorRoom starts open on a new game and is reported to analytics like any
 				// other unlock.
-				if(tmp == "FetalMonitorRoom")
+				if(department == MySys.VenueName.FetalMonitorRoom)
 				{
-					lockInfo.Add(tmp, true);
-					MyUtils.GA_SDK.VenueLock("FetalMonitorRoom");
+					lockInfo.Add(department, true);
+					MyUtils.GA_SDK.VenueLock(MySys.VenueName.FetalMonitorRoom);
 				}
 				else
                 {
-					lockInfo.Add(tmp, false);
+					lockInfo.Add(department, false);
 				}
 			}
         }
@@ -112,17 +112,17 @@ public class DataMap : DataBase
 		string preName = null;
 		// Keys are copied in dictionary order; returns null for the first entry or an unknown
 		// name.
-		List<string> aaa = new List<string>(lockInfo.Keys);
-		for (int i = 0; i < aaa.Count; i++)
+		List<string> names = new List<string>(lockInfo.Keys);
+		for (int i = 0; i < names.Count; i++)
 		{
-			var tmp = aaa[i];
-			if(nowName == tmp)
+			var name = names[i];
+			if(nowName == name)
 			{
 				if(i - 1 < 0)
                 {
 					break;
                 }
-				preName = aaa[i - 1];
+				preName = names[i - 1];
 				break;
             }
         }
@@ -133,17 +133,17 @@ public class DataMap : DataBase
 	{
 		string nextName = null;
 		// Returns null for the last entry or an unknown name.
-		List<string> aaa = new List<string>(lockInfo.Keys);
-		for (int i = 0; i < aaa.Count; i++)
+		List<string> names = new List<string>(lockInfo.Keys);
+		for (int i = 0; i < names.Count; i++)
 		{
-			var tmp = aaa[i];
-			if (nowName == tmp)
+			var name = names[i];
+			if (nowName == name)
 			{
-				if (i + 1 >= aaa.Count)
+				if (i + 1 >= names.Count)
 				{
 					break;
 				}
-				nextName = aaa[i + 1];
+				nextName = names[i + 1];
 				break;
 			}
 		}
@@ -153,16 +153,16 @@ public class DataMap : DataBase
 	public string GetNextLockName()
     {
 		// Returns null once every department is open.
-		string aaa = null;
+		string lockedName = null;
 		foreach (var item in lockInfo)
 		{
 			if(item.Value == false)
             {
-				aaa = item.Key;
+				lockedName = item.Key;
 				break;
             }
 		}
-		return aaa;
+		return lockedName;
 	}
 
 	public void MinuteRevenue_Change()
@@ -224,27 +224,27 @@ public class DataMap : DataBase
 			{
 				var data = DataManager.GetData(item.Key);
 				var revenue = data.GetMinuteRevenue(item.Key);
-				var tmp = new JObject();
-				tmp.Add(item.Key, JsonConvert.SerializeObject(revenue));
-				rewardAll.Add(tmp);
+				var entry = new JObject();
+				entry.Add(item.Key, JsonConvert.SerializeObject(revenue));
+				rewardAll.Add(entry);
 			}
 		}
 		// The comparer sorts descending, so index 0 is the top earner.
 		rewardAll.Sort(new MyComparer());
-		var aaa = new List<string>();
+		var names = new List<string>();
 		// Throws if no department is open, since rewardAll[0] would not exist.
 		foreach (var item in rewardAll[0])
 		{
-			aaa.Add(item.Key);
+			names.Add(item.Key);
 		}
 		if (rewardAll.Count > 1)
         {
 			foreach (var item in rewardAll[rewardAll.Count - 1])
 			{
-				aaa.Add(item.Key);
+				names.Add(item.Key);
 			}
         }
-		return aaa;
+		return names;
 	}
 
 	private class MyComparer : IComparer<JObject>
@@ -253,15 +253,15 @@ public class DataMap : DataBase
 		/// Never returns 0, so equal values are still ordered; each JObject holds exactly one
 		/// name-to-serialized-revenue pair.
 		/// </summary>
-		public int Compare(JObject tmp, JObject tmp1)
+		public int Compare(JObject x, JObject y)
 		{
 			var val1 = new BigNumber();
-			foreach (var item in tmp)
+			foreach (var item in x)
 			{
 				val1 = (BigNumber)JToken.Parse(item.Value.ToString());
 			}
 			var val2 = new BigNumber();
-			foreach(var item in tmp1)
+			foreach(var item in y)
 			{
 				val2 = (BigNumber)JToken.Parse(item.Value.ToString());
 			}

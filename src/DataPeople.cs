@@ -9,7 +9,7 @@ public class DataPeople : DataBase
 	/// Keyed by PeopleBase.PeopleId; GetPeople and FinishNowAct throw for an id that was never
 	/// added or was already removed.
 	/// </summary>
-	private Dictionary<string, PeopleBase> peopList = new Dictionary<string, PeopleBase>();
+	private Dictionary<string, PeopleBase> peopleList = new Dictionary<string, PeopleBase>();
 
 	public override void InitData(JToken dataInfo)
 	{
@@ -27,33 +27,33 @@ public class DataPeople : DataBase
 
 	public string AddPople()
     {
-		var aaa = new PeopleBase();
-		peopList.Add(aaa.PeopleId, aaa);
-		return aaa.PeopleId;
+		var people = new PeopleBase();
+		peopleList.Add(people.PeopleId, people);
+		return people.PeopleId;
 	}
 
 	public PeopleBase GetPeople(string peopleid)
     {
-		return peopList[peopleid];
+		return peopleList[peopleid];
     }
 
 	public bool FinishNowAct(string peopleid)
     {
-		return peopList[peopleid].FinishNowAct();
+		return peopleList[peopleid].FinishNowAct();
 	}
 
 	public void FinishAct(string peopleid)
     {
-		var aaa = peopList[peopleid];
-		peopList.Remove(peopleid);
+		var people = peopleList[peopleid];
+		peopleList.Remove(peopleid);
 	}
 
 	public float GetFirstflow()
     {
-		var tmp = FormulaUtils.GetFirstflow();
-		// Converts a seconds-per-visitor interval into visitors per second? Example: 30 gives 1 /
-		// (30 / 60) = 2; a value of 0 gives infinity.
-		return 1 / (tmp / 60);
+		var firstflow = FormulaUtils.GetFirstflow();
+		// Turns visitors per minute into seconds per visitor (60 / x), which BornPoint uses as its
+		// spawn interval. Example: 30 gives 1 / (30 / 60) = 2; a value of 0 gives infinity.
+		return 1 / (firstflow / 60);
 	}
 
 

@@ -8,7 +8,7 @@ public class DataPostpartumRepairRoom : VenueBase
 	public override void InitRefresh()
 	{
 		// The name must be set before base.InitRefresh, which may read it.
-		VenueName = "PostpartumRepairRoom";
+		VenueName = MySys.VenueName.PostpartumRepairRoom;
 		base.InitRefresh();
 		config = MyUtils.Config.PostpartumRepairRoom;
 	}

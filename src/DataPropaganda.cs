@@ -70,12 +70,12 @@ public class DataPropaganda : DataBase
     {
 		var info = (JArray)config["info"];
 		// Level is 1-based while the config array is 0-based.
-		var tmp = info[level - 1];
-		JObject aaa = new JObject();
-		aaa.Add("activity", config["activity"]);
-		aaa.Add("info", tmp);
-		aaa.Add("maxLevel", info.Count);
-		return aaa;
+		var levelInfo = info[level - 1];
+		JObject result = new JObject();
+		result.Add("activity", config["activity"]);
+		result.Add("info", levelInfo);
+		result.Add("maxLevel", info.Count);
+		return result;
     }
 
 	public void LevelUp()
@@ -103,8 +103,8 @@ public class DataPropaganda : DataBase
 	public void SetActivity(int index)
     {
 		// Starting an activity overwrites any running one and resets its remaining time.
-		var tmp = config["activity"][index];
-		activityTime = (long)tmp["Time"];
+		var activity = config["activity"][index];
+		activityTime = (long)activity["Time"];
 		activityIndex = index;
 		Emit(EventType.ACTIVITYTIME_CHANGE, activityTime);
 	}

@@ -8,7 +8,7 @@ public class DataRestaurant : VenueBase
 	public override void InitRefresh()
 	{
 		// The name must be set before base.InitRefresh, which may read it.
-		VenueName = "Restaurant";
+		VenueName = MySys.VenueName.Restaurant;
 		base.InitRefresh();
 		config = MyUtils.Config.Restaurant;
 	}

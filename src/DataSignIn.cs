@@ -96,8 +96,7 @@ public class DataSignIn : DataBase
         // once per calendar day after the last claim.
         if (!DataManager.DataGuide.IsGuide && IsGarbageGuide)
 		{
-            DateTime str = DateTime.Now;
-			if(!MyUtils.Tools.IsOneDay(str, time))
+			if(!MyUtils.Tools.IsOneDay(DateTime.Now, time))
             {
                 MyUtils.Cmps.LoadCmp("SignInPanel");
             }
@@ -109,9 +108,9 @@ public class DataSignIn : DataBase
 		isGarbageGuide = true;
 		// The panel is hidden at once, then the scale tween to 1 over 3 seconds serves as a delay
 		// before showing it.
-		var test = MyUtils.Cmps.LoadCmp("SignInPanel");
-        test.gameObject.SetActive(false);
-        test.transform.DOScaleX(1, 3).OnComplete(() => { test.gameObject.SetActive(true); });
+		var panel = MyUtils.Cmps.LoadCmp("SignInPanel");
+        panel.gameObject.SetActive(false);
+        panel.transform.DOScaleX(1, 3).OnComplete(() => { panel.gameObject.SetActive(true); });
 	}
 
     public JToken GetInfo(int index)

@@ -73,20 +73,20 @@ public class DataTask : DataBase
 		// chain.
 		if(info != null)
         {
-			JObject aaa = new JObject();
-			aaa.Add("NowVal", 0);
-			aaa.Add("MaxVal", info["NeedNum"]);
-			aaa.Add("Index", index);
+			JObject taskData = new JObject();
+			taskData.Add("NowVal", 0);
+			taskData.Add("MaxVal", info["NeedNum"]);
+			taskData.Add("Index", index);
 			// The old task's end handler is removed so it cannot advance the chain a second time.
 			if (task != null)
             {
 				task.Off(TaskBase.EventType.ON_END, OnTaskEnd);
             }
-			var obj = GetTaskObject(aaa);
-			task = obj;
-			BindTaskObject(obj);
-			obj.InitRefresh();
-			Emit(EventType.ON_ADD_TASK, obj);
+			var newTask = GetTaskObject(taskData);
+			task = newTask;
+			BindTaskObject(newTask);
+			newTask.InitRefresh();
+			Emit(EventType.ON_ADD_TASK, newTask);
         }
     }
 

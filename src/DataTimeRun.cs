@@ -47,17 +47,17 @@ public class DataTimeRun : DataBase
 	{
 		// Times are milliseconds; a missing value starts from now.
 		lastTime = dataInfo["LastTime"] == null ? MyUtils.Tools.GetTimeLikeJS() : (long)dataInfo["LastTime"];
-		var tmp = dataInfo["LastDate"];
-		if(tmp != null)
+		var savedDate = dataInfo["LastDate"];
+		if(savedDate != null)
         {
             // A stored value of 0 or less is replaced by today's day of month.
-            if ((int)tmp <= 0)
+            if ((int)savedDate <= 0)
             {
                 lastDate = DateTime.Now.Day;
             }
             else
             {
-                lastDate = (int)tmp;
+                lastDate = (int)savedDate;
             }
         }
 	}

@@ -94,35 +94,35 @@ public class DataVending : DataBase
 
 	public BigNumber GetProfit(int index)
     {
-		var tmp = info[index];
+		var elapsed = info[index];
 		var Vendingtime = MyUtils.Config.BaseValue["Vendingtime"];
 		var Vendingnum = MyUtils.Config.BaseValue["Vendingnum"];
 		var minuteRevenue = DataManager.DataMap.GetMinuteRevenue(true);
 		var limit = (BigNumber)MyUtils.Config.BaseValue["Vendingmin"];
 		// Below the first threshold the payout is the floor Vendingmin; later bands pay minute
 		// revenue times Vendingnum[0] or [1], never below that floor.
-		if (tmp < (int)Vendingtime[0])
+		if (elapsed < (int)Vendingtime[0])
 		{
 			return limit;
 		}
-		else if(tmp >= (int)Vendingtime[0] && tmp < (int)Vendingtime[1])
+		else if(elapsed >= (int)Vendingtime[0] && elapsed < (int)Vendingtime[1])
         {
 			// Cloned so the multiply does not change the value returned from DataMap.
-			var bughh = minuteRevenue.Clone().Multi((float)Vendingnum[0]);
-			if (!bughh.Greater(limit))
+			var profit = minuteRevenue.Clone().Multi((float)Vendingnum[0]);
+			if (!profit.Greater(limit))
 			{
 				return limit;
 			}
-			return bughh;
+			return profit;
 		}
 		else
 		{
-			var bughh = minuteRevenue.Clone().Multi((float)Vendingnum[1]);
-			if (!bughh.Greater(limit))
+			var profit = minuteRevenue.Clone().Multi((float)Vendingnum[1]);
+			if (!profit.Greater(limit))
 			{
 				return limit;
 			}
-			return bughh;
+			return profit;
 
 		}
 	}

@@ -66,15 +66,15 @@ public class DataWard : DataBase
 	public JToken GetInfo()
     {
 		// Level is 1-based while the config array is 0-based.
-		var tmp = config[level - 1];
-		JObject aaa = new JObject();
-		aaa.Add("Level", tmp["Lv"]);
-		aaa.Add("Num", tmp["Num"]);
-		aaa.Add("UpgradePrice", tmp["UpgradePrice"]);
-		aaa.Add("EntityLv", tmp["EntityLv"]);
-		aaa.Add("MaxLevel", config.Count);
-		aaa.Add("IsMax", IsMax());
-		return aaa;
+		var row = config[level - 1];
+		JObject info = new JObject();
+		info.Add("Level", row["Lv"]);
+		info.Add("Num", row["Num"]);
+		info.Add("UpgradePrice", row["UpgradePrice"]);
+		info.Add("EntityLv", row["EntityLv"]);
+		info.Add("MaxLevel", config.Count);
+		info.Add("IsMax", IsMax());
+		return info;
     }
 
 	public void LevelUp()

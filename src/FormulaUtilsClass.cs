@@ -9,7 +9,7 @@ public class FormulaUtilsClass
 
 		int _lockNum = Game.DataManager.DataMap.GetLockNum();
 
-        int Castingdiv = Game.DataManager.DataExtension.GetDiv();
+        int extensionDiv = Game.DataManager.DataExtension.GetDiv();
 
         // Result is Custom × unlocked count × extension multiplier, doubled with the sign-in
         // profit bonus. Example: 5 × 3 × 2 = 30, or 60 with the bonus.
@@ -17,11 +17,11 @@ public class FormulaUtilsClass
 
         if (Game.DataManager.DataSignIn.IsProfit)
         {
-            _allPeopleNum.Multi(_customValue).Multi(_lockNum).Multi(Castingdiv).Multi(2);
+            _allPeopleNum.Multi(_customValue).Multi(_lockNum).Multi(extensionDiv).Multi(2);
         }
         else
         {
-            _allPeopleNum.Multi(_customValue).Multi(_lockNum).Multi(Castingdiv);
+            _allPeopleNum.Multi(_customValue).Multi(_lockNum).Multi(extensionDiv);
 
         }
 
@@ -59,14 +59,14 @@ public class FormulaUtilsClass
 		BigNumber MinuteRevenue = @base.Clone().Multi(div.Clone().Multi(60/time * posNum));
 		// yuesao is a percent, so 25 scales the revenue by 1.25.
 		float yuesaoEffect = (yuesao == 0) ? 0 : ((float)yuesao / 100);
-        int Castingdiv = Game.DataManager.DataExtension.GetDiv();
+        int extensionDiv = Game.DataManager.DataExtension.GetDiv();
         if (Game.DataManager.DataSignIn.IsProfit)
         {
-            MinuteRevenue.Multi(1f + yuesaoEffect).Multi(employ).Multi(Castingdiv).Multi(2);
+            MinuteRevenue.Multi(1f + yuesaoEffect).Multi(employ).Multi(extensionDiv).Multi(2);
         }
         else
         {
-            MinuteRevenue.Multi(1f + yuesaoEffect).Multi(employ).Multi(Castingdiv);
+            MinuteRevenue.Multi(1f + yuesaoEffect).Multi(employ).Multi(extensionDiv);
         }
 
         return MinuteRevenue;

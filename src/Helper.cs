@@ -8,39 +8,39 @@ public class Helper
 {
     public static string EncryptString(string str, string key) {
         string result;
-        UTF8Encoding u = new UTF8Encoding();
-        MD5CryptoServiceProvider m = new MD5CryptoServiceProvider();
-        byte[] aKey = m.ComputeHash(u.GetBytes(key));
-        var ams = new TripleDESCryptoServiceProvider { Key = aKey, Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 };
-        byte[] plainData = u.GetBytes(str);
+        UTF8Encoding utf8 = new UTF8Encoding();
+        MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+        byte[] aKey = md5.ComputeHash(utf8.GetBytes(key));
+        var tripleDes = new TripleDESCryptoServiceProvider { Key = aKey, Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 };
+        byte[] plainData = utf8.GetBytes(str);
         try {
-            byte[] bytes = ams.CreateEncryptor().TransformFinalBlock(plainData, 0, plainData.Length);
+            byte[] bytes = tripleDes.CreateEncryptor().TransformFinalBlock(plainData, 0, plainData.Length);
             result = Convert.ToBase64String(bytes);
         } finally {
-            ams.Clear();
-            m.Clear();
+            tripleDes.Clear();
+            md5.Clear();
         }
         return result;
     }
 
     public static string DecryptString(string str, string key) {
-        byte[] msData;
-        UTF8Encoding u = new UTF8Encoding();
-        MD5CryptoServiceProvider m = new MD5CryptoServiceProvider();
-        byte[] keyArray = m.ComputeHash(u.GetBytes(key));
-        var dsp = new TripleDESCryptoServiceProvider { Key = keyArray, Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 };
+        byte[] plainBytes;
+        UTF8Encoding utf8 = new UTF8Encoding();
+        MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+        byte[] keyArray = md5.ComputeHash(utf8.GetBytes(key));
+        var tripleDes = new TripleDESCryptoServiceProvider { Key = keyArray, Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 };
         try {
             byte[] decryData = Convert.FromBase64String(str);
-            msData = dsp.CreateDecryptor().TransformFinalBlock(decryData, 0, decryData.Length);
+            plainBytes = tripleDes.CreateDecryptor().TransformFinalBlock(decryData, 0, decryData.Length);
         } catch (Exception ex) {
             Debug.LogError("DecryptString failed. return empty string." + ex.Message);
             return "";
         } finally {
-            dsp.Clear();
-            m.Clear();
+            tripleDes.Clear();
+            md5.Clear();
         }
 
-        return u.GetString(msData);
+        return utf8.GetString(plainBytes);
     }
 
 
@@ -57,13 +57,13 @@ public class Helper
         }
     }
 
-    public static bool WriteText(string fileName, string jsd) {
+    public static bool WriteText(string fileName, string text) {
         try {
             string pathStr = Application.dataPath + "/DATA/" + fileName;
             Debug.Log(pathStr);
-            Debug.Log(jsd);
+            Debug.Log(text);
             StreamWriter sw = new StreamWriter(pathStr);
-            sw.Write(jsd);
+            sw.Write(text);
             sw.Flush();
             sw.Close();
             return true;

@@ -26,27 +26,27 @@ public class MyUtilsConfigClass  {
     /// </summary>
     public void LoadConfigs()
     {
-        MySys.ConfigNamesList _configname = MySys.Config.ConfigNames;
-        this.Cmps = LoadData(_configname.Cmps);
-        this.BaseValue = LoadData(_configname.BaseValue);
-        this.Gate = LoadData(_configname.Gate);
-        this.Sickbed = LoadData(_configname.Sickbed);
-        this.FetalMonitorRoom = LoadData(_configname.FetalMonitorRoom);
-        this.Text = LoadData(_configname.Text);
-        this.Build = LoadData(_configname.Build);
-        this.Yoga = LoadData(_configname.Yoga);
-        this.DeliveryRoom = LoadData(_configname.DeliveryRoom);
-        this.WC = LoadData(_configname.WC);
-        this.Live = LoadData(_configname.Live);
-        this.Propaganda = LoadData(_configname.Propaganda);
-        this.Restaurant = LoadData(_configname.Restaurant);
-        this.PostpartumRepairRoom = LoadData(_configname.PostpartumRepairRoom);
-        this.Extension = LoadData(_configname.Extension);
-        this.Task = LoadData(_configname.Task);
-        this.Guide = LoadData(_configname.Guide);
-        this.SignIn = LoadData(_configname.SignIn);
-        this.ExtensionGuide = LoadData(_configname.ExtensionGuide);
-        this.VenueGuide = LoadData(_configname.VenueGuide);
+        MySys.ConfigNamesList configNames = MySys.Config.ConfigNames;
+        this.Cmps = LoadData(configNames.Cmps);
+        this.BaseValue = LoadData(configNames.BaseValue);
+        this.Gate = LoadData(configNames.Gate);
+        this.Sickbed = LoadData(configNames.Sickbed);
+        this.FetalMonitorRoom = LoadData(configNames.FetalMonitorRoom);
+        this.Text = LoadData(configNames.Text);
+        this.Build = LoadData(configNames.Build);
+        this.Yoga = LoadData(configNames.Yoga);
+        this.DeliveryRoom = LoadData(configNames.DeliveryRoom);
+        this.WC = LoadData(configNames.WC);
+        this.Live = LoadData(configNames.Live);
+        this.Propaganda = LoadData(configNames.Propaganda);
+        this.Restaurant = LoadData(configNames.Restaurant);
+        this.PostpartumRepairRoom = LoadData(configNames.PostpartumRepairRoom);
+        this.Extension = LoadData(configNames.Extension);
+        this.Task = LoadData(configNames.Task);
+        this.Guide = LoadData(configNames.Guide);
+        this.SignIn = LoadData(configNames.SignIn);
+        this.ExtensionGuide = LoadData(configNames.ExtensionGuide);
+        this.VenueGuide = LoadData(configNames.VenueGuide);
     }
 
 

@@ -8,11 +8,11 @@ public class MyUtilsDataClass  {
    /// </summary>
    public void LocalSave(JObject json)
    {
-       string d = JsonConvert.SerializeObject(json);
-       Debug.Log(d);
-       Game.MyUtils.Sys.Data.Save(MySys.DataKey, d);
+       string jsonText = JsonConvert.SerializeObject(json);
+       Debug.Log(jsonText);
+       Game.MyUtils.Sys.Data.Save(MySys.DataKey, jsonText);
    }
-    public string LoaclLoad()
+    public string LocalLoad()
     {
         if (MySys.DataKey == null)
         {
@@ -24,7 +24,7 @@ public class MyUtilsDataClass  {
     public void GetSaveData(UnityEngine.Events.UnityAction<System.Object> call)
     {
         // An empty or missing save gives a null JObject to the callback.
-        JObject json = (JObject)JsonConvert.DeserializeObject(LoaclLoad());
+        JObject json = (JObject)JsonConvert.DeserializeObject(LocalLoad());
         MySys.Call(call, json);
     }
 

@@ -28,12 +28,12 @@ public class MyUtilsProjectClass  {
     }
 
     /// <summary>
-    /// div is the chance of showing a bubble, 0 to 1; null means no bubble this time. The text
+    /// chance is the chance of showing a bubble, 0 to 1; null means no bubble this time. The text
     /// comes at random from ids 2001–2015 or 3001–3015.
     /// </summary>
-    public string GetBubble(float div)
+    public string GetBubble(float chance)
     {
-        if (UnityEngine.Random.Range(0f, 1f) <= div)
+        if (UnityEngine.Random.Range(0f, 1f) <= chance)
         {
             List<int> result = new List<int>();
             for (int i = 1; i < 16; i++)
@@ -58,14 +58,14 @@ public class MyUtilsProjectClass  {
     {
         JToken venuePos = Game.MyUtils.Config.BaseValue["venuePos"][name];
         JToken pos = venuePos["pos"];
-        Vector3 _pos = new Vector3((float)pos["x"], (float)pos["y"], (float)pos["z"]);
+        Vector3 cameraPos = new Vector3((float)pos["x"], (float)pos["y"], (float)pos["z"]);
         // The exit view uses the same point raised 3 units on y.
         if (isExit)
         {
-            _pos = new Vector3((float)pos["x"], (float)pos["y"] + 3, (float)pos["z"]);
+            cameraPos = new Vector3((float)pos["x"], (float)pos["y"] + 3, (float)pos["z"]);
         }
         float fieldOfView = (float)venuePos["fieldOfView"];
-        Game.MyUtils.Tools.MoveCamera(_pos, fieldOfView);
+        Game.MyUtils.Tools.MoveCamera(cameraPos, fieldOfView);
     }
     /// <summary>
     /// This overload reads venueLockPos instead of venuePos; the int argument only selects the
@@ -75,9 +75,9 @@ public class MyUtilsProjectClass  {
     {
         JToken venuePos = Game.MyUtils.Config.BaseValue["venueLockPos"][name];
         JToken pos = venuePos["pos"];
-        Vector3 _pos = new Vector3((float)pos["x"], (float)pos["y"], (float)pos["z"]);
+        Vector3 cameraPos = new Vector3((float)pos["x"], (float)pos["y"], (float)pos["z"]);
         float fieldOfView = (float)venuePos["fieldOfView"];
-        Game.MyUtils.Tools.MoveCamera(_pos, fieldOfView);
+        Game.MyUtils.Tools.MoveCamera(cameraPos, fieldOfView);
     }
  
     public PeopleAnim LoadPeople(Transform parent)
@@ -85,13 +85,13 @@ public class MyUtilsProjectClass  {
         // Picks one of the prefabs "0" to "4"; Range with ints excludes the upper bound.
         int idx = UnityEngine.Random.Range(0, 5); // 5个不同的人 
         string prefab = "prefab/Game/model/" + idx;
-        GameObject bandanView = GameObject.Instantiate(Game.MyUtils.Sys.Res.Load_Prefab(prefab));
-        PeopleAnim bandan = bandanView.GetComponent<PeopleAnim>();
+        GameObject peopleView = GameObject.Instantiate(Game.MyUtils.Sys.Res.Load_Prefab(prefab));
+        PeopleAnim peopleAnim = peopleView.GetComponent<PeopleAnim>();
         // The parent is set before the world position, so the model ends up at the world origin,
         // not at the parent's origin.
-        bandanView.transform.parent = parent;
-        bandanView.transform.position = new Vector3(0,0,0);
-        return bandan;
+        peopleView.transform.parent = parent;
+        peopleView.transform.position = new Vector3(0,0,0);
+        return peopleAnim;
     }
 
     public Sprite GetBuildIcon(string name)
@@ -124,29 +124,29 @@ public class MyUtilsProjectClass  {
     public void LoadGarbage()
     {
         //获取所有垃圾点
-        Transform[] GarbageSpots = GameObject.Find("OtherRoute/GarbageSpot").GetComponentsInChildren<Transform>();
+        Transform[] spots = GameObject.Find("OtherRoute/GarbageSpot").GetComponentsInChildren<Transform>();
 
-        List<Transform> _GarbageSpots = new List<Transform>();
-        foreach (Transform item in GarbageSpots)
+        List<Transform> emptySpots = new List<Transform>();
+        foreach (Transform item in spots)
         {
             // GetComponentsInChildren also returns the root, so the name filter skips it; a spot
             // counts as free only when it has no children.
             if (item.name.Contains("spot") && item.transform.childCount <= 0) //没有垃圾
             {
-                _GarbageSpots.Add(item); //所有空的垃圾点
+                emptySpots.Add(item); //所有空的垃圾点
             } 
         }
-        if (_GarbageSpots.Count == 0)
+        if (emptySpots.Count == 0)
         {
             return;
         }
         //随机一个空点
-        int index = UnityEngine.Random.Range(0, _GarbageSpots.Count);
-        Transform spot = _GarbageSpots[index]; //加载垃圾的点
+        int index = UnityEngine.Random.Range(0, emptySpots.Count);
+        Transform spot = emptySpots[index]; //加载垃圾的点
         //生成垃圾
-        var wenxiangdan = LoadParticle("laji");
-        wenxiangdan.transform.SetParent(spot);
-        wenxiangdan.transform.localPosition = new Vector3(0, 0.1f, 0);
+        var garbage = LoadParticle("laji");
+        garbage.transform.SetParent(spot);
+        garbage.transform.localPosition = new Vector3(0, 0.1f, 0);
     }
 
    /// <summary>
@@ -156,8 +156,7 @@ public class MyUtilsProjectClass  {
    public GameObject LoadParticle(string name)
     {
         string path = "particle/pd_effets/" + name;
-       GameObject model = MonoBehaviour.Instantiate(Game.MyUtils.Sys.Res.Load_Prefab(path));
-        return model;
+        return MonoBehaviour.Instantiate(Game.MyUtils.Sys.Res.Load_Prefab(path));
     }
     public GameObject GetParticle(string name)
     {
@@ -170,10 +169,10 @@ public class MyUtilsProjectClass  {
     /// <param name="progress"></param>
     public void LoadProgressParticle(Progressbar progress)
     {
-        GameObject parfab = GetParticle("xuetiao");
+        GameObject prefab = GetParticle("xuetiao");
         // The effect comes from a pool and is reused, which is why it is set active again on each
         // call.
-        GameObject node = SingletonManger.Instance.GetPool(parfab, PoolType.ProgressbarEffects);
+        GameObject node = SingletonManger.Instance.GetPool(prefab, PoolType.ProgressbarEffects);
         node.SetActive(true);
         node.transform.SetParent(progress.transform);
         node.GetComponent<ParticlePoolManager>().Play();

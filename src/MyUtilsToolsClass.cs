@@ -39,24 +39,24 @@ public class MyUtilsToolsClass
 
 		// This stays null when length is 0 or less, so the caller gets null back, not an empty
 		// string.
-		string upperCase = null;
+		string result = null;
 
 		// The custom characters come first in the alphabet. A character that appears in more than
 		// one set is picked more often.
-		string password = custom;
+		string alphabet = custom;
 
-		if (useNum == true) { password += "0123456789"; }
+		if (useNum == true) { alphabet += "0123456789"; }
 
-		if (useLow == true) { password += "abcdefghijklmnopqrstuvwxyz"; }
+		if (useLow == true) { alphabet += "abcdefghijklmnopqrstuvwxyz"; }
 
-		if (useUpp == true) { password += "ABCDEFGHIJKLMNOPQRSTUVWXYZ"; }
+		if (useUpp == true) { alphabet += "ABCDEFGHIJKLMNOPQRSTUVWXYZ"; }
 
-		if (useSpe == true) { password += "!\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~"; }
+		if (useSpe == true) { alphabet += "!\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~"; }
 
 		for (int i = 0; i < length; i++)
-			upperCase += password.Substring(rand.Next(0, password.Length), 1);
+			result += alphabet.Substring(rand.Next(0, alphabet.Length), 1);
 
-		return upperCase;
+		return result;
 	}
 
 	//世界坐标转换为UGUI坐标 转换到Canvas的子级才准
@@ -67,10 +67,10 @@ public class MyUtilsToolsClass
 		// TipsPanel.
 		Camera uiCamera = GameObject.Find("CameraUI").GetComponent<Camera>();
 	    RectTransform parentRect = GameObject.Find(MySys.CanvasNodePath).transform.Find("TipsPanel").GetComponent<RectTransform>();
-		Vector2 L2Uiposition = RectTransformUtility.WorldToScreenPoint(Game.m_Camera, posObj.transform.position);
-        Vector2 Vect2Value;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRect, L2Uiposition, uiCamera, out Vect2Value);
-		return Vect2Value;
+		Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(Game.m_Camera, posObj.transform.position);
+        Vector2 localPos;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRect, screenPos, uiCamera, out localPos);
+		return localPos;
 	}
 
 	//获取父类的属性
@@ -167,7 +167,7 @@ public class MyUtilsToolsClass
 		{
 			int val = (int)jArray[i];
 			count += val;
-			if ((int)randomVal < count)
+			if (randomVal < count)
 			{
 				return i;
 			}
@@ -182,32 +182,32 @@ public class MyUtilsToolsClass
 		RectTransform top = GameObject.Find("Canvas/ResourceBar").GetComponent<RectTransform>();
 		RectTransform left = GameObject.Find("Canvas/otherPanel").GetComponent<RectTransform>();
 
-		Rect m_Rect = Screen.safeArea;
+		Rect safeArea = Screen.safeArea;
 
 		// The top edges of both bars are moved down by the inset above the safe area, and the x
 		// offset is reset to 0.
-		top.offsetMax = new Vector2(0, -(Screen.height - m_Rect.yMax));
-		left.offsetMax = new Vector2(0, -(Screen.height - m_Rect.yMax));
+		top.offsetMax = new Vector2(0, -(Screen.height - safeArea.yMax));
+		left.offsetMax = new Vector2(0, -(Screen.height - safeArea.yMax));
 	}
 
 	//Guide克隆功能组件 
 	public void GuideCloneCmp()
 	{
 		//Guide克隆功能组件
-		CmpBase[] CmpBaseAry =  GameObject.Find(MySys.CanvasNodePath).GetComponentsInChildren<CmpBase>();
+		CmpBase[] cmps =  GameObject.Find(MySys.CanvasNodePath).GetComponentsInChildren<CmpBase>();
 		//Guide判断 如果是缓存则隐藏 如果不是缓存则销毁
-		foreach (var CmpBaseObj in CmpBaseAry)
+		foreach (var cmp in cmps)
 		{
 			// Cmps is keyed by full type name, so every CmpBase under the canvas needs an entry
 			// with "iscache". Cached ones are hidden for reuse and the others are destroyed.
-			string key = CmpBaseObj.GetType().FullName;
+			string key = cmp.GetType().FullName;
 			if ((bool)Game.MyUtils.Config.Cmps[key]["iscache"])
 			{
-				CmpBaseObj.gameObject.SetActive(false);
+				cmp.gameObject.SetActive(false);
 			}
 			else
 			{
-				GameObject.Destroy(CmpBaseObj.gameObject);
+				GameObject.Destroy(cmp.gameObject);
 			}
 		}
 

@@ -84,13 +84,13 @@ public class SysRes
         if (Load("img", path) == null)
         {
             //开始加载
-            Sprite SpritA = Resources.Load<Sprite>(path);
+            Sprite sprite = Resources.Load<Sprite>(path);
 
             //存入内存
-            loadinfo["img"][path] = SpritA;
+            loadinfo["img"][path] = sprite;
             // Sprites, prefabs and clips are cached as the loaded object itself, so every caller
             // receives the same reference.
-            return SpritA;
+            return sprite;
         }
         else
         {
@@ -105,11 +105,11 @@ public class SysRes
         if (Load("prefab", path) == null)
         {
             //开始加载
-            GameObject GameObjectObj = Resources.Load<GameObject>(path);
+            GameObject prefab = Resources.Load<GameObject>(path);
 
             //存入内存
-            loadinfo["prefab"][path] = GameObjectObj;
-            return GameObjectObj;
+            loadinfo["prefab"][path] = prefab;
+            return prefab;
         }
         else
         {
