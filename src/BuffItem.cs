@@ -44,10 +44,10 @@ public class BuffItem : MonoBehaviour
     private void Progress_Change(object data = null)
     {
         long Waittime = buff.WaitTime;
-        long time = (long)MyUtils.Config.BaseValue["BuffBtnExisTime"];
+        long existTime = (long)MyUtils.Config.BaseValue["BuffBtnExisTime"];
         // Removes the button once the buff's WaitTime reaches BuffBtnExisTime, e.g. 30 of 30 gives
         // 1 - 1 = 0.
-        if ((1f - ((float)Waittime) / ((float)time)) <= 0)
+        if ((1f - ((float)Waittime) / ((float)existTime)) <= 0)
         {
             Destroy(this.gameObject);
         }

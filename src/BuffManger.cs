@@ -20,7 +20,7 @@ public class BuffManger : MonoBehaviour
     void Start()
     {
         Investor = DataManager.DataBuff.GetBuff(1);
-        PainlessDelivery = DataManager.DataBuff.GetBuff(2);
+        PainlessDelivery = DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu);
         SpecialCar = DataManager.DataBuff.GetBuff(3);
         Investor.On(BuffBase.EventType.BUFF_SHOW, BUFF_SHOW);
         PainlessDelivery.On(BuffBase.EventType.BUFF_SHOW, BUFF_SHOW);
@@ -35,11 +35,11 @@ public class BuffManger : MonoBehaviour
     {
         // The event payload is the buff index as a boxed int; any other type throws on unboxing.
         int index = (int)data;
-        BuffItem buff = Instantiate(buffItem);
-        buff.Init(index);
-        buff.transform.SetParent(buffRow);
-        buff.transform.localPosition = new Vector3(0, 0, 0);
-        buff.transform.localScale = new Vector3(1, 1, 1);
+        BuffItem item = Instantiate(buffItem);
+        item.Init(index);
+        item.transform.SetParent(buffRow);
+        item.transform.localPosition = new Vector3(0, 0, 0);
+        item.transform.localScale = new Vector3(1, 1, 1);
     }
 
     private void DurationShow(object data)
@@ -47,7 +47,7 @@ public class BuffManger : MonoBehaviour
         int index = (int)data;
         OtherPanel other = (OtherPanel)MyUtils.Cmps.LoadCmp("OtherPanel");
         // Any index other than 2 shows the passenger-flow message, which matches buff 3.
-        if (index == 2)
+        if (index == (int)MySys.BuffType.Baoxiaosu)
         {
             other.Show("场馆加速中");
         }
@@ -56,10 +56,10 @@ public class BuffManger : MonoBehaviour
             other.Show("客流量<color=#00E20F>x2</color>");
         }
 
-        BuffTimeItem buff = Instantiate(timeItem);
-        buff.Init(index);
-        buff.transform.SetParent(timeRow);
-        buff.transform.localPosition = new Vector3(0, 0, 0);
-        buff.transform.localScale = new Vector3(1, 1, 1);
+        BuffTimeItem item = Instantiate(timeItem);
+        item.Init(index);
+        item.transform.SetParent(timeRow);
+        item.transform.localPosition = new Vector3(0, 0, 0);
+        item.transform.localScale = new Vector3(1, 1, 1);
     }
 }

@@ -29,7 +29,7 @@ public class BuffPanel : CmpBase
     {
         base.Start();
         btAD.onClick.AddListener(OnClickAD);
-        btClone.onClick.AddListener(OnClickClonse);
+        btClone.onClick.AddListener(OnClickClose);
     }
 
     public void Init(int index)
@@ -78,7 +78,7 @@ public class BuffPanel : CmpBase
                 // pays five.
                 BigNumber painlessProfit = minSR.Clone().Multi(3);
                 num.text = painlessProfit.ToString(2);
-                buff = DataManager.DataBuff.GetBuff(2);
+                buff = DataManager.DataBuff.GetBuff((int)MySys.BuffType.Baoxiaosu);
                 break;
             case 3:
                 buffName.text = "专车服务";
@@ -101,8 +101,8 @@ public class BuffPanel : CmpBase
                 // revenue instead of starting a timed effect.
                 if (!buff.GetBuff())
                 {
-                    BigNumber minSR = DataManager.DataMap.GetMinuteRevenue().Clone().Multi(5);
-                    DataManager.DataUser.AddMoney(minSR);
+                    BigNumber reward = DataManager.DataMap.GetMinuteRevenue().Clone().Multi(5);
+                    DataManager.DataUser.AddMoney(reward);
                     GameObject money = MyUtils.Project.LoadParticle("feixing_RMB");
                     money.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform.Find("TipsPanel").transform);
                     money.GetComponent<MoneyFly>().Show(btAD.gameObject);
@@ -115,7 +115,7 @@ public class BuffPanel : CmpBase
         
     }
 
-    private void OnClickClonse()
+    private void OnClickClose()
     {
         // Discards the offer before closing.
         buff.ClearBuff();

@@ -18,7 +18,7 @@ public class BuffTimeItem : MonoBehaviour
         buff = DataManager.DataBuff.GetBuff(index);
         PainlessDelivery.SetActive(false);
         SpecialCar.SetActive(false);
-        if (index == 2)
+        if (index == (int)MySys.BuffType.Baoxiaosu)
         {
             PainlessDelivery.SetActive(true);
         }

@@ -106,12 +106,12 @@ public abstract class CmpBase : DataManagerBase
             Vector3 pos = window.GetComponent<RectTransform>().position;
             pos.y -= 50;
             window.GetComponent<CanvasGroup>().alpha = 1;
-            Sequence t = DOTween.Sequence();
+            Sequence sequence = DOTween.Sequence();
 
-            t.Append(window.GetComponent<RectTransform>().DOMove(pos, 0.5f));
-            t.AppendInterval(1);
+            sequence.Append(window.GetComponent<RectTransform>().DOMove(pos, 0.5f));
+            sequence.AppendInterval(1);
 
-            t.Insert(0f, window.GetComponent<CanvasGroup>().DOFade(0, 0.5f).OnComplete(() =>
+            sequence.Insert(0f, window.GetComponent<CanvasGroup>().DOFade(0, 0.5f).OnComplete(() =>
             {
                 // Moves the window back up 50 units after the fade so the next show starts from
                 // its resting spot.
@@ -132,10 +132,10 @@ public abstract class CmpBase : DataManagerBase
             pos.y -= 50;
 
             window.GetComponent<CanvasGroup>().alpha = 1;
-            Sequence t = DOTween.Sequence();
+            Sequence sequence = DOTween.Sequence();
 
-            t.Append(window.GetComponent<RectTransform>().DOMove(pos, 0.5f));
-            t.AppendInterval(1);
+            sequence.Append(window.GetComponent<RectTransform>().DOMove(pos, 0.5f));
+            sequence.AppendInterval(1);
 
             if (isWindowAni)
             {
@@ -143,14 +143,14 @@ public abstract class CmpBase : DataManagerBase
 
                 Vector3 otherPanelPos = new Vector3(0, 0, 0);
 
-                t.Insert(0f, otherPanel.GetComponent<CanvasGroup>().DOFade(1f, 0.5f));
-                t.Insert(0f, otherPanel.DOLocalMove(otherPanelPos, 0.5f).OnComplete(() =>
+                sequence.Insert(0f, otherPanel.GetComponent<CanvasGroup>().DOFade(1f, 0.5f));
+                sequence.Insert(0f, otherPanel.DOLocalMove(otherPanelPos, 0.5f).OnComplete(() =>
                 {
                     otherPanel.localPosition = otherPanelPos;
                 }));
             }
 
-             t.Insert(0f, window.GetComponent<CanvasGroup>().DOFade(0, 0.5f).OnComplete(() =>
+             sequence.Insert(0f, window.GetComponent<CanvasGroup>().DOFade(0, 0.5f).OnComplete(() =>
              {
                  window.GetComponent<RectTransform>().position = this.pos;
 

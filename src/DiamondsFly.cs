@@ -7,11 +7,11 @@ using UnityEngine;
 /// </summary>
 public class DiamondsFly : MonoBehaviour
 {
-    private GameObject stars;
+    private GameObject diamondIcon;
 
     private void Awake()
     {
-        stars = GameObject.Find(MySys.CanvasNodePath + "/ResourceBar/row/diamonds/icon");
+        diamondIcon = GameObject.Find(MySys.CanvasNodePath + "/ResourceBar/row/diamonds/icon");
     }
 
     /// <summary>
@@ -31,7 +31,7 @@ public class DiamondsFly : MonoBehaviour
 
         Game.MyUtils.Music.PlaySound("SpecialEffects");
         //移动动画
-        transform.DOMove(stars.transform.position, 1f).onComplete = () =>
+        transform.DOMove(diamondIcon.transform.position, 1f).onComplete = () =>
         {
             //回收效果
             Destroy(gameObject);
@@ -39,10 +39,10 @@ public class DiamondsFly : MonoBehaviour
             // The counter grows to 1.5x over 0.2 s; the shrink back, inserted at 0.3 s, starts
             // after the growth ends.
             Sequence sequence = DOTween.Sequence();
-            sequence.Append(stars.transform.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.2f));
+            sequence.Append(diamondIcon.transform.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.2f));
             sequence.AppendInterval(0.5f);
             sequence.Insert(0.3f,
-                stars.transform.DOScale(new Vector3(1f, 1f, 1f), 0.2f));
+                diamondIcon.transform.DOScale(new Vector3(1f, 1f, 1f), 0.2f));
         };
     }
 }

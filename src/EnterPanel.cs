@@ -119,8 +119,8 @@ public class EnterItem : MonoBehaviour
         if (nowLevel > 0) // 已解锁
         {
             // 升级按钮设置
-            var has = Game.DataManager.DataGate.IsMax(index);
-            Game.MyUtils.Project.ButtonMax(has, btUp);
+            var isMax = Game.DataManager.DataGate.IsMax(index);
+            Game.MyUtils.Project.ButtonMax(isMax, btUp);
 
             unLock.SetActive(true);
             @lock.SetActive(false);

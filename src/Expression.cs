@@ -13,13 +13,13 @@ public class Expression : MonoBehaviour
 {
     public GameObject sorry;
     public GameObject happy;
-    GameObject obj;
+    GameObject posObj;
     /// <summary>
-    /// Update follows obj, so Show must be called before the first frame.
+    /// Update follows posObj, so Show must be called before the first frame.
     /// </summary>
     void Update()
     {
-        Vector2 pos = Tools.WorldToUgui(obj);
+        Vector2 pos = Tools.WorldToUgui(posObj);
         pos.y += 30;
         GetComponent<RectTransform>().anchoredPosition = pos;
     }
@@ -27,7 +27,7 @@ public class Expression : MonoBehaviour
     {
         happy.SetActive(isHappy);
         sorry.SetActive(!isHappy);
-        this.obj = obj;
+        this.posObj = obj;
         Vector2 pos = Tools.WorldToUgui(obj);
         pos.y += 30;
         GetComponent<RectTransform>().anchoredPosition = pos;
@@ -39,10 +39,10 @@ public class Expression : MonoBehaviour
         transform.localScale = new Vector3(0, 0, 0);
         transform.DOScale(new Vector3(1, 1, 1), 0.5f).OnComplete(() =>
         {
-            StartCoroutine(il());
+            StartCoroutine(ShrinkOutLater());
         });
     }
-    IEnumerator il(){
+    IEnumerator ShrinkOutLater(){
         yield return new WaitForSeconds(1);
         transform.DOScale(new Vector3(0, 0, 0), 0.5f).OnComplete(() =>
         {

@@ -56,8 +56,8 @@ public class ExtensionGuide : CmpBase
         int level = DataManager.DataExtension.Level;
         JToken levelInfo = info[level - 1];
         // Place name text keys start at 1013, offset by the level's Lv.
-        int guideIndex = 1012 + (int)levelInfo["Lv"];
-        var name = (string)MyUtils.Config.Text[guideIndex.ToString()]["place"];
+        int textId = 1012 + (int)levelInfo["Lv"];
+        var name = (string)MyUtils.Config.Text[textId.ToString()]["place"];
         aniName.GetComponent<Text>().text = name;
 
         int multi = (int)levelInfo["Multiple"];

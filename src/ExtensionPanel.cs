@@ -67,7 +67,7 @@ public class ExtensionItem : DataManagerBase
         desc.text = Game.MyUtils.Project.GetDescText(id);
 
         // 名字
-        string placeName = ((object)Game.MyUtils.Config.Text[id.ToString()]["place"]).ToString();
+        string placeName = Game.MyUtils.Config.Text[id.ToString()]["place"].ToString();
         itemName.text = placeName;
         // 倍增器
         int Multiple = (int)info["Multiple"];

@@ -45,7 +45,7 @@ public class GameUI : DataManagerBase
     /// <summary>
     /// Starts the extension hint blink 0.5s after the build hint so the two do not pulse in step.
     /// </summary>
-    IEnumerator hh()
+    IEnumerator DelayedExtensionTipsAnim()
     {
         yield return new WaitForSeconds(0.5f);
         TipsAnim(extensionTips);
@@ -55,7 +55,7 @@ public class GameUI : DataManagerBase
     {
         MyUtils.Tools.UIAdaptation();
         TipsAnim(buildTips);
-        StartCoroutine(hh());
+        StartCoroutine(DelayedExtensionTipsAnim());
         DataManager.DataTask.CheckTask();
 
         // Called once by hand so hints and the luck button are right before any change event
@@ -87,7 +87,7 @@ public class GameUI : DataManagerBase
         
         tipsPanel.localScale = new Vector3(scale, scale, scale);
 
-        PaeticleChange();
+        ParticleChange();
     }
 
     /// <summary>
@@ -98,7 +98,7 @@ public class GameUI : DataManagerBase
     /// <summary>
     /// Particles are hidden whenever otherPanel is not fully opaque, e.g. while it fades.
     /// </summary>
-    void PaeticleChange()
+    void ParticleChange()
     {
         var p1 = otherPanel.GetComponentsInChildren<ParticleSystem>();
         var p2 = tipsPanel.GetComponentsInChildren<ParticleSystem>();
@@ -162,7 +162,7 @@ public class GameUI : DataManagerBase
     void OnBuild()
     {
         var c = MyUtils.Cmps.LoadCmp("ManagePanel").GetComponent<ManagePanel>();
-        c.Init(1);
+        c.Init((int)MySys.OpenType.Map);
     }
 
     void OnExtension()

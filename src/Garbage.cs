@@ -34,20 +34,20 @@ public class Garbage : MonoBehaviour
         effect.SetActive(false);
         animator.SetBool("isShaoba", true);
         yan.SetActive(true);
-        StartCoroutine(gz());
-        ProfitAni load = (ProfitAni)Game.MyUtils.Cmps.LoadCmp("profitAni");
-        load.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform.Find("TipsPanel").transform);
+        StartCoroutine(HideSmokeLater());
+        ProfitAni profitAni = (ProfitAni)Game.MyUtils.Cmps.LoadCmp("profitAni");
+        profitAni.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform.Find("TipsPanel").transform);
         // Profit is read before SubNum so the shown amount matches the state before this pickup is
         // removed.
         BigNumber profit = Game.DataManager.DataGarbage.GetProfit();
-        load.Show(profit, gameObject);
+        profitAni.Show(profit, gameObject);
         Game.DataManager.DataGarbage.SubNum();
         Game.MyUtils.Music.PlaySound("SpecialEffects");
-        GameObject obj = Game.MyUtils.Project.LoadParticle("feixing_RMB");
-        obj.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform.Find("TipsPanel").transform);
-        obj.GetComponent<MoneyFly>().Show(gameObject);
+        GameObject moneyFly = Game.MyUtils.Project.LoadParticle("feixing_RMB");
+        moneyFly.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform.Find("TipsPanel").transform);
+        moneyFly.GetComponent<MoneyFly>().Show(gameObject);
     }
-    private IEnumerator gz()
+    private IEnumerator HideSmokeLater()
     {
         // Hides the smoke after one second. Update may destroy the object earlier, which stops
         // this coroutine.

@@ -50,10 +50,9 @@ public class GarbageGuide : CmpBase
     void Refresh()
     {
         btQuit.gameObject.SetActive(true);
-        var name = $"{index}";
         // Missing key for the current index marks the end of the text hints and moves on to the
         // pointer step or teardown.
-        JToken tasks = info[name];
+        JToken tasks = info[index.ToString()];
         if (tasks != null)
         {
             string text = (string)tasks["word_description"];

@@ -20,17 +20,17 @@ public class GateTask : TaskBase
 		//获取gate数据
 		List<Dictionary<string, int>> gateInfo = Game.DataManager.DataGate.Info;
 		//总数
-		int _num = 0;
+		int unlockedNum = 0;
         // Counts the gates at level 1 or higher. Every gate entry must have a "level" key.
-        foreach (var i in gateInfo)
+        foreach (var gate in gateInfo)
         {
-            if (i["level"] > 0)
+            if (gate["level"] > 0)
             {
-				_num++;
+				unlockedNum++;
 			}
         }
 		//设置值
-		NowVal = _num;
+		NowVal = unlockedNum;
 		//触发更新事件
 		Emit(EventType.CHANGE_VALUE);
 	}

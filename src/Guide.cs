@@ -201,8 +201,7 @@ public class Guide : MonoBehaviour
 
                     // The tutorial patient gives back her ward bed before she is destroyed.
                     Game.DataManager.DataWard.SubUsedNum();
-                    int num = peopleBase.WardId;
-                    buildWard.RemoveSeat(num);
+                    buildWard.RemoveSeat(peopleBase.WardId);
 
                     Destroy(people.gameObject);
                 }
@@ -217,7 +216,7 @@ public class Guide : MonoBehaviour
             }
             else
             {
-                Game.MyUtils.Project.GoToVenue("FetalMonitorRoom", false);
+                Game.MyUtils.Project.GoToVenue(MySys.VenueName.FetalMonitorRoom, false);
             }
         }
     }

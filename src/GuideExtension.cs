@@ -80,11 +80,11 @@ public class GuideExtension : CmpBase {
                 btQuit.gameObject.SetActive(false);
                 handNode.SetActive(true);
                 click1.gameObject.SetActive(true);
-                GameObject btCenter = GameObject.Find("Canvas/otherPanel/row/btExtension");
+                GameObject btExtension = GameObject.Find("Canvas/otherPanel/row/btExtension");
                 // Y scale of -1 flips the hand upside down so it points up at a button near the
                 // bottom; the offset of 50 below keeps the fingertip off the target.
                 handNode.GetComponent<RectTransform>().localScale = new Vector3(1, -1, 1);
-                Vector2 pos = UIChange(btCenter);
+                Vector2 pos = UIChange(btExtension);
                 pos.y -= 50;
                 handNode.GetComponent<RectTransform>().anchoredPosition = pos;
                 break;
@@ -92,9 +92,9 @@ public class GuideExtension : CmpBase {
                 btQuit.gameObject.SetActive(false);
                 handNode.SetActive(true);
                 click1.gameObject.SetActive(true);
-                GameObject btInfo = GameObject.Find("Canvas/ExtensionPanel(Clone)/window/row/btNext");
+                GameObject btNext = GameObject.Find("Canvas/ExtensionPanel(Clone)/window/row/btNext");
                 handNode.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                pos = UIChange(btInfo);
+                pos = UIChange(btNext);
                 pos.y += 50;
                 pos.x += 30;
                 handNode.GetComponent<RectTransform>().anchoredPosition = pos;

@@ -64,11 +64,11 @@ public class GuidePanel : CmpBase {
 
         var data = Game.DataManager.DataGuide.GetInfo();
         if (null != data) {
-            string desc0 = (string)data["word_description"];
+            string text = (string)data["word_description"];
             if (null != typing) {
                 StopCoroutine(typing);
             }
-            typing = StartCoroutine(TypeText(desc0));
+            typing = StartCoroutine(TypeText(text));
 
             Game.MyUtils.Music.PlaySound("guide" + soundIndex);
             soundIndex++;

@@ -82,22 +82,22 @@ public class LevelPanel : DataManagerBase
         JToken levelInfo = Data.GetLevelInfo();
         long level = (long)levelInfo["Level"];
         //处理Id
-        JToken upphaseId = Data.GetUpPhaseInfo();
+        JToken upPhaseInfo = Data.GetUpPhaseInfo();
         string venueId = Config.BaseValue["venueId"][id].ToString();
-        string k;
+        string descId;
         // Phase ids under 10 are padded with a leading zero, so venue "3" and phase 5 give
         // description key 305, and phase 12 gives 312.
-        if ((int)upphaseId["Id"] < 10)
+        if ((int)upPhaseInfo["Id"] < 10)
         {
-            k = venueId + "0" + upphaseId["Id"];
+            descId = venueId + "0" + upPhaseInfo["Id"];
         }
         else
         {
-            k = venueId + upphaseId["Id"];
+            descId = venueId + upPhaseInfo["Id"];
         }
         //名称,水晶名称
 
-        desc.text = Project.GetDescText(int.Parse(k));
+        desc.text = Project.GetDescText(int.Parse(descId));
 
 
 
@@ -106,8 +106,8 @@ public class LevelPanel : DataManagerBase
 
 
         //等级
-        int maxLv = (int)upphaseId["MaxLv"] + 1;
-        int minLv = (int)upphaseId["MinLv"];
+        int maxLv = (int)upPhaseInfo["MaxLv"] + 1;
+        int minLv = (int)upPhaseInfo["MinLv"];
 
         stageLevel.text = "等级" + maxLv.ToString();
 
@@ -115,7 +115,7 @@ public class LevelPanel : DataManagerBase
 
         //倍数
 
-        int div = (int)upphaseId["Multiple"];
+        int div = (int)upPhaseInfo["Multiple"];
         this.div.text = "x" + div;
 
         //升级
@@ -154,22 +154,22 @@ public class LevelPanel : DataManagerBase
         if (timeConsumeInfo["IntervalTime"] != null)
         {
             intervalTime.transform.parent.parent.gameObject.SetActive(true);
-            float time2 = (float)timeConsumeInfo["IntervalTime"];
-            intervalTime.text = time2.ToString("f2") + "秒";
+            float interval = (float)timeConsumeInfo["IntervalTime"];
+            intervalTime.text = interval.ToString("f2") + "秒";
             intervalTimeBar.Value = proLv / (float)proLvMax;
         }
 
         BigNumber proUse = (BigNumber)timeConsumeInfo["UpgradePrice"];
         promoteUse.text = proUse.ToString(2);
 
-        bool MaxLv = Data.IsMax();
-        Project.ButtonMax(MaxLv, btUp);
+        bool isMaxLevel = Data.IsMax();
+        Project.ButtonMax(isMaxLevel, btUp);
 
-        bool MaxCapacity = Data.IsCapacityMax();
-        Project.ButtonMax(MaxCapacity, btAdd);
+        bool isMaxCapacity = Data.IsCapacityMax();
+        Project.ButtonMax(isMaxCapacity, btAdd);
 
-        bool Maxtime = Data.IsTimeConsumeMax();
-        Project.ButtonMax(Maxtime, btPromote);
+        bool isMaxTime = Data.IsTimeConsumeMax();
+        Project.ButtonMax(isMaxTime, btPromote);
 
         // RefreshButton runs after ButtonMax so the interactable state and the mask reflect
         // current money as well.
@@ -185,9 +185,9 @@ public class LevelPanel : DataManagerBase
     {
         long level = (long)Data.GetLevelInfo()["Level"];
 
-        JToken upphaseId = Data.GetUpPhaseInfo();
-        int maxLv = (int)upphaseId["MaxLv"] + 1;
-        int minLv = (int)upphaseId["MinLv"];
+        JToken upPhaseInfo = Data.GetUpPhaseInfo();
+        int maxLv = (int)upPhaseInfo["MaxLv"] + 1;
+        int minLv = (int)upPhaseInfo["MinLv"];
 
         progressbar.Value = (level - minLv) / (float)(maxLv - minLv);
         Project.LoadProgressParticle(progressbar);
@@ -206,8 +206,8 @@ public class LevelPanel : DataManagerBase
         // Each button starts disabled and is enabled only when every condition holds; its mask
         // child shows whenever it is disabled.
         btUp.interactable = false;
-        bool MaxLv = Data.IsMax();
-        if (DataManager.DataUser.HasMoney(upPrice) && !MaxLv)
+        bool isMaxLevel = Data.IsMax();
+        if (DataManager.DataUser.HasMoney(upPrice) && !isMaxLevel)
             btUp.interactable = true;
         btUp.transform.Find("mask").gameObject.SetActive(!btUp.interactable);
 
@@ -234,8 +234,8 @@ public class LevelPanel : DataManagerBase
         JToken timeConsumeInfo = Data.GetTimeConsumeInfo();
         BigNumber proUse = (BigNumber)timeConsumeInfo["UpgradePrice"];
         btPromote.interactable = false;
-        bool Maxtime = Data.IsTimeConsumeMax();
-        if (DataManager.DataUser.HasMoney(proUse) && !Maxtime)
+        bool isMaxTime = Data.IsTimeConsumeMax();
+        if (DataManager.DataUser.HasMoney(proUse) && !isMaxTime)
         {
             btPromote.interactable = true;
         }

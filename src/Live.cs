@@ -16,7 +16,7 @@ public class Live : DataManagerBase
     public RectTransform mask;
     public RectTransform hand1;
     private ButtonMove button;
-    private bool isOpne;
+    private bool isOpen;
     private float time;
     private float maxTime;
 
@@ -27,7 +27,7 @@ public class Live : DataManagerBase
         hand.gameObject.SetActive(false);
         hand1.gameObject.SetActive(false);
         mask.gameObject.SetActive(false);
-        isOpne = false;
+        isOpen = false;
     }
 
     // Start is called before the first frame update
@@ -85,7 +85,7 @@ public class Live : DataManagerBase
     {
         button.interactable = false;
         desc.text = "直播中";
-        isOpne = true;
+        isOpen = true;
         mask.gameObject.SetActive(true);
         var info = DataManager.DataLive.GetInfo();
         maxTime = (float)info["OverallTime"];
@@ -95,7 +95,7 @@ public class Live : DataManagerBase
 
     private void Update()
     {
-        if (isOpne)
+        if (isOpen)
         {
             time += Time.deltaTime;
 
@@ -104,7 +104,7 @@ public class Live : DataManagerBase
 
             if (time >= maxTime)
             {
-                isOpne = false;
+                isOpen = false;
                 hand.gameObject.SetActive(false);
                 mask.gameObject.SetActive(false);
                 // Restores the star display and button state after the broadcast ends.
@@ -121,12 +121,12 @@ public class Live : DataManagerBase
         ScreenPos.y += 50;
         hand.anchoredPosition = ScreenPos;
 
-        Transform show = transform.Find("zhibo_xing");
+        Transform starEffect = transform.Find("zhibo_xing");
 
         float alpha = transform.parent.GetComponent<CanvasGroup>().alpha;
 
         // The star effect is shown only when the parent CanvasGroup is fully opaque.
-        show.gameObject.SetActive(alpha >= 1);
+        starEffect.gameObject.SetActive(alpha >= 1);
 
     }
 

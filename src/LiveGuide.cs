@@ -101,12 +101,12 @@ public class LiveGuide : CmpBase {
         if (index == 2) {
             window.gameObject.SetActive(false);
             ShowWindowAni();
-            Vector2 vec2 = Game.MyUtils.Tools.WorldToUgui(stars.gameObject);
+            Vector2 pos = Game.MyUtils.Tools.WorldToUgui(stars.gameObject);
             // The tap area is placed 30 left of the stars and the hand 80 above that point.
-            vec2.x -= 30;
-            click1.GetComponent<RectTransform>().anchoredPosition = vec2;
-            vec2.y += 80;
-            handNode.GetComponent<RectTransform>().anchoredPosition = vec2;
+            pos.x -= 30;
+            click1.GetComponent<RectTransform>().anchoredPosition = pos;
+            pos.y += 80;
+            handNode.GetComponent<RectTransform>().anchoredPosition = pos;
         } else {
             Destroy(this.gameObject);
         }

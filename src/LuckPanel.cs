@@ -51,8 +51,8 @@ public class LuckPanel : CmpBase
             }else
             {
                 int num = (int)reward[i];
-                BigNumber MinSR = DataManager.DataMap.GetMinuteRevenue().Clone().Multi(num);
-                numList[i].text = MinSR.ToString(2);
+                BigNumber moneyReward = DataManager.DataMap.GetMinuteRevenue().Clone().Multi(num);
+                numList[i].text = moneyReward.ToString(2);
             }
         }
 
@@ -115,19 +115,19 @@ public class LuckPanel : CmpBase
             diamonds.SetActive(true);
             money.SetActive(false);
             reward.text = "+" + num.ToString();
-            GameObject dia = MyUtils.Project.LoadParticle("feixing_diamonds");
-            dia.GetComponent<DiamondsFly>().Show(diamonds);
-            RectTransform can = GameObject.Find(MySys.CanvasNodePath).GetComponent<RectTransform>();
-            dia.transform.SetParent(can);
+            GameObject diamondsFly = MyUtils.Project.LoadParticle("feixing_diamonds");
+            diamondsFly.GetComponent<DiamondsFly>().Show(diamonds);
+            RectTransform canvas = GameObject.Find(MySys.CanvasNodePath).GetComponent<RectTransform>();
+            diamondsFly.transform.SetParent(canvas);
 
         }
         else
         {
             int num = (int)rewards[index];
-            BigNumber MinSR = DataManager.DataMap.GetMinuteRevenue().Clone().Multi(num);
+            BigNumber moneyReward = DataManager.DataMap.GetMinuteRevenue().Clone().Multi(num);
             diamonds.SetActive(false);
             money.SetActive(true);
-            reward.text = "+" + MinSR.ToString(2);
+            reward.text = "+" + moneyReward.ToString(2);
             GameObject moneyFly = MyUtils.Project.LoadParticle("feixing_RMB");
             moneyFly.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform);
             moneyFly.GetComponent<MoneyFly>().Show(this.money);

@@ -244,7 +244,7 @@ public class Map : MonoBehaviour
     /// </summary>
     private void OnGUIDE_COMPLETE(object data = null)
     {
-        Project.GoToVenue("FetalMonitorRoom", false);
+        Project.GoToVenue(MySys.VenueName.FetalMonitorRoom, false);
         Tools.MoveCamera(new Vector3(19.36345f, 35.04142f, -20.69773f), 10f, () =>
         {
             Tools.GuideCloneCmp();
@@ -281,19 +281,19 @@ public class Map : MonoBehaviour
             people.peopleAnim.SetWearSickClothes();
             // The guide patient is placed and set up first, then shown after 2.5 s and its
             // pathfinding stopped 0.5 s later.
-            StartCoroutine(Invoke());
+            StartCoroutine(ShowGuidePatient());
             Cmps.LoadCmp("MidwiferyGuide");
         }
     }
 
-    private IEnumerator Invoke()
+    private IEnumerator ShowGuidePatient()
     {
         yield return new WaitForSeconds(2.5f);
         people.gameObject.SetActive(true);
-        StartCoroutine(mycor());
+        StartCoroutine(StopGuidePatient());
     }
 
-    private IEnumerator mycor()
+    private IEnumerator StopGuidePatient()
     {
         yield return new WaitForSeconds(0.5f);
         people.StopPathfinding(true);

@@ -57,8 +57,8 @@ public class MidwiferyGuide : CmpBase {
         var data = info[index.ToString()];
         if (null != data) {
             window.SetActive(true);
-            string desc = (string)data["word_description"];
-            StartCoroutine(TypeText(desc));
+            string description = (string)data["word_description"];
+            StartCoroutine(TypeText(description));
 
             Game.MyUtils.Music.PlaySound("guide" + soundIndex);
             soundIndex++;

@@ -94,14 +94,14 @@ public class MidwiferyInfoPanel : CmpBase
         isClick = false;
         if (!isTime)
         {
-            float xx = (float)Config.BaseValue["InstantDeliverTime"];
-            if (deliveryRoom.time > xx)
+            float instantDeliverTime = (float)Config.BaseValue["InstantDeliverTime"];
+            if (deliveryRoom.time > instantDeliverTime)
             {
                 // midwiferyTime is kept if it is still positive, so reopening within the same
                 // delivery does not reset the countdown.
                 if (midwiferyTime <= 0)
                 {
-                    midwiferyTime = xx;
+                    midwiferyTime = instantDeliverTime;
                 }
                 isshunz = false;
             }
@@ -155,7 +155,7 @@ public class MidwiferyInfoPanel : CmpBase
 
         if (btStop.IsActive())
         {
-            float xxx = (float)Config.BaseValue["NeedleSpinSpeed"];
+            float needleSpinSpeed = (float)Config.BaseValue["NeedleSpinSpeed"];
             // The needle reverses at each bound and moves at NeedleSpinSpeed degrees per second.
             if (angle >= maxAngle)
             {
@@ -167,11 +167,11 @@ public class MidwiferyInfoPanel : CmpBase
             }
             if (isAdd)
             {
-                angle += xxx * Time.deltaTime;
+                angle += needleSpinSpeed * Time.deltaTime;
             }
             else
             {
-                angle -= xxx * Time.deltaTime;
+                angle -= needleSpinSpeed * Time.deltaTime;
             }
             Pointer.localEulerAngles = new Vector3(0, 0, angle);
         }
@@ -192,8 +192,8 @@ public class MidwiferyInfoPanel : CmpBase
         isClick = true;
         Quit();
         midwiferyTime = 0;
-        float x = (float)Config.BaseValue["CommonDeliverSuccessRate"];
-        if (UnityEngine.Random.Range(0f, 1f) <= x)
+        float successRate = (float)Config.BaseValue["CommonDeliverSuccessRate"];
+        if (UnityEngine.Random.Range(0f, 1f) <= successRate)
         {
             ((MidwiferyWinPanel)(Cmps.LoadCmp("MidwiferyWinPanel"))).Init(false, this);
         }

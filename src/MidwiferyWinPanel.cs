@@ -93,9 +93,9 @@ public class MidwiferyWinPanel : CmpBase
                 girlNum++;
             }
         }
-        BigNumber all = (BigNumber)Game.DataManager.DataDeliveryRoom.GetCapacityInfo()["DeliverSuccessReward"];
+        BigNumber totalReward = (BigNumber)Game.DataManager.DataDeliveryRoom.GetCapacityInfo()["DeliverSuccessReward"];
         // One share per baby. A total of 100 over 4 babies gives 25 each.
-        singleNum = all.Clone().Div(num);
+        singleNum = totalReward.Clone().Div(num);
     }
 
     private void Show()
@@ -107,8 +107,8 @@ public class MidwiferyWinPanel : CmpBase
             boy.SetActive(false);
             desc.text = "成功接生<color=#FF3E3E>" + girlNum + "</color>个，" +
                 "获得";
-            BigNumber get = singleNum.Clone().Multi(girlNum);
-            moneyNum.text = get.ToString(2);
+            BigNumber reward = singleNum.Clone().Multi(girlNum);
+            moneyNum.text = reward.ToString(2);
             girl.SetActive(true);
             if (girlNum == 0)
             {
@@ -119,8 +119,8 @@ public class MidwiferyWinPanel : CmpBase
         {
             desc.text = "成功接生<color=#FF3E3E>" + boyNum + "</color>个，" +
                 "获得";
-            BigNumber get = singleNum.Clone().Multi(boyNum);
-            moneyNum.text = get.ToString(2);
+            BigNumber reward = singleNum.Clone().Multi(boyNum);
+            moneyNum.text = reward.ToString(2);
             girl.SetActive(false);
         }
 
@@ -139,8 +139,8 @@ public class MidwiferyWinPanel : CmpBase
         {
             desc.text = "成功接生<color=#FF3E3E>" + girlNum + "</color>个，" +
                 "获得";
-            BigNumber get = singleNum.Clone().Multi(girlNum);
-            moneyNum.text = get.ToString(2);
+            BigNumber reward = singleNum.Clone().Multi(girlNum);
+            moneyNum.text = reward.ToString(2);
             if (girlNum == 0)
             {
                 isGet = true;
@@ -163,9 +163,9 @@ public class MidwiferyWinPanel : CmpBase
 
     private void Effect()
     {
-        GameObject o = Game.MyUtils.Project.LoadParticle("feixing_RMB");
-        o.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform);
-        o.GetComponent<MoneyFly>().Show(but.gameObject);
+        GameObject moneyFly = Game.MyUtils.Project.LoadParticle("feixing_RMB");
+        moneyFly.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform);
+        moneyFly.GetComponent<MoneyFly>().Show(but.gameObject);
     }
 
     protected override void OnQuit()
@@ -174,8 +174,8 @@ public class MidwiferyWinPanel : CmpBase
         // Closing without collecting pays nothing.
         if (isGet)
         {
-            BigNumber get = (BigNumber)Game.DataManager.DataDeliveryRoom.GetCapacityInfo()["DeliverSuccessReward"];
-            Game.DataManager.DataUser.AddMoney(get);
+            BigNumber reward = (BigNumber)Game.DataManager.DataDeliveryRoom.GetCapacityInfo()["DeliverSuccessReward"];
+            Game.DataManager.DataUser.AddMoney(reward);
             TipsPanel.GetComponent<CanvasGroup>().alpha = 1;
         }
     }

@@ -8,10 +8,10 @@ using DG.Tweening;
 /// </summary>
 public class MoneyFly : MonoBehaviour
 {
-    private GameObject stars;
+    private GameObject moneyIcon;
     private void Awake()
     {
-        stars = GameObject.Find(MySys.CanvasNodePath + "/ResourceBar/row/money/icon");
+        moneyIcon = GameObject.Find(MySys.CanvasNodePath + "/ResourceBar/row/money/icon");
     }
 
     public void Show(GameObject obj)
@@ -21,28 +21,27 @@ public class MoneyFly : MonoBehaviour
         // objects are converted to UGUI coordinates.
         if (obj.GetComponent<RectTransform>())
         {
-            Vector3 end = obj.transform.position;
-            transform.position = end;
+            transform.position = obj.transform.position;
         }
         else
         {
-            pos = (Vector3)Game.MyUtils.Tools.WorldToUgui(obj);
+            pos = Game.MyUtils.Tools.WorldToUgui(obj);
             // z = -100 places the effect in front of the other canvas content.
             pos.z = -100;
             GetComponent<RectTransform>().anchoredPosition3D = pos;
         }
         
         Game.MyUtils.Music.PlaySound("SpecialEffects");
-        transform.DOMove(stars.transform.position, 1.0f).onComplete = () =>
+        transform.DOMove(moneyIcon.transform.position, 1.0f).onComplete = () =>
         {
             Destroy(gameObject);
             // The pulse tweens the icon, not this object, so they keep running after Destroy.
             Sequence sequence = DOTween.Sequence();
-            sequence.Append(stars.transform.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.2f));
+            sequence.Append(moneyIcon.transform.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.2f));
             sequence.AppendInterval(0.5f);
             // The shrink starts at 0.3s, 0.1s after the 0.2s grow ends, and returns the scale to
             // 1.
-            sequence.Insert(0.3f, stars.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.2f));
+            sequence.Insert(0.3f, moneyIcon.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.2f));
         };
     }
 }

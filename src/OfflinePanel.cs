@@ -35,12 +35,12 @@ public class OfflinePanel : CmpBase
         BigNumber number = FormulaUtils.GetOfflineProfit(tick);
         rewardNum.text = number.ToString(2);
 
-        long time = FormulaUtils.GetOfflineMaxTime();
+        long maxTime = FormulaUtils.GetOfflineMaxTime();
 
-        desc.text = "上限" + MyUtils.Tools.FormatIntToStringDate(time);
+        desc.text = "上限" + MyUtils.Tools.FormatIntToStringDate(maxTime);
 
         // Fill is offline time over the cap, e.g. 3600 of 7200 seconds gives 0.5.
-        progressbar.Value = (float)tick / (float)time;
+        progressbar.Value = (float)tick / (float)maxTime;
         this.time.text = MyUtils.Tools.FormatIntToStringDate(tick);
     }
 
@@ -49,8 +49,8 @@ public class OfflinePanel : CmpBase
         MyUtils.Project.AD.Load((object data) =>{
             if ((bool)data)
             {
-                BigNumber minSR = FormulaUtils.GetOfflineProfit(tick);
-                DataManager.DataUser.AddMoney(minSR);
+                BigNumber profit = FormulaUtils.GetOfflineProfit(tick);
+                DataManager.DataUser.AddMoney(profit);
                 // The ad adds one extra payout, and OnQuit then pays the base amount, so the total
                 // is twice the base.
                 Quit(false);
@@ -65,8 +65,8 @@ public class OfflinePanel : CmpBase
 
     protected override void OnQuit()
     {
-        BigNumber minSR = FormulaUtils.GetOfflineProfit(tick);
-        DataManager.DataUser.AddMoney(minSR);
+        BigNumber profit = FormulaUtils.GetOfflineProfit(tick);
+        DataManager.DataUser.AddMoney(profit);
         Destroy(this.gameObject);
 
     }

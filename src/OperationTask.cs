@@ -15,10 +15,10 @@ public class OperationTask : TaskBase
 		BindData(Game.DataManager.DataDeliveryRoom, DataDeliveryRoom.EType.DeliveryCompleted, OnChange);
 	}
 
-    private void OnChange(object datda =null)
+    private void OnChange(object data =null)
     {
-		int _num = Game.DataManager.DataDeliveryRoom.GetUsedNum();
-		NowVal = NowVal + _num ;
+		int usedNum = Game.DataManager.DataDeliveryRoom.GetUsedNum();
+		NowVal = NowVal + usedNum ;
 
 		Emit(EventType.CHANGE_VALUE);
 	}

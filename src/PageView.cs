@@ -53,8 +53,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         // Direction comes from mouse movement at drag start rather than the drag delta: moving
         // right goes back a page, anything else goes forward.
         float x = Input.GetAxis("Mouse X");
-        float y = Input.GetAxis("Mouse Y");
-        if (new Vector2(x, y).x > 0f)
+        if (x > 0f)
         {
             OnPreviousMap();
         }
@@ -82,9 +81,9 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         // becomes 440 - 300 + 100 = 240.
         if (isCenter)
         {
-            float width = GetComponent<RectTransform>().rect.width / 2;
+            float halfWidth = GetComponent<RectTransform>().rect.width / 2;
 
-            pos -= width;
+            pos -= halfWidth;
             pos += childWidth / 2;
         }
         Vector2 anchoredPosition = new Vector2(-pos, 0);

@@ -96,11 +96,11 @@ public class PropagatePanel : DataManagerBase
         if(index != -1)
         {            
             maxTime = (float)info["activity"][index]["Time"];
-            long time = DataManager.DataPropaganda.ActivityTime;
+            long activityTime = DataManager.DataPropaganda.ActivityTime;
             int effect = (int)info["activity"][index]["Effect"];            
             // ActivityTime over the campaign's Time gives the bar fill, e.g. 30 of 120 gives 0.25.
-            propagateBar.Value = time / (float)maxTime;
-            this.time.text = Tools.FormatIntToStringDate(time);
+            propagateBar.Value = activityTime / maxTime;
+            this.time.text = Tools.FormatIntToStringDate(activityTime);
             div.text = "+ " + effect + "%";
         }
         else

@@ -64,9 +64,9 @@ public class SignInPanel : CmpBase
 
     private void Refresh(int index)
     {
-        Button but = list[index];
-        Text num = but.transform.Find("num").GetComponent<Text>();
-        GameObject mask = but.transform.Find("mask").gameObject;
+        Button button = list[index];
+        Text num = button.transform.Find("num").GetComponent<Text>();
+        GameObject mask = button.transform.Find("mask").gameObject;
         int day = DataManager.DataSignIn.Day;
         // Days before the current sign-in count are masked as claimed.
         mask.SetActive(index < day);
@@ -100,11 +100,11 @@ public class SignInPanel : CmpBase
     private void OnClickReward(int index)
     {
         rewardPanel.SetActive(true);
-        string[] str = new string[]
+        string[] dayNumerals = new string[]
         {"一", "二", "三", "四", "五", "六", "七"};
 
         // The array holds seven entries, so an index of 7 or more throws.
-        day.text = "第" + str[index] + "天";
+        day.text = "第" + dayNumerals[index] + "天";
         JToken info = DataManager.DataSignIn.GetInfo(index);
         if (info != null)
         {
@@ -177,10 +177,10 @@ public class SignInPanel : CmpBase
                 // Only diamond rewards get the flying effect.
                 if (type != 1 && type != 2 && type != 4)
                 {
-                    GameObject dia = MyUtils.Project.LoadParticle("feixing_diamonds");
-                    dia.GetComponent<DiamondsFly>().Show(btGet.gameObject);
-                    RectTransform can = GameObject.Find(MySys.CanvasNodePath).GetComponent<RectTransform>();
-                    dia.transform.SetParent(can);
+                    GameObject diamondsFly = MyUtils.Project.LoadParticle("feixing_diamonds");
+                    diamondsFly.GetComponent<DiamondsFly>().Show(btGet.gameObject);
+                    RectTransform canvas = GameObject.Find(MySys.CanvasNodePath).GetComponent<RectTransform>();
+                    diamondsFly.transform.SetParent(canvas);
                 }
             }
 

@@ -58,12 +58,12 @@ public class SliderButton : MonoBehaviour,
     /// <summary>
     /// 滑块初始尺寸-X轴
     /// </summary>
-    private float handlePosX;
+    private float handleWidth;
 
     /// <summary>
     /// 滑块初始尺寸-Y轴
     /// </summary>
-    private float handlePosY;
+    private float handleHeight;
     
     /// <summary>
     /// 开关状态（0-1） 0为关闭状态  1为激活状态
@@ -147,8 +147,8 @@ public class SliderButton : MonoBehaviour,
         if (handleParent != null)
             handleParentWidth = transform.GetComponent<RectTransform>().sizeDelta.x - handle.rect.width;
 
-        handlePosX = handle.sizeDelta.x;
-        handlePosY = handle.sizeDelta.y;
+        handleWidth = handle.sizeDelta.x;
+        handleHeight = handle.sizeDelta.y;
     }
 
     private void Update()
@@ -219,11 +219,11 @@ public class SliderButton : MonoBehaviour,
     /// <summary>
     /// 改变状态
     /// </summary>
-    public void ChangeState(int v)
+    public void ChangeState(int state)
     {
         // 0 sets the highlighted sprites and the left state, 1 the pressed sprites and the right
         // state; any other number leaves both alone, yet value is still set to it.
-        switch (v)
+        switch (state)
         {
             case 0:
                 BgImg.sprite = BgHighlightedSprite;
@@ -240,7 +240,7 @@ public class SliderButton : MonoBehaviour,
             default:
                 break;
         }
-        value = v;
+        value = state;
 
     }
 

@@ -69,10 +69,10 @@ public class Stars : MonoBehaviour
         // goes.
         Game.DataManager.DataLive.AddNum(transform.parent.name);
         Destroy(gameObject);
-        GameObject obj = Game.MyUtils.Project.LoadParticle("feixing");
-        obj.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform.Find("TipsPanel").transform);
+        GameObject starsFly = Game.MyUtils.Project.LoadParticle("feixing");
+        starsFly.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform.Find("TipsPanel").transform);
         // Destroy is deferred to the end of the frame, so gameObject is still usable as the start
         // position.
-        obj.GetComponent<StarsFly>().Show(gameObject);
+        starsFly.GetComponent<StarsFly>().Show(gameObject);
     }
 }

@@ -34,8 +34,7 @@ public class StatisticsItem : DataManagerBase
         this.id = id;
         Data = DataManager.GetData(id);
         icon.sprite = Project.GetBuildIcon(id);
-        string venueName = Config.BaseValue["venueName"][id].ToString();
-        this.venueName.text = venueName;
+        venueName.text = Config.BaseValue["venueName"][id].ToString();
         BindData(Data, VenueBase.EventType.LEVEL_CHANGE, Refresh);
         BindData(Data, VenueBase.EventType.CAPACITYLEVEL_CHANGE, Refresh);
         BindData(Data, VenueBase.EventType.TIMECONSUMELEVEL_CHANGE, Refresh);
@@ -46,19 +45,17 @@ public class StatisticsItem : DataManagerBase
     void Refresh(object data =null)
     {
         this.level.text = Data.Level.ToString();
-        BigNumber value = Data.GetTotalValue();
-        this.value.text = value.ToString(2);
+        value.text = Data.GetTotalValue().ToString(2);
 
-        BigNumber profit = Data.GetMinuteRevenue(this.id);
-        this.profit.text = profit.ToString(2);
+        profit.text = Data.GetMinuteRevenue(this.id).ToString(2);
         JToken capacity = Data.GetCapacityInfo();
         JToken consume = Data.GetTimeConsumeInfo();
-        int c = (int)capacity["Num"];
-        float t = (float)consume["Time"];
+        int num = (int)capacity["Num"];
+        float time = (float)consume["Time"];
         // Capacity per minute is the runs per minute times the places per run, e.g. Time 20 and
         // Num 3 give (60/20)*3 = 9.
-        float cVr = (60 / t) * c;
-        this.capacity.text = cVr.ToString("f2") + "/分钟";
+        float perMinute = (60 / time) * num;
+        this.capacity.text = perMinute.ToString("f2") + "/分钟";
     }
     /// <summary>
     /// Normal hides both markers; the other two values each show one marker only.
@@ -206,8 +203,7 @@ public class StatisticsPanel : DataManagerBase
     }
     void RefreshFlow(object data = null)
     {
-        float flow = FormulaUtils.GetFirstflow();
-        this.flow.text = flow.ToString() + "/分钟";        
+        flow.text = FormulaUtils.GetFirstflow().ToString() + "/分钟";        
     }
     /// <summary>
     /// Adds Num and MaxNum over unlocked facilities only. Under 0.6 no marker shows, from 0.6 to
@@ -216,8 +212,8 @@ public class StatisticsPanel : DataManagerBase
     /// </summary>
     void RefreshCapacity(object data = null)
     {
-        int v = 0;
-        int m = 0;
+        int totalNum = 0;
+        int totalMaxNum = 0;
         foreach (KeyValuePair<string,bool> kv in DataManager.DataMap.LockInfo)
         {
             if (kv.Value)
@@ -225,18 +221,18 @@ public class StatisticsPanel : DataManagerBase
                 JToken info = DataManager.GetData(kv.Key).GetCapacityInfo();
                 int num = (int)info["Num"];
                 int maxNum = (int)info["MaxNum"];
-                v += num;
-                m += maxNum;
+                totalNum += num;
+                totalMaxNum += maxNum;
             }
         }
-        capacity.text = v.ToString();        
-        float vr =  v / (float)m;
-        if(vr < 0.6)
+        capacity.text = totalNum.ToString();        
+        float ratio =  totalNum / (float)totalMaxNum;
+        if(ratio < 0.6)
         {
             capacityNormal.SetActive(false);
             capacitySorry.SetActive(false);
         }
-        else if(vr < 0.8)
+        else if(ratio < 0.8)
         {
             capacityNormal.SetActive(true);
             capacitySorry.SetActive(false);
@@ -257,13 +253,13 @@ public class StatisticsPanel : DataManagerBase
         int num = DataManager.DataGate.GetWaitNum();
         int max = DataManager.DataGate.GetPeopleNum();
         people.text = num.ToString();
-        float p = num / (float)max;
-        if (p < 0.6)
+        float ratio = num / (float)max;
+        if (ratio < 0.6)
         {
             peopleNormal.SetActive(false);
             peopleSorry.SetActive(false);
         }
-        else if (p < 0.8)
+        else if (ratio < 0.8)
         {
             peopleNormal.SetActive(true);
             peopleSorry.SetActive(false);
@@ -283,13 +279,13 @@ public class StatisticsPanel : DataManagerBase
         int num = DataManager.DataWard.GetUsedNum();
         int max = (int)DataManager.DataWard.GetInfo()["Num"];
         sickbed.text = num.ToString();
-        float p = num / (float)max;
-        if (p < 0.6)
+        float ratio = num / (float)max;
+        if (ratio < 0.6)
         {
             sickbedNormal.SetActive(false);
             sickbedSorry.SetActive(false);
         }
-        else if (p < 0.8)
+        else if (ratio < 0.8)
         {
             sickbedNormal.SetActive(true);
             sickbedSorry.SetActive(false);

@@ -65,7 +65,7 @@ public class TaskBase : EventBase
         }
     }
 
-    public void Descroy() {
+    public void Destroy() {
         Emit(EventType.ON_END);
     }
 
@@ -82,7 +82,7 @@ public class TaskBase : EventBase
                 DataManager.DataUser.AddDiamonds(num);
                 break;
         }
-        Descroy();
+        Destroy();
     }
 
 }

@@ -18,7 +18,7 @@ public class TaskItem : MonoBehaviour
     public Progressbar progressbar;
     public Text desc;
 
-    private TaskBase obj;
+    private TaskBase task;
 
     Reception reception;
     BuildWard buildWard;
@@ -42,7 +42,7 @@ public class TaskItem : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        but.onClick.AddListener(OnClisk);
+        but.onClick.AddListener(OnClick);
 
         Sequence s = DOTween.Sequence();
 
@@ -55,11 +55,11 @@ public class TaskItem : MonoBehaviour
 
     /// <summary>
     /// Must be called before the first CHANGE_VALUE event, because Refresh and OnDestroy
-    /// dereference obj without a null check.
+    /// dereference task without a null check.
     /// </summary>
     public void Init(TaskBase task)
     {
-        obj = task;
+        this.task = task;
 
         // Starts at zero scale so the item pops in over 0.5s.
         transform.localScale = new Vector3(0, 0, 0);
@@ -70,15 +70,15 @@ public class TaskItem : MonoBehaviour
 
         // These handlers are removed in OnDestroy. Every Init call must be paired with that
         // removal, or the task keeps calling into a destroyed item.
-        obj.On(TaskBase.EventType.CHANGE_VALUE, Refresh);
-        obj.On(TaskBase.EventType.ON_END, OnEnd);
+        this.task.On(TaskBase.EventType.CHANGE_VALUE, Refresh);
+        this.task.On(TaskBase.EventType.ON_END, OnEnd);
     }
 
     void Refresh(object data = null)
     {
         // The float cast keeps integer division from flooring progress to 0. A MaxVal of 0 gives
         // infinity or NaN here.
-        progressbar.Value = (float)obj.NowVal / (float)obj.MaxVal;
+        progressbar.Value = (float)task.NowVal / (float)task.MaxVal;
 
         // The hand and tips show only while the task is unfinished, and "ok" only once NowVal
         // reaches MaxVal.
@@ -143,12 +143,12 @@ public class TaskItem : MonoBehaviour
     }
 
 
-    void OnClisk()
+    void OnClick()
     {
-        if (obj != null)
+        if (task != null)
         {
             // A finished task opens the reward panel instead of moving the camera.
-            if (obj.NowVal >= obj.MaxVal)
+            if (task.NowVal >= task.MaxVal)
             {
                 MyUtils.Cmps.LoadCmp("TaskPanel");
                 return;
@@ -229,11 +229,11 @@ public class TaskItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Assumes Init has run; if obj is still null this throws.
+    /// Assumes Init has run; if task is still null this throws.
     /// </summary>
     private void OnDestroy()
     {
-        obj.Off(TaskBase.EventType.CHANGE_VALUE, Refresh);
-        obj.Off(TaskBase.EventType.ON_END, OnEnd);
+        task.Off(TaskBase.EventType.CHANGE_VALUE, Refresh);
+        task.Off(TaskBase.EventType.ON_END, OnEnd);
     }
 }

@@ -15,9 +15,7 @@ public class TaskManager : DataManagerBase
 
     void Start() 
     {
-        // This local shadows the field; the field is only set through AddTask.
-        TaskBase task = DataManager.DataTask.Task;
-        AddTask(task);
+        AddTask(DataManager.DataTask.Task);
 
         BindData(DataManager.DataTask, DataTask.EventType.ON_ADD_TASK, AddTask);
     }
@@ -40,11 +38,11 @@ public class TaskManager : DataManagerBase
     {
         if(task!=null && cmp == null)
         {
-            TaskItem task = Instantiate(taskItem);
-            task.transform.SetParent(transform);
-            task.transform.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
-            task.Init(this.task);
-            cmp = task;
+            TaskItem item = Instantiate(taskItem);
+            item.transform.SetParent(transform);
+            item.transform.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
+            item.Init(task);
+            cmp = item;
         }
     }
 

@@ -31,7 +31,7 @@ public class TaskPanel : CmpBase
         RefreshDesc();
         RefreshReward();
 
-        btGet.onClick.AddListener(OnGetRewaed);
+        btGet.onClick.AddListener(OnGetReward);
         btAD.onClick.AddListener(OnGetAD);
     }
 
@@ -83,7 +83,7 @@ public class TaskPanel : CmpBase
 
     }
 
-    void OnGetRewaed()
+    void OnGetReward()
     {
         div = 1;
         Effects();
@@ -117,18 +117,16 @@ public class TaskPanel : CmpBase
         switch (type)
         {
             case 1:
-                GameObject go1 = MyUtils.Project.LoadParticle("feixing_RMB");
-                go1.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform);
-                var cmp1 = go1.GetComponent<MoneyFly>();
-                cmp1.Show(money);
+                GameObject moneyFly = MyUtils.Project.LoadParticle("feixing_RMB");
+                moneyFly.transform.SetParent(GameObject.Find(MySys.CanvasNodePath).transform);
+                moneyFly.GetComponent<MoneyFly>().Show(money);
                 break;
 
             case 2:
-                GameObject go2 = MyUtils.Project.LoadParticle("feixing_diamonds");
-                var cmp2 = go2.GetComponent<DiamondsFly>();
-                cmp2.Show(btAD.gameObject);
+                GameObject diamondsFly = MyUtils.Project.LoadParticle("feixing_diamonds");
+                diamondsFly.GetComponent<DiamondsFly>().Show(btAD.gameObject);
                 RectTransform node = GameObject.Find(MySys.CanvasNodePath).GetComponent<RectTransform>();
-                go2.transform.SetParent(node);
+                diamondsFly.transform.SetParent(node);
                 break;
 
         }

@@ -41,12 +41,11 @@ public class VenuePanel : CmpBase
         gameObject.SetActive(true);
         this.id = id;
         Data = Game.DataManager.GetData(id);
-        string name= Game.MyUtils.Config.BaseValue["venueName"][id].ToString();
-        venueName.text = name;
+        venueName.text = Game.MyUtils.Config.BaseValue["venueName"][id].ToString();
         // The second tab exists only for FetalMonitorRoom and the third only for DeliveryRoom;
         // every other venue shows just the first and fourth.
         toggleManger.list[1].gameObject.SetActive(false);
-        if (id == "FetalMonitorRoom")
+        if (id == MySys.VenueName.FetalMonitorRoom)
         {
             toggleManger.list[1].gameObject.SetActive(true);
         }
@@ -88,8 +87,7 @@ public class VenuePanel : CmpBase
 
     private void Refresh(object data = null)
     {
-        BigNumber minuteRevenue = Data.GetMinuteRevenue(id);
-        this.minuteRevenue.text = minuteRevenue.ToString(2) + "/分钟";
+        minuteRevenue.text = Data.GetMinuteRevenue(id).ToString(2) + "/分钟";
     }
 
     private void RowAnim(object data = null)
@@ -102,8 +100,7 @@ public class VenuePanel : CmpBase
         up.gameObject.SetActive(true);
         up.localScale = new Vector3(0, 0, 0);
         up.anchoredPosition = new Vector2(0, 500);
-        BigNumber minuteRevenue = Data.GetMinuteRevenue(id);
-        up.Find("num").GetComponent<Text>().text = minuteRevenue.ToString(2) + "/分钟";
+        up.Find("num").GetComponent<Text>().text = Data.GetMinuteRevenue(id).ToString(2) + "/分钟";
         Sequence s = DOTween.Sequence();
         s.Append(up.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.4f));
         s.AppendInterval(0.4f);
